@@ -1,0 +1,24 @@
+using Belmera.Common.Language.TranslateText.Workers;
+using Belmera.Game.Level;
+using Belmera.Game.UI.Views;
+using Belmera.Game.View;
+using Belmera.Utils.Singleton;
+using UnityEngine;
+
+public class WaitTimeUI : SceneSingleton<WaitTimeUI>
+{
+    private float goalWaitTime;
+
+    protected override void Init()
+    {
+    }
+
+    /// <summary>
+    /// Adds each client's time to a scene-wide total and reports that total to the goal.
+    /// </summary>
+    public void SetCurrentTimeClient(float currentClient)
+    {
+        goalWaitTime += currentClient;
+        GoalManager.Instance.onCurrentValueWaitTimeGoal?.Invoke(goalWaitTime);
+    }
+}
