@@ -257,7 +257,7 @@ public class Client : MonoBehaviour
 
             // Works on a copy so the stored order keeps all dishes after RemoveRange below.
             Order tempOrder = new Order(order.listResourceDishes, order.isMySelf);
-            SceneSingleton<ClientManager>.Instance.AddPriorityTaskAdditives(tempOrder);
+            SceneSingleton<ClientManager>.Instance.AddPriorityTaskAdditives(tempOrder, true);
             
         if (tempOrder.isMySelf)
         {

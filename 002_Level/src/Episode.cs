@@ -130,7 +130,7 @@ public class Episode : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
     /// <summary>
     /// Enables the episode.
     /// </summary>
-    [ContextMenu("EnableEpisode")]
+    [UnityEngine.ContextMenu("EnableEpisode")]
     public void EnableEpisode()
     {
         // Returns quietly when the view references are unassigned, leaving the button

@@ -425,8 +425,8 @@ public class ResourceManager : SceneSingleton<ResourceManager>
     /// </summary>
     private void CalculateCloundUpgrade()
     {
-        Level.TastySecretsLevelConfig tastySecretsLevelConfig = Level.Instance.LevelConfig as Level.TastySecretsLevelConfig;
-        LevelConfig_Manual levelConfigManual = Level.Instance.LevelConfig as LevelConfig_Manual;
+        Level.TastySecretsLevelConfig tastySecretsLevelConfig = Belmera.Game.Level.Level.Instance.LevelConfig as Level.TastySecretsLevelConfig;
+        LevelConfig_Manual levelConfigManual = Belmera.Game.Level.Level.Instance.LevelConfig as LevelConfig_Manual;
 
         Profile.TastySecretsPlayerProfile playerProfile = ProfileManager.Instance.GetActiveProfile<Profile.TastySecretsPlayerProfile>();
         int number = 0;

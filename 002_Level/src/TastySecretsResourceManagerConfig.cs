@@ -23,7 +23,7 @@ public class LabeledArrayAttribute : PropertyAttribute
 {
      public readonly string[] names;
 
-    public LabeledArrayAttribute(string[] names)
+    public LabeledArrayAttribute(params string[] names)
     {
         this.names = names;
     }

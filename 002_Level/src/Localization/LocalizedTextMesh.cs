@@ -47,7 +47,7 @@ namespace Localization
 			UpdateText();
 		}
 
-		[ContextMenu("UpdateText")]
+		[UnityEngine.ContextMenu("UpdateText")]
 		public void UpdateTextInEditor()
 		{
 			UpdateText();

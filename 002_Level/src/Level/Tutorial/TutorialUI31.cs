@@ -48,7 +48,7 @@ namespace Level.Tutorial
             // Every entry in LevelConfig.Tutorials is assumed to be a Tutorial. The cast in the
             // loop below yields null for any other LevelCondition, and StartListen would then
             // throw.
-            _tutorials = Level.Level.Instance.LevelConfig.Tutorials.ToList();
+            _tutorials = Belmera.Game.Level.Level.Instance.LevelConfig.Tutorials.ToList();
             foreach (LevelCondition condition in _tutorials)
             {
                 Tutorial tutorial = condition as Tutorial;
@@ -116,8 +116,8 @@ namespace Level.Tutorial
 
             // Mouse input is restored even when no level exists, as long as a tutorial was
             // showing.
-            if (Level.Level.Instance!= null)
-                Level.Level.Instance.IgnoreMouse = false;
+            if (Belmera.Game.Level.Level.Instance!= null)
+                Belmera.Game.Level.Level.Instance.IgnoreMouse = false;
         }
         
         /// <summary>
@@ -194,12 +194,12 @@ namespace Level.Tutorial
         private IEnumerator ShowTutorial(Tutorial tutorial)
         {
             // && binds tighter than ||, so this reads "no level, or (tutorial resource is at least
-            // float.Epsilon and tutor is 0)". When the level is null, Level.Level.Instance is
+            // float.Epsilon and tutor is 0)". When the level is null, Belmera.Game.Level.Level.Instance is
             // still dereferenced on the next lines.
-            if (Level.Level.Instance == null || SceneSingleton<ProfileManager>.Instance.GetActiveProfile<TastySecretsPlayerProfile>().GetPersistentResourceCount("tutorial") >= float.Epsilon && tutor == 0)
+            if (Belmera.Game.Level.Level.Instance == null || SceneSingleton<ProfileManager>.Instance.GetActiveProfile<TastySecretsPlayerProfile>().GetPersistentResourceCount("tutorial") >= float.Epsilon && tutor == 0)
             {
                 _levelObjects.Clear();
-                Level.Level.Instance.GetLevelObjectsByTags(new[] { "Open" }, ref _levelObjects);
+                Belmera.Game.Level.Level.Instance.GetLevelObjectsByTags(new[] { "Open" }, ref _levelObjects);
                 for (int i = 0; i < _levelObjects.Count; i++)
                 {
                     _levelObjects[i].GetComponent<PolygonCollider2D>().enabled = true;
@@ -268,7 +268,7 @@ namespace Level.Tutorial
             if (tutorial.TagCollection.Contains("StartTutor".Yield()))
             {
                 _levelObjects.Clear();
-                Level.Level.Instance.GetLevelObjectsByTags(new[] {"Empty"}, ref _levelObjects);
+                Belmera.Game.Level.Level.Instance.GetLevelObjectsByTags(new[] {"Empty"}, ref _levelObjects);
                 for (int i = 0; i < _levelObjects.Count; i++)
                 {
                     _levelObjects[i].GetComponent<PolygonCollider2D>().enabled = false;
@@ -276,7 +276,7 @@ namespace Level.Tutorial
                 
                 GameObject.Find("SelectButton").GetComponent<Button>().interactable = false;
                 _levelObjects.Clear();
-                Level.Level.Instance.GetLevelObjectsByTags(new[] {"StartTutor"}, ref _levelObjects);
+                Belmera.Game.Level.Level.Instance.GetLevelObjectsByTags(new[] {"StartTutor"}, ref _levelObjects);
                 for (int i = 0; i < _levelObjects.Count; i++)
                 {
                     _arrows[i].gameObject.SetActive(true);

@@ -49,7 +49,7 @@ namespace Level.Tutorial
 
             SceneSingleton<EventManager>.Instance.AddEventListener<LevelConditionEvent>(OnLevelConditionEvent);
             SceneSingleton<EventManager>.Instance.AddEventListener<TriggerHandlerEvent>(OnTriggerEvent);
-            _tutorials = Level.Level.Instance.LevelConfig.Tutorials.ToList();
+            _tutorials = Belmera.Game.Level.Level.Instance.LevelConfig.Tutorials.ToList();
             foreach (LevelCondition condition in _tutorials)
             {
                 Tutorial tutorial = condition as Tutorial;
@@ -111,8 +111,8 @@ namespace Level.Tutorial
             SceneSingleton<EventManager>.Instance.DispatchEvent(new TutorialEvent(TutorialEventType.Hide, index));
 
 
-            if (Level.Level.Instance!= null)
-            Level.Level.Instance.IgnoreMouse = false;
+            if (Belmera.Game.Level.Level.Instance!= null)
+            Belmera.Game.Level.Level.Instance.IgnoreMouse = false;
         }
         
         private void OnTriggerEvent(TriggerHandlerEvent obj)
@@ -179,10 +179,10 @@ namespace Level.Tutorial
         {
             // && binds tighter than ||. The skip runs when there is no level, or when the profile
             // has the "tutorial" resource and "OrderWithYou" has not set tutor yet.
-            if (Level.Level.Instance == null || SceneSingleton<ProfileManager>.Instance.GetActiveProfile<TastySecretsPlayerProfile>().GetPersistentResourceCount("tutorial") >= float.Epsilon && tutor == 0)
+            if (Belmera.Game.Level.Level.Instance == null || SceneSingleton<ProfileManager>.Instance.GetActiveProfile<TastySecretsPlayerProfile>().GetPersistentResourceCount("tutorial") >= float.Epsilon && tutor == 0)
             {
                 _levelObjects.Clear();
-                Level.Level.Instance.GetLevelObjectsByTags(new[] { "Open" }, ref _levelObjects);
+                Belmera.Game.Level.Level.Instance.GetLevelObjectsByTags(new[] { "Open" }, ref _levelObjects);
                 for (int i = 0; i < _levelObjects.Count; i++)
                 {
                     _levelObjects[i].GetComponent<PolygonCollider2D>().enabled = true;
@@ -251,7 +251,7 @@ namespace Level.Tutorial
                 // duplicates.
                 SceneSingleton<EventManager>.Instance.AddEventListener<LevelObjectEvent>(OnCurrentLevelObject);
                 _levelObjects.Clear();
-                Level.Level.Instance.GetLevelObjectsByTags(new[] {"Empty"}, ref _levelObjects);
+                Belmera.Game.Level.Level.Instance.GetLevelObjectsByTags(new[] {"Empty"}, ref _levelObjects);
                 for (int i = 0; i < _levelObjects.Count; i++)
                 {
                     _levelObjects[i].GetComponent<PolygonCollider2D>().enabled = false;
@@ -260,7 +260,7 @@ namespace Level.Tutorial
                 // _levelObjects is refilled with "Open" objects, so OnCurrentLevelObject will lock
                 // exactly those once they leave Idle.
                 _levelObjects.Clear();
-                Level.Level.Instance.GetLevelObjectsByTags(new[] { "Open" }, ref _levelObjects);
+                Belmera.Game.Level.Level.Instance.GetLevelObjectsByTags(new[] { "Open" }, ref _levelObjects);
                 // Assumes at least one ClientIndicator exists in the scene, or firstClient is null
                 // and the next line throws. The arrow sits 2 units right of that client.
                 ClientIndicator firstClient = FindObjectOfType<ClientIndicator>();
@@ -272,7 +272,7 @@ namespace Level.Tutorial
             else if (tutorial.TagCollection.Contains("BurnerCook".Yield()))
             {
                 _levelObjects.Clear();
-                Level.Level.Instance.GetLevelObjectsByTags(new[] { "BurnerCook" }, ref _levelObjects);
+                Belmera.Game.Level.Level.Instance.GetLevelObjectsByTags(new[] { "BurnerCook" }, ref _levelObjects);
                 // Re-enables "BurnerCook" colliders. An earlier "Empty" lock may have turned them
                 // off if they also carry that tag.
                 for (int i = 0; i < _levelObjects.Count; i++)
@@ -294,7 +294,7 @@ namespace Level.Tutorial
             else if (tutorial.TagCollection.Contains("OrderWithYou".Yield()))
             {
                 _levelObjects.Clear();
-                Level.Level.Instance.GetLevelObjectsByTags(new[] { "OrderWithYou" }, ref _levelObjects);
+                Belmera.Game.Level.Level.Instance.GetLevelObjectsByTags(new[] { "OrderWithYou" }, ref _levelObjects);
 
                 for (int i = 0; i < _levelObjects.Count; i++)
                 {

@@ -1,0 +1,8 @@
+namespace Level.Tutorial
+{
+    public enum TutorialEventType
+    {
+        Show,
+        Hide
+    }
+}

@@ -1,0 +1,167 @@
+// Headless stand-in for UnityEngine.GameObject (not Unity): components, activity, tags, lookups.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+    /// <summary>
+    /// An object in a scene: a transform (always a RectTransform here) and its components.
+    /// </summary>
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> Components = new List<Component>();
+        private bool _activeSelf = true;
+
+        internal bool IsPrefab { get; set; }
+        internal string SceneName { get; set; }
+
+        public GameObject() : this("New Game Object")
+        {
+        }
+
+        public GameObject(string name) : this(name, true)
+        {
+        }
+
+        public GameObject(string name, params Type[] components) : this(name, true)
+        {
+            foreach (var type in components)
+            {
+                AddComponent(type);
+            }
+        }
+
+        internal GameObject(string name, bool register)
+        {
+            this.name = name;
+            var rectTransform = new RectTransform();
+            rectTransform.Attach(this);
+            Components.Add(rectTransform);
+            SceneName = SceneManager.GetActiveScene().name;
+            if (register)
+            {
+                EngineLoop.Register(this);
+            }
+        }
+
+        public Transform transform => (Transform)Components[0];
+
+        public GameObject gameObject => this;
+
+        public string tag { get; set; } = "Untagged";
+
+        public int layer { get; set; }
+
+        public bool activeSelf => _activeSelf;
+
+        public bool activeInHierarchy => _activeSelf && !Destroyed && !IsPrefabObject && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+
+        public Scene scene => new Scene(transform.root.gameObject.SceneName);
+
+        internal bool IsPrefabObject => transform.root.gameObject.IsPrefab;
+
+        public bool CompareTag(string tag) => this.tag == tag;
+
+        public void SetActive(bool value)
+        {
+            if (_activeSelf == value)
+            {
+                return;
+            }
+
+            _activeSelf = value;
+            EngineLoop.RefreshActivation(this);
+        }
+
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+
+        public Component AddComponent(Type componentType)
+        {
+            var component = (Component)Activator.CreateInstance(componentType, true);
+            component.Attach(this);
+            Components.Add(component);
+            EngineLoop.RefreshActivation(this, component);
+            return component;
+        }
+
+        internal void AttachClonedComponent(Component component)
+        {
+            component.Attach(this);
+            Components.Add(component);
+        }
+
+        internal void RemoveComponent(Component component) => Components.Remove(component);
+
+        public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
+
+        public Component GetComponent(Type type) => Components.FirstOrDefault(c => !c.Destroyed && type.IsInstanceOfType(c));
+
+        public T[] GetComponents<T>() => Components.Where(c => !c.Destroyed && c is T).Cast<T>().ToArray();
+
+        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
+
+        public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+
+        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            var result = new List<T>();
+            Collect(transform, includeInactive, result);
+            return result.ToArray();
+        }
+
+        private static void Collect<T>(Transform node, bool includeInactive, List<T> result)
+        {
+            if (!includeInactive && !node.gameObject.activeInHierarchy)
+            {
+                return;
+            }
+
+            result.AddRange(node.gameObject.GetComponents<T>());
+            foreach (var child in node.Children.ToList())
+            {
+                Collect(child, includeInactive, result);
+            }
+        }
+
+        public T GetComponentInParent<T>()
+        {
+            for (var node = transform; node != null; node = node.parent)
+            {
+                var found = node.gameObject.GetComponent<T>();
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+
+            return default;
+        }
+
+        public void SendMessage(string methodName) => SendMessage(methodName, null);
+
+        public void SendMessage(string methodName, object value)
+        {
+            foreach (var behaviour in GetComponents<MonoBehaviour>())
+            {
+                EngineLoop.Invoke(behaviour, methodName, value);
+            }
+        }
+
+        public static GameObject Find(string name) => EngineLoop.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
+
+        public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
+
+        public static GameObject[] FindGameObjectsWithTag(string tag) => EngineLoop.SceneObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
+
+        internal void SetActiveSilently(bool value) => _activeSelf = value;
+
+        internal void MoveToPersistentScene()
+        {
+            SceneName = EngineLoop.PersistentSceneName;
+        }
+    }
+}

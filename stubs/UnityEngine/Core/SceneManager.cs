@@ -1,0 +1,46 @@
+// Headless stand-in for UnityEngine.SceneManagement (not Unity): the active scene and scene loads,
+// which EngineLoop carries out from what the host registered under the scene's name.
+namespace UnityEngine.SceneManagement
+{
+    /// <summary>
+    /// A loaded scene.
+    /// </summary>
+    public struct Scene
+    {
+        internal Scene(string name) => this.name = name;
+
+        public string name { get; }
+
+        public bool IsValid() => name != null;
+
+        public static bool operator ==(Scene x, Scene y) => x.name == y.name;
+
+        public static bool operator !=(Scene x, Scene y) => x.name != y.name;
+
+        public override bool Equals(object other) => other is Scene scene && scene == this;
+
+        public override int GetHashCode() => name?.GetHashCode() ?? 0;
+    }
+
+    public enum LoadSceneMode
+    {
+        Single,
+        Additive
+    }
+
+    /// <summary>
+    /// Loads scenes by name; a load replaces every object that is not DontDestroyOnLoad.
+    /// </summary>
+    public static class SceneManager
+    {
+        private static string _activeScene = "Scene";
+
+        public static Scene GetActiveScene() => new Scene(_activeScene);
+
+        internal static void SetActiveScene(string name) => _activeScene = name;
+
+        public static void LoadScene(string sceneName) => EngineLoop.RequestSceneLoad(sceneName, false);
+
+        public static AsyncOperation LoadSceneAsync(string sceneName) => EngineLoop.RequestSceneLoad(sceneName, true);
+    }
+}

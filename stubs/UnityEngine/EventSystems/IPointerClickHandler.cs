@@ -1,0 +1,11 @@
+// Headless stand-in for UnityEngine.EventSystems.IPointerClickHandler (not Unity).
+namespace UnityEngine.EventSystems
+{
+    /// <summary>
+    /// Receives OnPointerClick from whoever plays the input (a test or the start).
+    /// </summary>
+    public interface IPointerClickHandler : IEventSystemHandler
+    {
+        void OnPointerClick(PointerEventData eventData);
+    }
+}
