@@ -4,42 +4,17 @@ using UnityEngine.UI;
 
 using Belmera.Common;
 using Belmera.Common.Audio;
-using Belmera.Common.Effects;
-using Belmera.Common.Effects.Base;
-using Belmera.Common.Effects.Data;
 using Belmera.Common.Events;
 using Belmera.Common.Profiles;
 using Belmera.Common.SceneManagement;
 
-using Belmera.Controllers.Base;
-using Belmera.Controllers.Views;
 
 using Belmera.Game;
-using Belmera.Game.BonusTimer;
-using Belmera.Game.Core;
-using Belmera.Game.Conditions;
-using Belmera.Game.Difficulties;
-using Belmera.Game.LevelEnd;
-using Belmera.Game.LevelGoal;
 using Belmera.Game.LevelObject;
 using Belmera.Game.Level;
-using Belmera.Game.LevelObject.Components.AnimationComponent;
 using Belmera.Game.LevelObject.Components.AudioComponent;
-using Belmera.Game.Effects;
-using Belmera.Game.Game;
-using Belmera.Game.Grid;
-using Belmera.Game.Grid.Materials;
-using Belmera.Game.Grid.Base;
-using Belmera.Game.Grid.View;
-using Belmera.Game.Grid.View.Data;
-using Belmera.Game.Nodes;
-using Belmera.Game.Match;
-using Belmera.Game.Queue;
-using Belmera.Game.Queue.Conditions;
 using Belmera.Game.Resources;
-using Belmera.Game.Session;
 using Belmera.Game.TaskManagement;
-using Belmera.Game.Wallet;
 
 /// <summary>
 /// Button click sound.

@@ -1,10 +1,8 @@
 using Level;
 using Level.Tutorial;
-using Level.UI.Globale;
 using Belmera.Game.LevelObject;
 using Belmera.Game.Resources;
 using Belmera.Game.TaskManagement;
-using Belmera.Game.Trigger;
 using Belmera.Utils.Singleton;
 using System.Collections;
 using System.Collections.Generic;

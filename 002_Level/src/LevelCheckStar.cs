@@ -4,7 +4,6 @@ using Profile;
 using Belmera.Common.Events;
 using Belmera.Common.Profiles;
 using Belmera.Common.SceneManagement;
-using Belmera.Common.UI.WindowsCore;
 using Belmera.Utils.Singleton;
 using System.Collections;
 using System.Collections.Generic;

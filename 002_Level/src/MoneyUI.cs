@@ -4,7 +4,6 @@ using Profile;
 using Belmera.Common.Audio;
 using Belmera.Common.Profiles;
 using Belmera.Game.Resources;
-using Belmera.Game.UI.Views;
 using Belmera.Utils.Singleton;
 using TMPro;
 using UnityEngine;

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Belmera.Common.Effects.Data;
-using Belmera.Common.Effects;
-using Belmera.Common.Effects.Base;
 using Belmera.Common.Events;
 using Belmera.Common.Profiles;
 using Belmera.Common.SceneManagement;
@@ -17,42 +14,17 @@ using UnityEngine.Assertions;
 using TMPro;
 
 using Belmera.Common;
-using Belmera.Common.Windows;
 using Belmera.Common.Events;
 
-using Belmera.Controllers.Base;
-using Belmera.Controllers.Views;
 
 using Belmera.Game;
-using Belmera.Game.Core;
 using Belmera.Game.Level;
-using Belmera.Game.Conditions;
-using Belmera.Game.Difficulties;
 using Belmera.Game.LevelObject;
-using Belmera.Game.LevelGoal;
-using Belmera.Game.LevelEnd;
-using Belmera.Game.Session;
-using Belmera.Game.Queue;
-using Belmera.Game.Queue.Conditions;
-using Belmera.Game.Effects;
-using Belmera.Game.Game;
-using Belmera.Game.Match;
 
 using Belmera.Game.Resources;
-using Belmera.Game.Nodes;
 
-using Belmera.Game.Grid;
-using Belmera.Game.Grid.Materials;
-using Belmera.Game.Grid.Directions;
-using Belmera.Game.Grid.Base;
-using Belmera.Game.Grid.ZDepth;
-using Belmera.Game.Grid.View;
-using Belmera.Game.Grid.View.Data;
 
-using Belmera.Game.BonusTimer;
 
-using Belmera.Game.Wallet;
-using Belmera.Game.LevelObject.Components.AnimationComponent;
 using Belmera.Game.TaskManagement;
 using Belmera.Game.LevelObject.Components.AudioComponent;
 using static Belmera.Game.TaskManagement.TaskManager;

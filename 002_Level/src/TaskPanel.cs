@@ -3,7 +3,6 @@ using Level;
 using Belmera.Common.Localization;
 using Belmera.Common.Profiles;
 using Belmera.Game.Level;
-using Belmera.Game.Level.Goals;
 using Belmera.Utils.Singleton;
 using TMPro;
 using UnityEngine;

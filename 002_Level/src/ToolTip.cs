@@ -1,4 +1,3 @@
-using Belmera.Game.UI.Views;
 using UnityEngine;
 using UnityEngine.UI;
 

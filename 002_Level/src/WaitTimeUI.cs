@@ -1,7 +1,4 @@
-using Belmera.Common.Language.TranslateText.Workers;
 using Belmera.Game.Level;
-using Belmera.Game.UI.Views;
-using Belmera.Game.View;
 using Belmera.Utils.Singleton;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using Level.Tutorial;
 using Belmera.Common.Events;
-using Belmera.Game.UI.Views;
 using Belmera.Utils.Singleton;
 using UnityEngine;
 

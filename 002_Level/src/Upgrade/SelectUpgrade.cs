@@ -1,10 +1,7 @@
 using Level;
 using Level.Tutorial;
-using Level.UI.Totem;
-using Level.OnlyUI.LockableUI;
 using Belmera.Common.Events;
 using Belmera.Common.Localization;
-using Belmera.Tutorial;
 using Belmera.Utils.Singleton;
 using System.Collections.Generic;
 using TMPro;

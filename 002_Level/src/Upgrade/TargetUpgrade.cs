@@ -1,4 +1,3 @@
-using Belmera.Tutorial;
 using Belmera.Utils.Singleton;
 using System.Collections.Generic;
 using TMPro;

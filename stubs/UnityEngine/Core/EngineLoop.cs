@@ -135,14 +135,26 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Destroys every object, forgets the scenes and resets time: a fresh engine with one empty
-        /// active scene of the given name.
+        /// A fresh engine with one empty active scene of the given name: the scene's objects are
+        /// destroyed as a scene unload destroys them; DontDestroyOnLoad objects and prefabs are
+        /// dropped without messages, as they are at the end of a player's process. The scenes are
+        /// forgotten and time starts again.
         /// </summary>
         public static void Reset(string sceneName = "Scene")
         {
-            foreach (var gameObject in Objects.Where(g => g.transform.parent == null).ToList())
+            foreach (var gameObject in Objects.Where(g => g.transform.parent == null && !g.IsPrefab && g.SceneName != PersistentSceneName).ToList())
             {
                 DestroyNow(gameObject);
+            }
+
+            foreach (var gameObject in Objects.ToList())
+            {
+                foreach (var component in gameObject.Components)
+                {
+                    component.Destroyed = true;
+                }
+
+                gameObject.Destroyed = true;
             }
 
             Objects.Clear();

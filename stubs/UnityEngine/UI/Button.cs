@@ -21,11 +21,7 @@ namespace UnityEngine.UI
         [SerializeField]
         private ButtonClickedEvent _onClick = new ButtonClickedEvent();
 
-        public ButtonClickedEvent onClick
-        {
-            get => _onClick;
-            set => _onClick = value;
-        }
+        public ButtonClickedEvent onClick => _onClick;
 
         /// <summary>
         /// A player's click: invokes onClick only while the button is active and interactable.

@@ -6,23 +6,16 @@ using System.Linq;
 using Belmera.Common.Audio;
 using Belmera.Common.Events;
 using Belmera.Common.Localization;
-using Belmera.Common.Localization.Components;
 using Belmera.Common.Profiles;
 using Belmera.Common.Triggers;
 using Belmera.Game.Level;
-using Belmera.Game.Level.World;
 using Belmera.Game.LevelObject;
-using Belmera.Game.LevelObject.Actions.Actor;
-using Belmera.Game.LevelObject.Actions.Actor.Sensor;
-using Belmera.Game.LevelObject.Actions.Delay;
-using Belmera.Game.Orders;
 using Profile;
 using Belmera.Utils;
 using Belmera.Utils.Singleton;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using WorldState = Belmera.Game.Level.Level.WorldState;
 
 namespace Level.Tutorial
 {

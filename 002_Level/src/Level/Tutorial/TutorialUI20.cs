@@ -1,10 +1,7 @@
 using Belmera.Common.Events;
 using Belmera.Common.Localization;
-using Belmera.Game.ClientCharacter;
-using Belmera.Game.ClientPointAction;
 using Belmera.Game.Level;
 using Belmera.Game.LevelObject;
-using Belmera.Game.UI;
 using Belmera.Utils;
 using Belmera.Utils.Singleton;
 using System.Collections;

@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Belmera.Utils.Cache
+{
+    /// <summary>
+    /// Animator.StringToHash of each string, computed once.
+    /// </summary>
+    public static class AnimatorStringsHashesCache
+    {
+        private static readonly Dictionary<string, int> Hashes = new Dictionary<string, int>();
+
+        public static int GetStringHash(string value)
+        {
+            if (!Hashes.TryGetValue(value, out int hash))
+            {
+                hash = Animator.StringToHash(value);
+                Hashes.Add(value, hash);
+            }
+
+            return hash;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Belmera.Game.Level
+{
+    public enum LevelConditionEventType
+    {
+        Completed
+    }
+}

@@ -1,0 +1,9 @@
+namespace Belmera.Game.Level
+{
+    public enum LevelMouseEventType
+    {
+        Enter,
+        Exit,
+        LabelClicked
+    }
+}

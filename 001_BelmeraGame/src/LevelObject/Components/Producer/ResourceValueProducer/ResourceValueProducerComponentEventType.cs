@@ -1,0 +1,7 @@
+namespace Belmera.Game.LevelObject.Components.Producer.ResourceValueProducer
+{
+    public enum ResourceValueProducerComponentEventType
+    {
+        Produced
+    }
+}

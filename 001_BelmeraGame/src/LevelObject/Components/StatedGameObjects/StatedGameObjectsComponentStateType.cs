@@ -1,0 +1,6 @@
+namespace Belmera.Game.LevelObject.Components.StatedGameObjects
+{
+    public enum StatedGameObjectsComponentStateType
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Belmera.Game.LevelObject.Components.TaskCostModifierArea
+{
+    public enum TaskCostModifierAreaComponentEventType
+    {
+        Modified
+    }
+}

@@ -1,0 +1,18 @@
+using Belmera.Common.Events;
+
+namespace Belmera.Game.LevelObject.Components.WaypointSeeker
+{
+    /// <summary>
+    /// Event naming a waypoint seeker and what happened to it.
+    /// </summary>
+    public class WaypointSeekerComponentEvent :
+        BaseEvent<WaypointSeekerComponentEventType, WaypointSeekerComponent>
+    {
+        public WaypointSeekerComponentEvent(WaypointSeekerComponentEventType eventSubtype,
+            WaypointSeekerComponent target)
+        {
+            EventSubtype = eventSubtype;
+            Target = target;
+        }
+    }
+}
