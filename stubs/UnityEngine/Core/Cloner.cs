@@ -172,7 +172,9 @@ namespace UnityEngine
                 return value;
             }
 
-            var copy = Activator.CreateInstance(type, true);
+            var copy = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(type, true)
+                : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
             CopyFields(value, copy, type, map);
             return copy;
         }
