@@ -48,7 +48,8 @@ namespace Belmera.Game.TaskManagement
 
         /// <summary>
         /// Nothing of the task takes effect. Cancelling a task that is no longer queued does nothing,
-        /// so listeners may cancel it again while the cancellation is dispatched.
+        /// so listeners may cancel it again while the cancellation is dispatched. A task a worker had
+        /// taken ends, as a complete one does, with TaskCompleted, so whoever handed it out goes on.
         /// </summary>
         public void CancelTask(TaskInQueue taskInQueue)
         {
@@ -60,6 +61,10 @@ namespace Belmera.Game.TaskManagement
             Dispatch(TaskManagerEventType.Removing, taskInQueue);
             Release(taskInQueue);
             Dispatch(TaskManagerEventType.CancelTask, taskInQueue);
+            if (taskInQueue.Workers.Count > 0)
+            {
+                Dispatch(TaskManagerEventType.TaskCompleted, taskInQueue);
+            }
         }
 
         /// <summary>
@@ -188,6 +193,7 @@ namespace Belmera.Game.TaskManagement
 
             Dispatch(TaskManagerEventType.CheckKitchenTask, taskInQueue);
             Release(taskInQueue);
+            Dispatch(TaskManagerEventType.CompleteTask, taskInQueue);
             Dispatch(TaskManagerEventType.TaskCompleted, taskInQueue);
         }
 

@@ -28,9 +28,8 @@ namespace Belmera.Game.TaskManagement
         /// <summary>
         /// The task is complete and its worker free.
         /// </summary>
-        TaskCompleted,
-        CompleteTask = TaskCompleted,
-        TaskEnded = TaskCompleted,
+        CompleteTask,
+        TaskEnded = CompleteTask,
         /// <summary>
         /// The task is being taken out unfinished.
         /// </summary>
@@ -38,6 +37,10 @@ namespace Belmera.Game.TaskManagement
         /// <summary>
         /// The task was cancelled.
         /// </summary>
-        CancelTask
+        CancelTask,
+        /// <summary>
+        /// The worker is free again: its task is complete or was cancelled.
+        /// </summary>
+        TaskCompleted
     }
 }

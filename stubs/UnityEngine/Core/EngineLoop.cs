@@ -47,6 +47,11 @@ namespace UnityEngine
         public static IReadOnlyList<Exception> LoggedExceptions => Exceptions;
 
         /// <summary>
+        /// The texture of the last Cursor.SetCursor; null for the system cursor.
+        /// </summary>
+        public static Texture2D CursorTexture => Cursor.Texture;
+
+        /// <summary>
         /// Says what creates the objects of a scene when it loads.
         /// </summary>
         public static void RegisterScene(string name, Action build) => Scenes[name] = build;

@@ -115,7 +115,8 @@ namespace UnityEngine
 
         private static void Collect<T>(Transform node, bool includeInactive, List<T> result)
         {
-            if (!includeInactive && !node.gameObject.activeInHierarchy)
+            // The active objects of a prefab asset are searched too, as in Unity.
+            if (!includeInactive && !node.gameObject.activeInHierarchy && !(node.gameObject.IsPrefabObject && node.gameObject.activeSelf))
             {
                 return;
             }

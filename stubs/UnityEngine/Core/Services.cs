@@ -179,13 +179,16 @@ namespace UnityEngine
         ForceSoftware
     }
 
+    /// <summary>
+    /// The cursor texture is only remembered (EngineLoop.CursorTexture shows it to the host).
+    /// </summary>
     public static class Cursor
     {
         public static bool visible { get; set; } = true;
 
-        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode)
-        {
-        }
+        internal static Texture2D Texture { get; private set; }
+
+        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) => Texture = texture;
     }
 
     public enum KeyCode

@@ -55,7 +55,7 @@ namespace Level.Tutorial
                 tutorial.StartListen();
             }
 
-            // Stays 0 until a "StartTutor" tutorial has been shown. While it is 0, a player with
+            // Stays 0 until a "StartTutor" tutorial has been shown. While it is 0, a player without
             // the "tutorial" resource skips straight past the overlays.
             tutor = 0;
         }
@@ -193,10 +193,10 @@ namespace Level.Tutorial
 
         private IEnumerator ShowTutorial(Tutorial tutorial)
         {
-            // && binds tighter than ||, so this reads "no level, or (tutorial resource is at least
+            // && binds tighter than ||, so this reads "no level, or (tutorial resource is below
             // float.Epsilon and tutor is 0)". When the level is null, Belmera.Game.Level.Level.Instance is
             // still dereferenced on the next lines.
-            if (Belmera.Game.Level.Level.Instance == null || SceneSingleton<ProfileManager>.Instance.GetActiveProfile<TastySecretsPlayerProfile>().GetPersistentResourceCount("tutorial") >= float.Epsilon && tutor == 0)
+            if (Belmera.Game.Level.Level.Instance == null || SceneSingleton<ProfileManager>.Instance.GetActiveProfile<TastySecretsPlayerProfile>().GetPersistentResourceCount("tutorial") < float.Epsilon && tutor == 0)
             {
                 _levelObjects.Clear();
                 Belmera.Game.Level.Level.Instance.GetLevelObjectsByTags(new[] { "Open" }, ref _levelObjects);

@@ -178,8 +178,8 @@ namespace Level.Tutorial
         private IEnumerator ShowTutorial(Tutorial tutorial)
         {
             // && binds tighter than ||. The skip runs when there is no level, or when the profile
-            // has the "tutorial" resource and "OrderWithYou" has not set tutor yet.
-            if (Belmera.Game.Level.Level.Instance == null || SceneSingleton<ProfileManager>.Instance.GetActiveProfile<TastySecretsPlayerProfile>().GetPersistentResourceCount("tutorial") >= float.Epsilon && tutor == 0)
+            // has no "tutorial" resource and "OrderWithYou" has not set tutor yet.
+            if (Belmera.Game.Level.Level.Instance == null || SceneSingleton<ProfileManager>.Instance.GetActiveProfile<TastySecretsPlayerProfile>().GetPersistentResourceCount("tutorial") < float.Epsilon && tutor == 0)
             {
                 _levelObjects.Clear();
                 Belmera.Game.Level.Level.Instance.GetLevelObjectsByTags(new[] { "Open" }, ref _levelObjects);

@@ -1,0 +1,195 @@
+using System.Collections.Generic;
+using System.Linq;
+using Belmera.Game.LevelObject;
+using Belmera.Game.Resources;
+using Belmera.Game.TaskManagement;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class ServingTests : LevelBuilder
+    {
+        [Fact]
+        public void OneClickOnAStationWalksTheWorkerThereAndPutsItsResourceInTheCloud()
+        {
+            BuildLevel();
+            Run(2);
+
+            Click(JuiceStation);
+            Run(3);
+
+            Assert.Equal(4, Player.transform.position.x);
+            Assert.Equal("AddResource", JuiceStation.CurrentStateName);
+            Assert.Equal(new[] { Juice }, Carried());
+            Assert.True(Get<Image>(ResourceManager.Instance, "cloud").enabled);
+            Assert.Empty(EngineLoop.LoggedExceptions);
+        }
+
+        [Fact]
+        public void AGuestServedByClicksInTurnEatsPaysPricePlusTipAndEarnsAStar()
+        {
+            Guest("Casual", 0, false, Steak);
+            BuildLevel();
+            Run(2);
+            var guest = SeatedGuest();
+            var cloud = Get<ClientCloud>(guest, "cloudClient");
+            var bubble = Get<List<Image>>(cloud, "listImageDish")[0];
+            Assert.True(bubble.isActiveAndEnabled);
+            Assert.Equal(Steak.Worlds[0].Sprites, bubble.sprite);
+            Assert.InRange(Get<Image>(PatienceOf(guest), "filling").fillAmount, 0.99f, 1);
+
+            Click(JuiceStation, JuiceStation); // the second click takes the juice off the queue
+            CookSteak();
+            Assert.Equal(3, Player.transform.position.x);
+            Assert.Equal("Idle", JuiceStation.CurrentStateName);
+            Assert.Equal(new[] { Steak }, Carried());
+            Assert.Equal("Idle", Plate.CurrentStateName);
+
+            Click(guest);
+            Run(3);
+            Assert.Empty(Carried());
+            Assert.False(bubble.isActiveAndEnabled);
+            Assert.Equal("Eat", guest.GetComponent<LevelObject>().CurrentStateName);
+
+            guest.StatePayment();
+            Run(2);
+            Assert.Equal("15", Get<TextMeshProUGUI>(MoneyUI.Instance, "textMoney").text);
+            Assert.Equal(1, Object.FindObjectsOfType<Star>().Count(star => Get<Image>(star, "startImage").sprite != null));
+            guest.StateNextClient();
+            Run(1);
+            Assert.True(guest == null);
+            Assert.Empty(EngineLoop.LoggedExceptions);
+        }
+
+        [Theory]
+        [InlineData(Level.Goal.dishes, 1)]
+        [InlineData(Level.Goal.levelWaitTime, 3)]
+        public void ADishesGoalCountsServedDishesAndAWaitGoalTheGuestsTimeLeft(Level.Goal goal, int stars)
+        {
+            Config.goal = goal;
+            Guest("Casual", 0, false, Juice);
+            BuildLevel();
+            Run(2);
+            Click(JuiceStation);
+            Run(2);
+            Click(SeatedGuest());
+            Run(2);
+            SeatedGuest().StatePayment();
+            Run(4);
+            Assert.Equal(stars, GoalIndicator.Instance.CountStar);
+            Assert.Empty(EngineLoop.LoggedExceptions);
+        }
+
+        [Fact]
+        public void ATakeAwayOrderPackedByTheCookAndCarriedToTheGuestSendsItAwaySatisfied()
+        {
+            Guest("Casual", 0, true, Steak, TakeAway);
+            BuildLevel();
+            Run(2);
+            var guest = SeatedGuest();
+            var cloud = Get<ClientCloud>(guest, "cloudClient");
+            Assert.Equal("Box_1", cloud.Cloud.sprite.name);
+            Assert.Equal(TakeAway.Worlds[0].Sprites, Get<Image>(cloud.DeliveryIndicator, "indicator").sprite);
+
+            CookSteak();
+            Click(Cook);
+            Run(8);
+            Assert.Empty(Carried());
+            Click(Object.FindObjectOfType<OrderWithYou>());
+            Run(1);
+            Assert.Equal(new[] { TakeAway }, Carried());
+
+            Click(guest);
+            Run(3);
+            Assert.Empty(Carried());
+            Assert.False(cloud.Cloud.enabled);
+            Assert.Equal("Eat", guest.GetComponent<LevelObject>().CurrentStateName);
+            Assert.Empty(EngineLoop.LoggedExceptions);
+        }
+
+        [Fact]
+        public void AnItemParkedOnTheStockShelfIsTakenBackByClickingIt()
+        {
+            BuildLevel();
+            Run(2);
+            Click(JuiceStation);
+            Run(2);
+
+            Click(Shelf);
+            Run(2);
+            Assert.Empty(Carried());
+            var item = Object.FindObjectOfType<WaitingAreaGameObject>();
+            Assert.Equal(-2, item.transform.position.x);
+            Assert.Equal(Juice.Worlds[0].Sprites, item.GetComponent<SpriteRenderer>().sprite);
+            Assert.False(Shelf.GetComponent<PolygonCollider2D>().enabled);
+
+            Click(item);
+            Run(2);
+            Assert.Equal(new[] { Juice }, Carried());
+            Assert.True(Shelf.GetComponent<PolygonCollider2D>().enabled);
+            Assert.Empty(EngineLoop.LoggedExceptions);
+        }
+
+        [Fact]
+        public void ACloudLeftFullDropsAnItemCancelsTheTasksAndCleaningTheSpillCheersEveryGuest()
+        {
+            Guest("Casual", 0, false, Steak);
+            BuildLevel();
+            Run(2);
+            Click(JuiceStation);
+            Run(1.5f);
+            Click(JuiceStation);
+            Run(1.5f);
+
+            var guest = SeatedGuest();
+            Click(JuiceStation, guest);
+            Run(2);
+            Assert.Empty(TaskManager.Instance.GetTaskList());
+            Assert.Empty(ContextMenu.Instance.LevelObjectsQueue);
+            Assert.InRange(Player.transform.position.x, 5, 7);
+            Assert.Equal("ExpectationDishes", guest.GetComponent<LevelObject>().CurrentStateName);
+            Assert.Equal(new[] { Juice, Juice }, Carried());
+            var spill = Object.FindObjectOfType<Drop>();
+            var spillPoint = PlayerController.Instance.TempPoint;
+            Assert.Equal(spillPoint.transform.position, spill.transform.position);
+            Assert.False(spillPoint.gameObject.activeSelf);
+
+            var patience = PatienceOf(guest);
+            var patienceLeft = patience.LeftTime;
+            Click(spill);
+            Run(2);
+            Assert.Equal("AddResource", spill.GetComponent<LevelObject>().CurrentStateName);
+            Assert.InRange(patience.LeftTime - patienceLeft, 390, 400);
+            Assert.Equal("Idle", Player.CurrentStateName);
+            Assert.True(spillPoint.gameObject.activeSelf);
+            Assert.Empty(EngineLoop.LoggedExceptions);
+        }
+
+        [Fact]
+        public void TheTrashBoxTakesBurntItemsAndWithNoneEmptiesTheWholeCloud()
+        {
+            BuildLevel();
+            var grill = Station("Grill", 0, NewResource<Resource>("Burnt_Steak", 4));
+            Run(2);
+            Click(JuiceStation);
+            Run(1.5f);
+            Click(grill);
+            Run(2);
+            Assert.Equal(2, Carried().Count);
+
+            Click(Trash);
+            Run(4);
+            Assert.Equal(new[] { Juice }, Carried());
+            Assert.Equal("Idle", Trash.CurrentStateName);
+
+            Click(Trash);
+            Run(1);
+            Assert.Empty(Carried());
+            Assert.False(Get<Image>(ResourceManager.Instance, "cloud").enabled);
+            Assert.Empty(EngineLoop.LoggedExceptions);
+        }
+    }
+}
