@@ -27,15 +27,6 @@ namespace Game.Tests
         {
             Spawn<EventManager>();
             EngineLoop.RegisterScene(MapScene, BuildMap);
-            // Keys picked in the inspector come with the scene data, which the tests build.
-            LocalizationManager.GetStringInEditor("");
-            var strings = (Dictionary<string, string>)typeof(LocalizationManager).GetField("_strings", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            strings["brief_level"] = "Level %tempNumber%";
-            strings["brief_money"] = "Earn the money";
-            for (var line = 1; line <= 3; line++)
-            {
-                strings["comic_line_" + line] = "Line " + line;
-            }
         }
 
         public void Dispose() => Assert.Empty(EngineLoop.LoggedExceptions);
