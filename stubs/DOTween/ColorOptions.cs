@@ -2,10 +2,9 @@
 namespace DG.Tweening.Plugins.Options
 {
     /// <summary>
-    /// Options of a colour tween.
+    /// Names a colour tween in TweenerCore's type; this replacement has no options to set.
     /// </summary>
     public struct ColorOptions
     {
-        public bool alphaOnly;
     }
 }

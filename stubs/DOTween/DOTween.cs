@@ -1,9 +1,8 @@
 // Small replacement for DOTween's DOTween class (not DOTween): makes tweens and plays them on the
-// engine's scaled time.
+// engine's unscaled time.
 using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening.Core;
-using DG.Tweening.Plugins;
 using DG.Tweening.Plugins.Options;
 using UnityEngine;
 
@@ -33,7 +32,12 @@ namespace DG.Tweening
 
         public static TweenerCore<Vector3, Vector3, VectorOptions> To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
         {
-            return Add(new TweenerCore<Vector3, Vector3, VectorOptions>(getter, setter, endValue, duration, Vector3Plugin.Instance));
+            return Add(new TweenerCore<Vector3, Vector3, VectorOptions>(duration, isRelative =>
+            {
+                var start = getter();
+                var change = isRelative ? endValue : endValue - start;
+                return fraction => setter(start + change * fraction);
+            }));
         }
 
         /// <summary>

@@ -1,6 +1,5 @@
 // Small replacement for DOTween's UI module (not DOTween).
 using DG.Tweening.Core;
-using DG.Tweening.Plugins;
 using DG.Tweening.Plugins.Options;
 using UnityEngine;
 using UnityEngine.UI;
@@ -14,7 +13,7 @@ namespace DG.Tweening
     {
         public static TweenerCore<Color, Color, ColorOptions> DOColor(this Image target, Color endValue, float duration)
         {
-            return Color(target, endValue, duration, false);
+            return ColorTween(target, endValue, duration, false);
         }
 
         /// <summary>
@@ -22,14 +21,22 @@ namespace DG.Tweening
         /// </summary>
         public static TweenerCore<Color, Color, ColorOptions> DOFade(this Image target, float endValue, float duration)
         {
-            return Color(target, new UnityEngine.Color(0, 0, 0, endValue), duration, true);
+            return ColorTween(target, new Color(0, 0, 0, endValue), duration, true);
         }
 
-        private static TweenerCore<Color, Color, ColorOptions> Color(Image target, Color endValue, float duration, bool alphaOnly)
+        private static TweenerCore<Color, Color, ColorOptions> ColorTween(Image target, Color endValue, float duration, bool alphaOnly)
         {
-            var tween = new TweenerCore<Color, Color, ColorOptions>(() => target.color, x => target.color = x, endValue, duration, ColorPlugin.Instance);
+            var tween = new TweenerCore<Color, Color, ColorOptions>(duration, isRelative =>
+            {
+                var start = target.color;
+                var end = isRelative ? new Color(start.r + endValue.r, start.g + endValue.g, start.b + endValue.b, start.a + endValue.a) : endValue;
+                return fraction =>
+                {
+                    var value = Color.Lerp(start, end, fraction);
+                    target.color = alphaOnly ? new Color(target.color.r, target.color.g, target.color.b, value.a) : value;
+                };
+            });
             tween.Target = target;
-            tween.PlugOptions.alphaOnly = alphaOnly;
             return DOTween.Add(tween);
         }
     }

@@ -6,8 +6,6 @@ namespace DG.Tweening
     /// </summary>
     public enum LogBehaviour
     {
-        Default,
-        Verbose,
         ErrorsOnly
     }
 }

@@ -2,10 +2,9 @@
 namespace DG.Tweening.Plugins.Options
 {
     /// <summary>
-    /// Options of a rotation tween.
+    /// Names a rotation tween in TweenerCore's type; this replacement has no options to set.
     /// </summary>
     public struct QuaternionOptions
     {
-        public RotateMode rotateMode;
     }
 }

@@ -65,7 +65,7 @@ namespace DG.Tweening
         /// Forwards, moves the entries met in timeline order and calls the callbacks passed;
         /// backwards, the same in reverse order.
         /// </summary>
-        internal override void Sweep(float from, float to, int loop, bool withCallbacks)
+        internal override void Sweep(float from, float to, bool withCallbacks)
         {
             var forward = to >= from;
             var low = forward ? from : to;

@@ -1,64 +1,90 @@
 // Small replacement for DOTween's ShortcutExtensions (not DOTween).
+using System;
 using DG.Tweening.Core;
-using DG.Tweening.Plugins;
 using DG.Tweening.Plugins.Options;
 using UnityEngine;
 
 namespace DG.Tweening
 {
     /// <summary>
-    /// Tweens of a Transform's position, rotation and scale.
+    /// Tweens of a Transform's position, rotation and scale. The one-axis tweens write that axis only.
     /// </summary>
     public static class ShortcutExtensions
     {
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
         {
-            return Position(target, endValue, duration, AxisConstraint.None, snapping);
+            return Move(target, endValue, duration, snapping, (position, value) => value);
         }
 
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOMoveX(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            return Position(target, new Vector3(endValue, 0, 0), duration, AxisConstraint.X, snapping);
+            return Move(target, new Vector3(endValue, 0, 0), duration, snapping, (position, value) => new Vector3(value.x, position.y, position.z));
         }
 
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            return Position(target, new Vector3(0, endValue, 0), duration, AxisConstraint.Y, snapping);
+            return Move(target, new Vector3(0, endValue, 0), duration, snapping, (position, value) => new Vector3(position.x, value.y, position.z));
         }
 
+        /// <summary>
+        /// Turns through the Euler angles, each the short way (at most 180 degrees), as RotateMode.Fast
+        /// does; a relative rotation turns by its full amount.
+        /// </summary>
         public static TweenerCore<Quaternion, Vector3, QuaternionOptions> DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
-            var tween = new TweenerCore<Quaternion, Vector3, QuaternionOptions>(() => target.rotation, x => target.rotation = x, endValue, duration, QuaternionPlugin.Instance);
+            var tween = new TweenerCore<Quaternion, Vector3, QuaternionOptions>(duration, isRelative =>
+            {
+                var start = target.rotation.eulerAngles;
+                var change = isRelative ? endValue : new Vector3(Shortest(endValue.x - start.x), Shortest(endValue.y - start.y), Shortest(endValue.z - start.z));
+                return fraction => target.rotation = Quaternion.Euler(start + change * fraction);
+            });
             tween.Target = target;
-            tween.PlugOptions.rotateMode = mode;
             return DOTween.Add(tween);
         }
 
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOScale(this Transform target, float endValue, float duration)
         {
-            return Scale(target, new Vector3(endValue, endValue, endValue), duration, AxisConstraint.None);
+            return TransformTween(target, () => target.localScale, value => target.localScale = value, new Vector3(endValue, endValue, endValue), duration);
         }
 
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOScaleY(this Transform target, float endValue, float duration)
         {
-            return Scale(target, new Vector3(0, endValue, 0), duration, AxisConstraint.Y);
+            return TransformTween(target, () => target.localScale, value => target.localScale = new Vector3(target.localScale.x, value.y, target.localScale.z), new Vector3(0, endValue, 0), duration);
         }
 
-        private static TweenerCore<Vector3, Vector3, VectorOptions> Position(Transform target, Vector3 endValue, float duration, AxisConstraint axisConstraint, bool snapping)
+        /// <summary>
+        /// Tweens the position; the tweened value, rounded to whole units when snapping, goes into
+        /// the current position through merge.
+        /// </summary>
+        private static TweenerCore<Vector3, Vector3, VectorOptions> Move(Transform target, Vector3 endValue, float duration, bool snapping, Func<Vector3, Vector3, Vector3> merge)
         {
-            var tween = DOTween.To(() => target.position, x => target.position = x, endValue, duration);
+            return TransformTween(target, () => target.position, value =>
+            {
+                if (snapping)
+                {
+                    value = new Vector3((float)Math.Round(value.x), (float)Math.Round(value.y), (float)Math.Round(value.z));
+                }
+
+                target.position = merge(target.position, value);
+            }, endValue, duration);
+        }
+
+        private static TweenerCore<Vector3, Vector3, VectorOptions> TransformTween(Transform target, DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
+        {
+            var tween = DOTween.To(getter, setter, endValue, duration);
             tween.Target = target;
-            tween.PlugOptions.axisConstraint = axisConstraint;
-            tween.PlugOptions.snapping = snapping;
             return tween;
         }
 
-        private static TweenerCore<Vector3, Vector3, VectorOptions> Scale(Transform target, Vector3 endValue, float duration, AxisConstraint axisConstraint)
+        private static float Shortest(float angle)
         {
-            var tween = DOTween.To(() => target.localScale, x => target.localScale = x, endValue, duration);
-            tween.Target = target;
-            tween.PlugOptions.axisConstraint = axisConstraint;
-            return tween;
+            angle %= 360f;
+            if (angle > 180f)
+            {
+                return angle - 360f;
+            }
+
+            return angle < -180f ? angle + 360f : angle;
         }
     }
 }

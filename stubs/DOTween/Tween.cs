@@ -11,7 +11,6 @@ namespace DG.Tweening
         internal object Target;
         internal float LoopDuration;
         internal int Loops = 1;
-        internal LoopType LoopType;
         internal bool IsRelative;
         internal float Position;
         internal bool Started;
@@ -29,8 +28,8 @@ namespace DG.Tweening
         internal virtual bool TargetDestroyed => Target is UnityEngine.Object engineObject && engineObject == null;
 
         /// <summary>
-        /// Moves the tween to a time over all its loops, passing each loop in turn: a Restart loop
-        /// rewinds before it plays, a Yoyo loop of odd index plays backwards.
+        /// Moves the tween to a time over all its loops, passing each loop in turn; a loop of odd
+        /// index plays backwards (Yoyo).
         /// </summary>
         internal void Goto(float to, bool withCallbacks)
         {
@@ -48,19 +47,9 @@ namespace DG.Tweening
             var toLoop = LoopOf(to);
             for (var loop = fromLoop; loop <= toLoop; loop++)
             {
-                var start = loop == fromLoop && !first ? from - loop * LoopDuration : 0f;
+                var start = loop != fromLoop ? 0f : first ? -1f : from - loop * LoopDuration;
                 var end = loop == toLoop ? to - loop * LoopDuration : LoopDuration;
-                if (loop == fromLoop ? first : LoopType != LoopType.Yoyo)
-                {
-                    if (loop != fromLoop)
-                    {
-                        Sweep(LoopDuration, 0f, loop - 1, false);
-                    }
-
-                    start = -1f;
-                }
-
-                Sweep(Mirror(loop, start), Mirror(loop, end), loop, withCallbacks);
+                Sweep(Mirror(loop, start), Mirror(loop, end), withCallbacks);
             }
         }
 
@@ -72,7 +61,7 @@ namespace DG.Tweening
         /// <summary>
         /// Plays one loop's time from one point to another (a point before 0 means "not yet begun").
         /// </summary>
-        internal abstract void Sweep(float from, float to, int loop, bool withCallbacks);
+        internal abstract void Sweep(float from, float to, bool withCallbacks);
 
         private int LoopOf(float position)
         {
@@ -87,7 +76,7 @@ namespace DG.Tweening
 
         private float Mirror(int loop, float time)
         {
-            return LoopType == LoopType.Yoyo && loop % 2 == 1 ? LoopDuration - time : time;
+            return loop % 2 == 1 ? LoopDuration - time : time;
         }
     }
 }

@@ -40,12 +40,11 @@ namespace DG.Tweening
         }
 
         /// <summary>
-        /// Plays the tween loops times (-1: forever).
+        /// Plays the tween loops times (-1: forever), every second loop backwards (Yoyo, the one loop type).
         /// </summary>
         public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
         {
             t.Loops = loops;
-            t.LoopType = loopType;
             return t;
         }
 

@@ -1,47 +1,34 @@
 // Small replacement for DOTween's TweenerCore (not DOTween).
-using DG.Tweening.Plugins;
+using System;
 
 namespace DG.Tweening.Core
 {
     /// <summary>
-    /// A tween that reads a T1 through its getter, tweens it as a T2 and writes it back through its setter.
+    /// A tween of one value (a T1 tweened as a T2), eased linearly. When it first plays, its start
+    /// function reads the value and returns what writes the value at a fraction of the way.
     /// </summary>
-    public class TweenerCore<T1, T2, TPlugOptions> : Tweener where TPlugOptions : struct
+    public class TweenerCore<T1, T2, TPlugOptions> : Tween
     {
-        internal T2 StartValue;
-        internal T2 EndValue;
-        internal T2 ChangeValue;
-        internal TPlugOptions PlugOptions;
-        internal DOGetter<T1> Getter;
-        internal DOSetter<T1> Setter;
-        internal TweenPlugin<T1, T2, TPlugOptions> Plugin;
-
-        internal TweenerCore(DOGetter<T1> getter, DOSetter<T1> setter, T2 endValue, float duration, TweenPlugin<T1, T2, TPlugOptions> plugin)
-        {
-            Getter = getter;
-            Setter = setter;
-            EndValue = endValue;
-            LoopDuration = duration;
-            Plugin = plugin;
-        }
+        private readonly Func<bool, Action<float>> _start;
+        private Action<float> _apply;
 
         /// <summary>
-        /// Takes the start value from the getter, as DOTween does when the tween first plays.
+        /// The start function is given whether the end value is relative to the start value.
         /// </summary>
-        internal override void Startup()
+        internal TweenerCore(float duration, Func<bool, Action<float>> start)
         {
-            StartValue = Plugin.ConvertToStartValue(this, Getter());
-            if (IsRelative)
-            {
-                Plugin.SetRelativeEndValue(this);
-            }
-
-            Plugin.SetChangeValue(this);
+            LoopDuration = duration;
+            _start = start;
         }
 
-        internal override void Apply(float fraction)
+        internal override void Startup()
         {
-            Plugin.EvaluateAndApply(this, fraction);
+            _apply = _start(IsRelative);
+        }
+
+        internal override void Sweep(float from, float to, bool withCallbacks)
+        {
+            _apply(LoopDuration > 0f ? to / LoopDuration : 1f);
         }
     }
 }

@@ -2,11 +2,9 @@
 namespace DG.Tweening.Plugins.Options
 {
     /// <summary>
-    /// Options of a vector tween.
+    /// Names a vector tween in TweenerCore's type; this replacement has no options to set.
     /// </summary>
     public struct VectorOptions
     {
-        public AxisConstraint axisConstraint;
-        public bool snapping;
     }
 }

@@ -39,10 +39,10 @@ namespace Belmera.Game.Level
 
         private void OnTriggerHandlerEvent(TriggerHandlerEvent triggerHandlerEvent)
         {
-            if (triggerHandlerEvent.Target != _triggerHandler)
-                return;
-
-            DispatchCompleted();
+            if (triggerHandlerEvent.Target == _triggerHandler)
+            {
+                DispatchCompleted();
+            }
         }
 
         private void DispatchCompleted()

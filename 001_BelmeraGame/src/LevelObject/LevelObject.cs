@@ -43,7 +43,7 @@ namespace Belmera.Game.LevelObject
             {
                 _currentStateName = value;
 
-                foreach (var component in GetComponentsInChildren<BaseComponent>(true))
+                foreach (var component in GetComponentsInChildren<StatedComponent>(true))
                 {
                     if (IsOwnComponent(component))
                     {

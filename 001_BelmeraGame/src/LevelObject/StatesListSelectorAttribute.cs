@@ -10,9 +10,6 @@ namespace Belmera.Game.LevelObject
     {
         public StatesListSelectorAttribute(string gameObjectFieldName)
         {
-            GameObjectFieldName = gameObjectFieldName;
         }
-
-        public string GameObjectFieldName { get; }
     }
 }

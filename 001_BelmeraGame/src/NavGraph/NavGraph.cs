@@ -45,24 +45,23 @@ namespace Belmera.Game.NavGraph
 
         /// <summary>
         /// Puts into the empty list path the points from the one nearest to from up to the one nearest
-        /// to to, and returns the path's length; float.MaxValue, with path left empty, when there is
-        /// none.
+        /// to to; path stays empty when there is none.
         /// </summary>
-        public float GetPath(Vector3 from, Vector3 to, List<NavGraphPoint> path)
+        public void GetPath(Vector3 from, Vector3 to, List<NavGraphPoint> path)
         {
             var links = GetLinks();
             var start = GetNearestPoint(links.Keys, from);
             var end = GetNearestPoint(links.Keys, to);
             if (start == null)
             {
-                return float.MaxValue;
+                return;
             }
 
             var previous = new Dictionary<NavGraphPoint, NavGraphPoint>();
             var distances = GetDistances(links, start, previous);
             if (!distances.ContainsKey(end))
             {
-                return float.MaxValue;
+                return;
             }
 
             for (var point = end; point != start; point = previous[point])
@@ -70,8 +69,6 @@ namespace Belmera.Game.NavGraph
                 path.Insert(0, point);
             }
             path.Insert(0, start);
-
-            return distances[end];
         }
 
         public IEnumerable<NavGraphEdge> GetEdges(NavGraphPoint point)

@@ -34,9 +34,6 @@ namespace Belmera.Game.TaskManagement
         /// The task is being taken out unfinished.
         /// </summary>
         Removing,
-        /// <summary>
-        /// The task was cancelled.
-        /// </summary>
         CancelTask,
         /// <summary>
         /// The worker is free again: its task is complete or was cancelled.

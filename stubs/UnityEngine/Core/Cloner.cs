@@ -46,8 +46,7 @@ namespace UnityEngine
         {
             var clone = new GameObject(original.name, false)
             {
-                tag = original.tag,
-                layer = original.layer
+                tag = original.tag
             };
             if (!original.activeSelf)
             {
@@ -60,7 +59,7 @@ namespace UnityEngine
             clone.transform.localScale = original.transform.localScale;
             clone.transform.localRotation = original.transform.localRotation;
             ((RectTransform)clone.transform).sizeDelta = ((RectTransform)original.transform).sizeDelta;
-            foreach (var component in original.Components.Skip(1).Where(c => !c.Destroyed))
+            foreach (var component in original.Components.Skip(1).Where(source => !source.Destroyed))
             {
                 var copy = (Component)Activator.CreateInstance(component.GetType(), true);
                 clone.AttachClonedComponent(copy);

@@ -1,6 +1,4 @@
 // Headless stand-in for UnityEngine.Component and Behaviour (not Unity).
-using System;
-
 namespace UnityEngine
 {
     /// <summary>
@@ -34,25 +32,29 @@ namespace UnityEngine
             set => _gameObject.tag = value;
         }
 
-        public bool CompareTag(string tag) => _gameObject.CompareTag(tag);
-
         public T GetComponent<T>() => _gameObject.GetComponent<T>();
-
-        public Component GetComponent(Type type) => _gameObject.GetComponent(type);
 
         public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
 
         public T GetComponentInChildren<T>() => _gameObject.GetComponentInChildren<T>();
 
-        public T GetComponentInChildren<T>(bool includeInactive) => _gameObject.GetComponentInChildren<T>(includeInactive);
-
-        public T[] GetComponentsInChildren<T>() => _gameObject.GetComponentsInChildren<T>();
+        public T[] GetComponentsInChildren<T>() => _gameObject.GetComponentsInChildren<T>(false);
 
         public T[] GetComponentsInChildren<T>(bool includeInactive) => _gameObject.GetComponentsInChildren<T>(includeInactive);
 
-        public T GetComponentInParent<T>() => _gameObject.GetComponentInParent<T>();
+        public T GetComponentInParent<T>()
+        {
+            for (var node = transform; node != null; node = node.parent)
+            {
+                var found = node.gameObject.GetComponent<T>();
+                if (found != null)
+                {
+                    return found;
+                }
+            }
 
-        public void SendMessage(string methodName) => _gameObject.SendMessage(methodName);
+            return default;
+        }
     }
 
     /// <summary>

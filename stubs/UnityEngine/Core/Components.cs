@@ -27,8 +27,7 @@ namespace UnityEngine
 
     public enum TextureFormat
     {
-        ARGB32 = 5,
-        RGBA32 = 4
+        ARGB32 = 5
     }
 
     public class Texture2D : Texture
@@ -105,18 +104,13 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        [SerializeField] private Texture2D _texture;
         [SerializeField] private Rect _rect;
-
-        public Texture2D texture => _texture;
 
         public Rect rect => _rect;
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { _texture = texture, _rect = rect, name = texture != null ? texture.name : "" };
+            return new Sprite { _rect = rect, name = texture != null ? texture.name : "" };
         }
     }
 
@@ -125,10 +119,6 @@ namespace UnityEngine
         private readonly Dictionary<int, float> _floats = new Dictionary<int, float>();
 
         public void SetFloat(int nameID, float value) => _floats[nameID] = value;
-
-        public void SetFloat(string name, float value) => SetFloat(Shader.PropertyToID(name), value);
-
-        public float GetFloat(int nameID) => _floats.TryGetValue(nameID, out var value) ? value : 0f;
     }
 
     public class Shader : Object
@@ -171,18 +161,11 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         [SerializeField] private Sprite _sprite;
-        [SerializeField] private Color _color = Color.white;
 
         public Sprite sprite
         {
             get => _sprite;
             set => _sprite = value;
-        }
-
-        public Color color
-        {
-            get => _color;
-            set => _color = value;
         }
     }
 
@@ -193,15 +176,13 @@ namespace UnityEngine
     {
         [SerializeField] private float _orthographicSize = 5f;
 
-        public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled);
+        public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(camera => camera.enabled);
 
         public float orthographicSize
         {
             get => _orthographicSize;
             set => _orthographicSize = value;
         }
-
-        public bool orthographic { get; set; } = true;
 
         private float HalfWidth => _orthographicSize * Screen.width / Screen.height;
 
@@ -250,19 +231,9 @@ namespace UnityEngine
 
         public void SetTrigger(string name) => _triggers.Add(StringToHash(name));
 
-        public void ResetTrigger(string name) => _triggers.Remove(StringToHash(name));
-
         public void SetBool(string name, bool value) => _bools[StringToHash(name)] = value;
 
-        public bool GetBool(string name) => _bools.TryGetValue(StringToHash(name), out var value) && value;
-
         public void SetFloat(int id, float value) => _floats[id] = value;
-
-        public void SetFloat(string name, float value) => SetFloat(StringToHash(name), value);
-
-        public float GetFloat(int id) => _floats.TryGetValue(id, out var value) ? value : 0f;
-
-        public float GetFloat(string name) => GetFloat(StringToHash(name));
     }
 
     public class AudioClip : Object
@@ -296,21 +267,17 @@ namespace UnityEngine
         }
 
         public void Stop() => _playing = false;
-
-        public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-        }
     }
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
+        public void Play()
+        {
+        }
 
-        public void Play() => isPlaying = true;
-
-        public void Stop() => isPlaying = false;
+        public void Stop()
+        {
+        }
     }
 
     [Serializable]
@@ -318,15 +285,7 @@ namespace UnityEngine
     {
     }
 
-    public class Collider2D : Behaviour
-    {
-    }
-
-    public class PolygonCollider2D : Collider2D
-    {
-    }
-
-    public class BoxCollider2D : Collider2D
+    public class PolygonCollider2D : Behaviour
     {
     }
 
@@ -340,29 +299,21 @@ namespace UnityEngine
     /// <summary>
     /// Loads a file:// URL at once.
     /// </summary>
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         public WWW(string url)
         {
-            this.url = url;
             try
             {
                 bytes = File.ReadAllBytes(new Uri(url).LocalPath);
             }
-            catch (Exception exception)
+            catch (Exception)
             {
-                error = exception.Message;
                 bytes = new byte[0];
             }
         }
 
-        public string url { get; }
-
         public byte[] bytes { get; }
-
-        public string error { get; }
-
-        public bool isDone => true;
 
         public override bool keepWaiting => false;
 
@@ -377,10 +328,6 @@ namespace UnityEngine
         }
 
         public void LoadImageIntoTexture(Texture2D texture) => texture.LoadImage(bytes);
-
-        public void Dispose()
-        {
-        }
     }
 }
 
@@ -388,7 +335,5 @@ namespace UnityEngine.Rendering
 {
     public class SortingGroup : Behaviour
     {
-        public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; }
     }
 }

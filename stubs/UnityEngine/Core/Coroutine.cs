@@ -5,16 +5,9 @@ using System.Collections;
 namespace UnityEngine
 {
     /// <summary>
-    /// Base of the objects a coroutine can yield.
-    /// </summary>
-    public class YieldInstruction
-    {
-    }
-
-    /// <summary>
     /// A running coroutine; yielding it waits until it ends.
     /// </summary>
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
@@ -31,7 +24,7 @@ namespace UnityEngine
         internal bool Finished { get; set; }
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float Seconds;
 
@@ -42,33 +35,21 @@ namespace UnityEngine
     {
         private readonly float _until;
 
-        public WaitForSecondsRealtime(float time) => _until = Time.realtimeSinceStartup + time;
+        public WaitForSecondsRealtime(float time) => _until = Time.unscaledTime + time;
 
-        public override bool keepWaiting => Time.realtimeSinceStartup < _until;
+        public override bool keepWaiting => Time.unscaledTime < _until;
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction
+    public sealed class WaitForEndOfFrame
     {
     }
 
     /// <summary>
     /// A yield that waits while keepWaiting is true.
     /// </summary>
-    public abstract class CustomYieldInstruction : IEnumerator
+    public abstract class CustomYieldInstruction
     {
         public abstract bool keepWaiting { get; }
-
-        public object Current => null;
-
-        public bool MoveNext() => keepWaiting;
-
-        public void Reset()
-        {
-        }
     }
 
     public sealed class WaitUntil : CustomYieldInstruction
@@ -92,21 +73,16 @@ namespace UnityEngine
     /// <summary>
     /// A scene load in progress.
     /// </summary>
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         public float progress { get; internal set; }
 
         public bool isDone { get; internal set; }
 
-        public bool allowSceneActivation { get; set; } = true;
-
-        public event Action<AsyncOperation> completed;
-
         internal void Complete()
         {
             progress = 1f;
             isDone = true;
-            completed?.Invoke(this);
         }
     }
 }

@@ -11,12 +11,17 @@ using UnityEngine.SceneManagement;
 namespace UnityEngine
 {
     /// <summary>
-    /// Runs frames: pending Start calls, Update, coroutines, LateUpdate, end-of-frame destruction, and
-    /// scene loads. Messages are found by name on each behaviour, private ones too.
+    /// Runs frames: pending Start calls, Update, coroutines, end-of-frame destruction, and scene
+    /// loads. Messages are found by name on each behaviour, private ones too.
     /// </summary>
     public static class EngineLoop
     {
         internal const string PersistentSceneName = "DontDestroyOnLoad";
+
+        /// <summary>
+        /// Simulated seconds per frame.
+        /// </summary>
+        private const float FrameTime = 1f / 30f;
 
         private static readonly List<GameObject> Objects = new List<GameObject>();
         private static readonly List<MonoBehaviour> PendingStart = new List<MonoBehaviour>();
@@ -30,11 +35,6 @@ namespace UnityEngine
         private static string _pendingScene;
         private static AsyncOperation _pendingOperation;
         private static int _pendingStage;
-
-        /// <summary>
-        /// Simulated seconds per frame.
-        /// </summary>
-        public static float FrameTime { get; set; } = 1f / 30f;
 
         /// <summary>
         /// Set by Application.Quit; Run stops at it.
@@ -72,7 +72,7 @@ namespace UnityEngine
         /// </summary>
         public static void RunInitializeOnLoadMethods(params Assembly[] assemblies)
         {
-            foreach (var type in assemblies.SelectMany(a => a.GetTypes()))
+            foreach (var type in assemblies.SelectMany(assembly => assembly.GetTypes()))
             {
                 foreach (var method in type.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
@@ -123,11 +123,6 @@ namespace UnityEngine
             }
 
             ResumeCoroutines(false);
-            foreach (var behaviour in RunningBehaviours())
-            {
-                Invoke(behaviour, "LateUpdate", null);
-            }
-
             ResumeCoroutines(true);
             var destroying = PendingDestroy.ToList();
             PendingDestroy.Clear();
@@ -147,7 +142,7 @@ namespace UnityEngine
         /// </summary>
         public static void Reset(string sceneName = "Scene")
         {
-            foreach (var gameObject in Objects.Where(g => g.transform.parent == null && !g.IsPrefab && g.SceneName != PersistentSceneName).ToList())
+            foreach (var gameObject in Objects.Where(root => root.transform.parent == null && !root.IsPrefab && root.SceneName != PersistentSceneName).ToList())
             {
                 DestroyNow(gameObject);
             }
@@ -207,7 +202,7 @@ namespace UnityEngine
 
         private static bool SendMouse(GameObject gameObject, params string[] messages)
         {
-            var collider = gameObject.GetComponent<Collider2D>();
+            var collider = gameObject.GetComponent<PolygonCollider2D>();
             if (!gameObject.activeInHierarchy || collider == null || !collider.enabled)
             {
                 return false;
@@ -229,7 +224,7 @@ namespace UnityEngine
 
         internal static void Register(GameObject gameObject) => Objects.Add(gameObject);
 
-        internal static List<GameObject> SceneObjects() => Objects.Where(g => !g.Destroyed && !g.IsPrefabObject).ToList();
+        internal static List<GameObject> SceneObjects() => Objects.Where(gameObject => !gameObject.Destroyed && !gameObject.IsPrefabObject).ToList();
 
         private static List<MonoBehaviour> RunningBehaviours()
         {
@@ -238,7 +233,7 @@ namespace UnityEngine
             {
                 if (gameObject.activeInHierarchy)
                 {
-                    result.AddRange(gameObject.Components.OfType<MonoBehaviour>().Where(b => b.enabled && b.Started && !b.Destroyed));
+                    result.AddRange(gameObject.Components.OfType<MonoBehaviour>().Where(behaviour => behaviour.enabled && behaviour.Started && !behaviour.Destroyed));
                 }
             }
 
@@ -304,7 +299,7 @@ namespace UnityEngine
                 Invoke(behaviour, "OnDisable", null);
                 if (!behaviour.gameObject.activeInHierarchy)
                 {
-                    StopCoroutines(behaviour, null);
+                    StopCoroutines(behaviour);
                 }
             }
         }
@@ -316,12 +311,6 @@ namespace UnityEngine
         internal static void Invoke(MonoBehaviour behaviour, string name, object argument)
         {
             var method = FindMethod(behaviour.GetType(), name, argument == null ? 0 : 1);
-            if (method == null && argument != null)
-            {
-                method = FindMethod(behaviour.GetType(), name, 0);
-                argument = null;
-            }
-
             if (method == null)
             {
                 return;
@@ -349,7 +338,7 @@ namespace UnityEngine
             for (var current = type; current != null && current != typeof(MonoBehaviour) && found == null; current = current.BaseType)
             {
                 found = current.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == parameterCount && !m.IsGenericMethodDefinition);
+                    .FirstOrDefault(method => method.Name == name && method.GetParameters().Length == parameterCount && !method.IsGenericMethodDefinition);
             }
 
             Methods[key] = found;
@@ -366,9 +355,9 @@ namespace UnityEngine
             return coroutine;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
-            foreach (var coroutine in Coroutines.Where(c => c.Owner == (object)owner && (routine == null || c.Routine == routine)).ToList())
+            foreach (var coroutine in Coroutines.Where(candidate => candidate.Owner == (object)owner).ToList())
             {
                 Finish(coroutine);
             }
@@ -403,7 +392,7 @@ namespace UnityEngine
             {
                 coroutine.ResumeTime = Time.time + wait.Seconds;
             }
-            else if (yielded is IEnumerator nested && !(yielded is CustomYieldInstruction))
+            else if (yielded is IEnumerator nested)
             {
                 coroutine.Waiting = StartCoroutine(coroutine.Owner, nested);
             }
@@ -500,14 +489,14 @@ namespace UnityEngine
         {
             var nodes = new List<GameObject>();
             CollectHierarchy(gameObject, nodes);
-            var behaviours = nodes.SelectMany(n => n.Components.OfType<MonoBehaviour>()).Where(b => !b.Destroyed).ToList();
-            foreach (var behaviour in behaviours.Where(b => b.EnabledCalled))
+            var behaviours = nodes.SelectMany(node => node.Components.OfType<MonoBehaviour>()).Where(behaviour => !behaviour.Destroyed).ToList();
+            foreach (var behaviour in behaviours.Where(candidate => candidate.EnabledCalled))
             {
                 behaviour.EnabledCalled = false;
                 Invoke(behaviour, "OnDisable", null);
             }
 
-            foreach (var behaviour in behaviours.Where(b => b.Awoken))
+            foreach (var behaviour in behaviours.Where(candidate => candidate.Awoken))
             {
                 Invoke(behaviour, "OnDestroy", null);
             }
@@ -518,7 +507,7 @@ namespace UnityEngine
                 {
                     if (component is MonoBehaviour behaviour)
                     {
-                        StopCoroutines(behaviour, null);
+                        StopCoroutines(behaviour);
                     }
 
                     component.Destroyed = true;
@@ -555,7 +544,7 @@ namespace UnityEngine
                     Invoke(behaviour, "OnDestroy", null);
                 }
 
-                StopCoroutines(behaviour, null);
+                StopCoroutines(behaviour);
             }
 
             component.Destroyed = true;
@@ -588,7 +577,7 @@ namespace UnityEngine
             var operation = _pendingOperation;
             _pendingScene = null;
             _pendingOperation = null;
-            foreach (var gameObject in Objects.Where(g => g.transform.parent == null && !g.IsPrefab && g.SceneName != PersistentSceneName).ToList())
+            foreach (var gameObject in Objects.Where(root => root.transform.parent == null && !root.IsPrefab && root.SceneName != PersistentSceneName).ToList())
             {
                 DestroyNow(gameObject);
             }

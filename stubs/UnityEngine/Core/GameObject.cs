@@ -17,20 +17,8 @@ namespace UnityEngine
         internal bool IsPrefab { get; set; }
         internal string SceneName { get; set; }
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, true)
         {
-        }
-
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (var type in components)
-            {
-                AddComponent(type);
-            }
         }
 
         internal GameObject(string name, bool register)
@@ -52,17 +40,11 @@ namespace UnityEngine
 
         public string tag { get; set; } = "Untagged";
 
-        public int layer { get; set; }
-
         public bool activeSelf => _activeSelf;
 
         public bool activeInHierarchy => _activeSelf && !Destroyed && !IsPrefabObject && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
-        public Scene scene => new Scene(transform.root.gameObject.SceneName);
-
         internal bool IsPrefabObject => transform.root.gameObject.IsPrefab;
-
-        public bool CompareTag(string tag) => this.tag == tag;
 
         public void SetActive(bool value)
         {
@@ -94,17 +76,11 @@ namespace UnityEngine
 
         internal void RemoveComponent(Component component) => Components.Remove(component);
 
-        public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
+        public T GetComponent<T>() => GetComponents<T>().FirstOrDefault();
 
-        public Component GetComponent(Type type) => Components.FirstOrDefault(c => !c.Destroyed && type.IsInstanceOfType(c));
+        public T[] GetComponents<T>() => Components.Where(component => !component.Destroyed && component is T).Cast<T>().ToArray();
 
-        public T[] GetComponents<T>() => Components.Where(c => !c.Destroyed && c is T).Cast<T>().ToArray();
-
-        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-
-        public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-
-        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
+        public T GetComponentInChildren<T>() => GetComponentsInChildren<T>(false).FirstOrDefault();
 
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
@@ -128,35 +104,9 @@ namespace UnityEngine
             }
         }
 
-        public T GetComponentInParent<T>()
-        {
-            for (var node = transform; node != null; node = node.parent)
-            {
-                var found = node.gameObject.GetComponent<T>();
-                if (found != null)
-                {
-                    return found;
-                }
-            }
+        public static GameObject Find(string name) => EngineLoop.SceneObjects().FirstOrDefault(gameObject => gameObject.activeInHierarchy && gameObject.name == name);
 
-            return default;
-        }
-
-        public void SendMessage(string methodName) => SendMessage(methodName, null);
-
-        public void SendMessage(string methodName, object value)
-        {
-            foreach (var behaviour in GetComponents<MonoBehaviour>())
-            {
-                EngineLoop.Invoke(behaviour, methodName, value);
-            }
-        }
-
-        public static GameObject Find(string name) => EngineLoop.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
-
-        public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-
-        public static GameObject[] FindGameObjectsWithTag(string tag) => EngineLoop.SceneObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
+        public static GameObject[] FindGameObjectsWithTag(string tag) => EngineLoop.SceneObjects().Where(gameObject => gameObject.activeInHierarchy && gameObject.tag == tag).ToArray();
 
         internal void SetActiveSilently(bool value) => _activeSelf = value;
 

@@ -32,11 +32,7 @@ namespace UnityEngine
             }
         }
 
-        public void StopCoroutine(IEnumerator routine) => EngineLoop.StopCoroutines(this, routine);
-
-        public void StopAllCoroutines() => EngineLoop.StopCoroutines(this, null);
-
-        public static void print(object message) => Debug.Log(message);
+        public void StopAllCoroutines() => EngineLoop.StopCoroutines(this);
     }
 
     /// <summary>
@@ -44,13 +40,6 @@ namespace UnityEngine
     /// </summary>
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-
-        public static ScriptableObject CreateInstance(System.Type type)
-        {
-            var instance = (ScriptableObject)System.Activator.CreateInstance(type, true);
-            instance.name = "";
-            return instance;
-        }
+        public static T CreateInstance<T>() where T : ScriptableObject => (T)System.Activator.CreateInstance(typeof(T), true);
     }
 }

@@ -23,10 +23,6 @@ namespace UnityEngine
             set => _name = value ?? "";
         }
 
-        public int GetInstanceID() => _instanceId;
-
-        public override string ToString() => name + " (" + GetType().FullName + ")";
-
         public override bool Equals(object other) => other is Object otherObject ? this == otherObject : other == null && Destroyed;
 
         public override int GetHashCode() => _instanceId;
@@ -49,22 +45,7 @@ namespace UnityEngine
 
         public static implicit operator bool(Object exists) => !IsNull(exists);
 
-        public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null, false);
-
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Instantiate(original, parent, false);
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            var clone = Instantiate(original, null, false);
-            var transform = clone is GameObject gameObject ? gameObject.transform : (clone as Component)?.transform;
-            if (transform != null)
-            {
-                transform.position = position;
-                transform.rotation = rotation;
-            }
-
-            return clone;
-        }
 
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
         {
@@ -98,18 +79,6 @@ namespace UnityEngine
             EngineLoop.ScheduleDestroy(obj);
         }
 
-        public static void Destroy(Object obj, float t) => Destroy(obj);
-
-        public static void DestroyImmediate(Object obj)
-        {
-            if (obj == null)
-            {
-                return;
-            }
-
-            EngineLoop.DestroyNow(obj);
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
             var gameObject = target as GameObject ?? (target as Component)?.gameObject;
@@ -121,11 +90,9 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
 
-        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
-
-        public static Object[] FindObjectsOfType(Type type)
+        public static T[] FindObjectsOfType<T>() where T : Object
         {
-            var result = new List<Object>();
+            var result = new List<T>();
             foreach (var gameObject in EngineLoop.SceneObjects())
             {
                 if (!gameObject.activeInHierarchy)
@@ -133,18 +100,12 @@ namespace UnityEngine
                     continue;
                 }
 
-                if (type.IsInstanceOfType(gameObject))
+                if (gameObject is T found)
                 {
-                    result.Add(gameObject);
+                    result.Add(found);
                 }
 
-                foreach (var component in gameObject.Components)
-                {
-                    if (type.IsInstanceOfType(component) && !component.Destroyed)
-                    {
-                        result.Add(component);
-                    }
-                }
+                result.AddRange(gameObject.Components.OfType<T>().Where(component => !component.Destroyed));
             }
 
             return result.ToArray();

@@ -10,22 +10,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(string name) => this.name = name;
 
         public string name { get; }
-
-        public bool IsValid() => name != null;
-
-        public static bool operator ==(Scene x, Scene y) => x.name == y.name;
-
-        public static bool operator !=(Scene x, Scene y) => x.name != y.name;
-
-        public override bool Equals(object other) => other is Scene scene && scene == this;
-
-        public override int GetHashCode() => name?.GetHashCode() ?? 0;
-    }
-
-    public enum LoadSceneMode
-    {
-        Single,
-        Additive
     }
 
     /// <summary>

@@ -1,6 +1,5 @@
 // Headless stand-in for UnityEngine.Transform and RectTransform (not Unity): a plain hierarchy with
 // positions that add up along the parents (rotation and scale do not move children).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,7 +7,7 @@ namespace UnityEngine
     /// <summary>
     /// Position, rotation, scale and the parent/child hierarchy of a GameObject.
     /// </summary>
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal readonly List<Transform> Children = new List<Transform>();
         private Transform _parent;
@@ -31,31 +30,11 @@ namespace UnityEngine
             set => localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value;
         }
 
-        public Vector3 eulerAngles
-        {
-            get => rotation.eulerAngles;
-            set => rotation = Quaternion.Euler(value);
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get => localRotation.eulerAngles;
-            set => localRotation = Quaternion.Euler(value);
-        }
-
-        public Transform parent
-        {
-            get => _parent;
-            set => SetParent(value);
-        }
+        public Transform parent => _parent;
 
         public Transform root => _parent == null ? this : _parent.root;
 
         public int childCount => Children.Count;
-
-        public Transform GetChild(int index) => Children[index];
-
-        public Transform Find(string name) => Children.Find(c => c.name == name);
 
         public void SetParent(Transform parent) => SetParent(parent, true);
 
@@ -96,18 +75,6 @@ namespace UnityEngine
             }
         }
 
-        public void SetAsLastSibling()
-        {
-            if (_parent != null)
-            {
-                _parent.Children.Remove(this);
-                _parent.Children.Add(this);
-            }
-        }
-
-        public int GetSiblingIndex() => _parent == null ? 0 : _parent.Children.IndexOf(this);
-
-        public IEnumerator GetEnumerator() => new List<Transform>(Children).GetEnumerator();
     }
 
     /// <summary>
@@ -122,12 +89,6 @@ namespace UnityEngine
         }
 
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
-
-        public Vector2 anchoredPosition
-        {
-            get => localPosition;
-            set => localPosition = value;
-        }
 
         public Rect rect => new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y);
 

@@ -4,7 +4,7 @@ namespace UnityEngine.EventSystems
     /// <summary>
     /// Receives OnPointerClick from whoever plays the input (a test or the start).
     /// </summary>
-    public interface IPointerClickHandler : IEventSystemHandler
+    public interface IPointerClickHandler
     {
         void OnPointerClick(PointerEventData eventData);
     }

@@ -4,7 +4,7 @@ namespace UnityEngine.EventSystems
     /// <summary>
     /// Receives OnPointerEnter from whoever plays the input (a test or the start).
     /// </summary>
-    public interface IPointerEnterHandler : IEventSystemHandler
+    public interface IPointerEnterHandler
     {
         void OnPointerEnter(PointerEventData eventData);
     }

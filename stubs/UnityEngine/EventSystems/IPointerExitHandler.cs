@@ -4,7 +4,7 @@ namespace UnityEngine.EventSystems
     /// <summary>
     /// Receives OnPointerExit from whoever plays the input (a test or the start).
     /// </summary>
-    public interface IPointerExitHandler : IEventSystemHandler
+    public interface IPointerExitHandler
     {
         void OnPointerExit(PointerEventData eventData);
     }

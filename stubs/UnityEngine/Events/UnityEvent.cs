@@ -1,22 +1,31 @@
 // Headless stand-in for UnityEngine.Events.UnityEvent (not Unity).
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
     /// <summary>
-    /// An event without arguments, such as a button's click.
+    /// An event without arguments, such as a button's click; it holds the listeners added at run
+    /// time, in the order they were added.
     /// </summary>
     [Serializable]
-    public class UnityEvent : UnityEventBase
+    public class UnityEvent
     {
+        private readonly List<UnityAction> _calls = new List<UnityAction>();
+
         public void AddListener(UnityAction call)
         {
-            Calls.Add(call);
+            _calls.Add(call);
         }
 
         public void RemoveListener(UnityAction call)
         {
-            Calls.RemoveAll(listener => listener == call);
+            _calls.RemoveAll(listener => listener == call);
+        }
+
+        public void RemoveAllListeners()
+        {
+            _calls.Clear();
         }
 
         /// <summary>
@@ -24,7 +33,7 @@ namespace UnityEngine.Events
         /// </summary>
         public void Invoke()
         {
-            foreach (var call in Calls.ToArray())
+            foreach (var call in _calls.ToArray())
             {
                 call();
             }

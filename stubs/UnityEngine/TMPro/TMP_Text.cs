@@ -7,7 +7,7 @@ namespace TMPro
     /// <summary>
     /// Base of the TextMeshPro texts.
     /// </summary>
-    public abstract class TMP_Text : MaskableGraphic
+    public abstract class TMP_Text : Graphic
     {
         [SerializeField]
         private string _text = "";

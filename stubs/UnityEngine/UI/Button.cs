@@ -28,7 +28,7 @@ namespace UnityEngine.UI
         /// </summary>
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (!IsActive() || !IsInteractable())
+            if (!isActiveAndEnabled || !interactable)
             {
                 return;
             }

@@ -1,12 +1,10 @@
 // Headless stand-in for UnityEngine.UI.Graphic (not Unity): it keeps its values and draws nothing.
-using UnityEngine.EventSystems;
-
 namespace UnityEngine.UI
 {
     /// <summary>
     /// Base of the visible UI elements.
     /// </summary>
-    public abstract class Graphic : UIBehaviour
+    public abstract class Graphic : MonoBehaviour
     {
         [SerializeField]
         private Color _color = Color.white;
@@ -26,12 +24,5 @@ namespace UnityEngine.UI
         }
 
         public RectTransform rectTransform => transform as RectTransform;
-
-        /// <summary>
-        /// Sizes the element to its content; a plain graphic has no content size.
-        /// </summary>
-        public virtual void SetNativeSize()
-        {
-        }
     }
 }

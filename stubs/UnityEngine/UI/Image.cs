@@ -4,7 +4,7 @@ namespace UnityEngine.UI
     /// <summary>
     /// Shows a sprite.
     /// </summary>
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         [SerializeField]
         private Sprite _sprite;
@@ -37,7 +37,7 @@ namespace UnityEngine.UI
         /// <summary>
         /// Sizes the rectangle to the sprite's pixel size (one pixel per UI unit).
         /// </summary>
-        public override void SetNativeSize()
+        public void SetNativeSize()
         {
             if (_sprite != null)
             {

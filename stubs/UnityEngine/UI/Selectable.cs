@@ -1,12 +1,10 @@
 // Headless stand-in for UnityEngine.UI.Selectable (not Unity): it keeps its values and draws nothing.
-using UnityEngine.EventSystems;
-
 namespace UnityEngine.UI
 {
     /// <summary>
     /// Base of the UI controls: an interactable flag, the graphic it colours and its sprite states.
     /// </summary>
-    public class Selectable : UIBehaviour
+    public class Selectable : MonoBehaviour
     {
         [SerializeField]
         private bool _interactable = true;
@@ -24,11 +22,7 @@ namespace UnityEngine.UI
         /// <summary>
         /// The target graphic when it is an Image.
         /// </summary>
-        public Image image
-        {
-            get => _targetGraphic as Image;
-            set => _targetGraphic = value;
-        }
+        public Image image => _targetGraphic as Image;
 
         public SpriteState spriteState
         {
@@ -37,17 +31,9 @@ namespace UnityEngine.UI
         }
 
         /// <summary>
-        /// True when the control is interactable (there are no canvas groups here to forbid it).
-        /// </summary>
-        public virtual bool IsInteractable()
-        {
-            return _interactable;
-        }
-
-        /// <summary>
         /// Takes the object's own graphic as the target when none was set, as Unity does.
         /// </summary>
-        protected override void Awake()
+        private void Awake()
         {
             if (_targetGraphic == null)
             {

@@ -4,7 +4,7 @@ namespace UnityEngine.UI
     /// <summary>
     /// A legacy UI text.
     /// </summary>
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         [SerializeField]
         private string _text = "";

@@ -12,8 +12,8 @@ namespace UnityEngine.UI
         private ToggleGroup _group;
 
         /// <summary>
-        /// Switching on switches the group's other toggles off; in a group that does not allow
-        /// switching off, the last toggle that is on stays on.
+        /// Switching on switches the group's other toggles off; in a group, the last toggle that is
+        /// on stays on.
         /// </summary>
         public bool isOn
         {
@@ -26,9 +26,9 @@ namespace UnityEngine.UI
                 }
 
                 _isOn = value;
-                if (_group != null && _group.isActiveAndEnabled && IsActive())
+                if (_group != null && _group.isActiveAndEnabled && isActiveAndEnabled)
                 {
-                    if (_isOn || (!_group.AnyTogglesOn() && !_group.allowSwitchOff))
+                    if (_isOn || !_group.AnyTogglesOn())
                     {
                         _isOn = true;
                         _group.NotifyToggleOn(this);
@@ -37,43 +37,23 @@ namespace UnityEngine.UI
             }
         }
 
-        public ToggleGroup group
+        private void OnEnable()
         {
-            get => _group;
-            set => SetToggleGroup(value, true);
+            if (_group != null)
+            {
+                _group.RegisterToggle(this);
+                if (_isOn)
+                {
+                    _group.NotifyToggleOn(this);
+                }
+            }
         }
 
-        protected override void OnEnable()
-        {
-            base.OnEnable();
-            SetToggleGroup(_group, false);
-        }
-
-        protected override void OnDisable()
-        {
-            SetToggleGroup(null, false);
-            base.OnDisable();
-        }
-
-        private void SetToggleGroup(ToggleGroup newGroup, bool setMemberValue)
+        private void OnDisable()
         {
             if (_group != null)
             {
                 _group.UnregisterToggle(this);
-            }
-
-            if (setMemberValue)
-            {
-                _group = newGroup;
-            }
-
-            if (newGroup != null && IsActive())
-            {
-                newGroup.RegisterToggle(this);
-                if (_isOn)
-                {
-                    newGroup.NotifyToggleOn(this);
-                }
             }
         }
     }

@@ -1,27 +1,15 @@
 // Headless stand-in for UnityEngine.UI.ToggleGroup (not Unity).
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
     /// <summary>
     /// Keeps at most one of its toggles on: switching one on switches the others off.
     /// </summary>
-    public class ToggleGroup : UIBehaviour
+    public class ToggleGroup : MonoBehaviour
     {
-        [SerializeField]
-        private bool _allowSwitchOff;
         private readonly List<Toggle> _toggles = new List<Toggle>();
-
-        /// <summary>
-        /// When false (the default), the last toggle that is on cannot be switched off.
-        /// </summary>
-        public bool allowSwitchOff
-        {
-            get => _allowSwitchOff;
-            set => _allowSwitchOff = value;
-        }
 
         /// <summary>
         /// The toggles of the group (those enabled on active objects) that are on.

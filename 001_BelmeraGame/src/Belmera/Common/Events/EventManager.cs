@@ -34,28 +34,14 @@ namespace Belmera.Common.Events
         /// </summary>
         public void RemoveEventListener<T>(Action<T> listener) where T : class
         {
-            if (!_listeners.TryGetValue(typeof(T), out Delegate listeners))
-            {
-                return;
-            }
-
-            Delegate remaining = Delegate.Remove(listeners, listener);
-            if (remaining == null)
-            {
-                _listeners.Remove(typeof(T));
-            }
-            else
-            {
-                _listeners[typeof(T)] = remaining;
-            }
+            _listeners.TryGetValue(typeof(T), out Delegate listeners);
+            _listeners[typeof(T)] = Delegate.Remove(listeners, listener);
         }
 
         public void DispatchEvent<T>(T gameEvent) where T : class
         {
-            if (_listeners.TryGetValue(typeof(T), out Delegate listeners))
-            {
-                ((Action<T>) listeners)(gameEvent);
-            }
+            _listeners.TryGetValue(typeof(T), out Delegate listeners);
+            ((Action<T>) listeners)?.Invoke(gameEvent);
         }
     }
 }

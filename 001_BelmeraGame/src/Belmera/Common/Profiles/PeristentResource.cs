@@ -20,7 +20,6 @@ namespace Belmera.Common.Profiles
         public string Name
         {
             get { return _name; }
-            set { _name = value; }
         }
 
         public float Count

@@ -14,6 +14,6 @@ namespace Belmera.Common.SceneManagement
             Progress = progress;
         }
 
-        public float Progress { get; private set; }
+        public float Progress { get; }
     }
 }

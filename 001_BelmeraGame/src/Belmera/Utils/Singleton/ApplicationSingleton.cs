@@ -1,5 +1,3 @@
-using UnityEngine;
-
 namespace Belmera.Utils.Singleton
 {
     /// <summary>
