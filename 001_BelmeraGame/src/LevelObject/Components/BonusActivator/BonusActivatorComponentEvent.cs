@@ -8,11 +8,5 @@ namespace Belmera.Game.LevelObject.Components.BonusActivator
     public class BonusActivatorComponentEvent :
         BaseEvent<BonusActivatorComponentEventType, BonusActivatorComponent>
     {
-        public BonusActivatorComponentEvent(BonusActivatorComponentEventType eventSubtype,
-            BonusActivatorComponent target)
-        {
-            EventSubtype = eventSubtype;
-            Target = target;
-        }
     }
 }
