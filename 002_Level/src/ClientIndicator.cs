@@ -69,8 +69,7 @@ public class ClientIndicator : MonoBehaviour {
     }
 
     public void IncreaseMood() {
-        // The result is clamped to the range 0..1 in seconds, not to timeWaiting.
-        time = Mathf.Clamp(time - increasePercentMood * timeWaiting, 0, 1);
+        time = Mathf.Clamp(time - increasePercentMood * timeWaiting, 0, timeWaiting);
     }
 
     /// <summary>

@@ -42,9 +42,8 @@ public class MoneyUI : SceneSingleton<MoneyUI>
     public void AddMoneyTutor3()
     {
         profile = ProfileManager.Instance.GetActiveProfile<TastySecretsPlayerProfile>();
-        // Overwrites the stored count with 120 rather than adding to it, then saves the profile.
-        profile.SavePersistentResourceCount(resourceMoney.name, 120);
-        SetMoneyText((int)profile.GetPersistentResourceCount(resourceMoney.name));
+        profile.SavePersistentResourceCount(resourceMoney.name, profile.GetPersistentResourceCount(resourceMoney.name) + 120);
+        SetMoneyText(120);
         ProfileManager.Instance.SaveActiveProfile();
     }
 

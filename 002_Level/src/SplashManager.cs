@@ -101,7 +101,7 @@ public class SplashManager : MonoBehaviour
             splash.Image = Sprite.Create(tex as Texture2D, new Rect(0, 0, tex.width, tex.height), Vector2.zero);
         }
 
-        StartCoroutine(ShowNextSplash());
+        _splashCoroutine = StartCoroutine(ShowNextSplash());
     }
 
     /// <summary>
@@ -130,8 +130,7 @@ public class SplashManager : MonoBehaviour
     {
         _logo.DOFade(0, 0.2f);
         yield return new WaitForSeconds(0.2f);
-        // Restarts loading over the remaining queue; the running ShowNextSplash is not stopped, so
-        // two display loops may dequeue from the same queue.
+        // Restarts loading over the remaining queue.
         _splashCoroutine = StartCoroutine(LoadSplashes(_splashes));
         _canSkip = true;
     }

@@ -31,7 +31,7 @@ namespace Game.Tests
         [Fact]
         public void AGuestServedByClicksInTurnEatsPaysPricePlusTipAndEarnsAStar()
         {
-            Guest("Casual", 0, false, Steak);
+            Guest("Casual", 0, false, Steak).wait = 30;
             BuildLevel();
             Run(2);
             var guest = SeatedGuest();
@@ -39,7 +39,8 @@ namespace Game.Tests
             var bubble = Get<List<Image>>(cloud, "listImageDish")[0];
             Assert.True(bubble.isActiveAndEnabled);
             Assert.Equal(Steak.Worlds[0].Sprites, bubble.sprite);
-            Assert.InRange(Get<Image>(PatienceOf(guest), "filling").fillAmount, 0.99f, 1);
+            var patience = PatienceOf(guest);
+            Assert.InRange(Get<Image>(patience, "filling").fillAmount, 0.9f, 1);
 
             Click(JuiceStation, JuiceStation); // the second click takes the juice off the queue
             CookSteak();
@@ -48,15 +49,17 @@ namespace Game.Tests
             Assert.Equal(new[] { Steak }, Carried());
             Assert.Equal("Idle", Plate.CurrentStateName);
 
+            var spent = Get<float>(patience, "time");
             Click(guest);
             Run(3);
             Assert.Empty(Carried());
             Assert.False(bubble.isActiveAndEnabled);
             Assert.Equal("Eat", guest.GetComponent<LevelObject>().CurrentStateName);
+            Assert.InRange(Get<float>(patience, "time"), spent - 6, spent);
 
             guest.StatePayment();
             Run(2);
-            Assert.Equal("15", Get<TextMeshProUGUI>(MoneyUI.Instance, "textMoney").text);
+            Assert.Equal("14", Get<TextMeshProUGUI>(MoneyUI.Instance, "textMoney").text);
             Assert.Equal(1, Object.FindObjectsOfType<Star>().Count(star => Get<Image>(star, "startImage").sprite != null));
             guest.StateNextClient();
             Run(1);
@@ -80,6 +83,25 @@ namespace Game.Tests
             SeatedGuest().StatePayment();
             Run(4);
             Assert.Equal(stars, GoalIndicator.Instance.CountStar);
+            Assert.Empty(EngineLoop.LoggedExceptions);
+        }
+
+        [Fact]
+        public void EachMoneyStarWaitsForItsOwnThresholdOfTheLevelTotal()
+        {
+            Set(Config, "moneyStar", new[] { 5, 20, 31 });
+            Guest("Casual", 0, false, Juice);
+            Guest("Casual", 0, false, Juice);
+            BuildLevel();
+            Run(2);
+            foreach (var guest in Object.FindObjectsOfType<Client>())
+            {
+                guest.StatePayment();
+                Run(2);
+            }
+
+            Assert.Equal("30", Get<TextMeshProUGUI>(MoneyUI.Instance, "textMoney").text);
+            Assert.Equal(2, GoalIndicator.Instance.CountStar);
             Assert.Empty(EngineLoop.LoggedExceptions);
         }
 

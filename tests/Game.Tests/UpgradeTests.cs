@@ -53,7 +53,7 @@ namespace Game.Tests
         public void UpgradeTutorialGivesOneHundredTwentyMoneyForAshleysFirstStepAndMarksItselfDone()
         {
             Profile.SavePersistentResourceCount("tutorial", 1);
-            BuildUpgradeWindows(0);
+            BuildUpgradeWindows(340);
             SpawnUpgradeTutorial();
 
             _panel.Show();
@@ -61,12 +61,13 @@ namespace Game.Tests
             Assert.False(_panelClose.interactable);
             Click(_ashley.NormalButton);
             Run(0.5f);
-            Assert.Equal(120, Profile.GetPersistentResourceCount("Money"));
+            Assert.Equal(460, Profile.GetPersistentResourceCount("Money"));
+            Assert.Equal("460", Get<TextMeshProUGUI>(MoneyUI.Instance, "textMoney").text);
             Assert.False(_detailClose.interactable);
             Click(_bars[0].Select);
             Run(0.5f);
 
-            Assert.Equal(0, Profile.GetPersistentResourceCount("Money"));
+            Assert.Equal(340, Profile.GetPersistentResourceCount("Money"));
             Assert.Equal(1, Profile.GetPersistentResourceCount("AshleySlots"));
             Assert.Equal(100, Profile.GetPersistentResourceCount("TutorialUI3"));
             Assert.True(_panelClose.interactable && _detailClose.interactable);
