@@ -8,6 +8,7 @@ using Belmera.Common.Events;
 using Belmera.Common.Localization;
 using Belmera.Common.Profiles;
 using Belmera.Common.SceneManagement;
+using Belmera.Game.Resources;
 using GameCursor;
 using Main;
 using UnityEngine;
@@ -36,7 +37,7 @@ namespace Start
                 Create<SceneSwitcher>(),
                 CreatePreloader(),
                 CreateMetaMapManager(),
-                Create<CursorManager>(),
+                CreateCursorManager(),
                 Create<Cheat>(),
                 Create<ScreensizeManager>()
             };
@@ -68,6 +69,22 @@ namespace Start
             var gameObject = Create<MetaMapManager>();
             SetField(gameObject.GetComponent<MetaMapManager>(), "nameScene", new string[0]);
             SetField(gameObject.GetComponent<MetaMapManager>(), "listConfigRestaurant", new List<ConfigRestaurant>());
+            var restaurant = new GameObject("CurrentRestaurant").AddComponent<MetaMapsLevel>();
+            restaurant.transform.SetParent(gameObject.transform);
+            restaurant.ResourceLevel = ScriptableObject.CreateInstance<Resource>();
+            restaurant.ResourceLevel.name = "Level_1";
+            SetField(gameObject.GetComponent<MetaMapManager>(), "currentRestaurant", restaurant);
+            return gameObject;
+        }
+
+        /// <summary>
+        /// The two cursor textures are blank placeholders for the missing art.
+        /// </summary>
+        private static GameObject CreateCursorManager()
+        {
+            var gameObject = Create<CursorManager>();
+            SetField(gameObject.GetComponent<CursorManager>(), "_normalCursor", new Texture2D(32, 32));
+            SetField(gameObject.GetComponent<CursorManager>(), "_activeCursor", new Texture2D(32, 32));
             return gameObject;
         }
 

@@ -217,6 +217,16 @@ namespace Game.Tests
             Assert.True(Screen.fullScreen);
             Assert.Same(_normalCursor, EngineLoop.CursorTexture);
             Assert.False(Panel(options).activeSelf);
+
+            options.OnSoundChange(0.25f);
+            options.OnMusicChange(0.5f);
+            EngineLoop.Reset();
+            // The next run loads the saved profile first, as the profile type's initialisation does.
+            ProfileManager.Instance.GetActiveProfile<TastySecretsPlayerProfile>();
+            Start.Boot.Run();
+            Assert.Equal(0.25f, AudioManager.Instance.PlaySound(null, Sound(Clip("Click"))).volume);
+            AudioManager.Instance.PlayMusic(music, MusicSwitchType.Immediate, 1f);
+            Assert.Equal(0.5f, VolumeOf(music));
         }
 
         [Fact]
@@ -401,6 +411,14 @@ namespace Game.Tests
             Assert.Equal(1f, VolumeOf(hover));
             Assert.Equal(1f, VolumeOf(click));
 
+            var highlight = new Material();
+            var lit = Activate<Highlight>(Inactive("Lit", typeof(SpriteRenderer), typeof(PolygonCollider2D)), ("_highlightMaterial", highlight));
+            var unlit = Activate<Highlight>(Inactive("Unlit", typeof(SpriteRenderer)), ("_highlightMaterial", highlight));
+            Assert.True(EngineLoop.MouseEnter(lit.gameObject));
+            Run(0.5f);
+            Assert.Equal(new[] { 0.2f }, HighlightOf(lit));
+            Assert.Empty(HighlightOf(unlit));
+
             Profile.SystemCursor = true;
             CursorManager.Instance.UpdateSystemCursor();
             cursorButton.OnPointerEnter(new PointerEventData());
@@ -512,6 +530,8 @@ namespace Game.Tests
             Set(sound, "_sound", clip);
             return sound;
         }
+
+        private static IEnumerable<float> HighlightOf(Highlight highlight) => Get<Dictionary<int, float>>(highlight.GetComponent<SpriteRenderer>().material, "_floats").Values;
 
         private static float VolumeOf(AudioClip clip) => AudioManager.Instance.GetComponents<AudioSource>().Single(source => source.isPlaying && source.clip == clip).volume;
     }

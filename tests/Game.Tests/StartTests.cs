@@ -18,6 +18,8 @@ namespace Game.Tests
             Run(8);
 
             Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+            Assert.Equal("Level_1", MetaMapManager.Instance.CurrentRestaurant.ResourceLevel.name);
+            Assert.NotNull(EngineLoop.CursorTexture);
             Assert.False(EngineLoop.QuitRequested);
             Assert.Empty(EngineLoop.LoggedExceptions);
         }

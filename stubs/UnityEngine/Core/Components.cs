@@ -118,6 +118,15 @@ namespace UnityEngine
     {
         private readonly Dictionary<int, float> _floats = new Dictionary<int, float>();
 
+        public Material()
+        {
+        }
+
+        public Material(Material source)
+        {
+            _floats = new Dictionary<int, float>(source._floats);
+        }
+
         public void SetFloat(int nameID, float value) => _floats[nameID] = value;
     }
 
@@ -132,6 +141,7 @@ namespace UnityEngine
         [SerializeField] private int _sortingOrder;
         [SerializeField] private string _sortingLayerName = "Default";
         [SerializeField] private Material _material;
+        private bool _materialInstanced;
 
         public bool enabled
         {
@@ -153,8 +163,21 @@ namespace UnityEngine
 
         public Material material
         {
-            get => _material ?? (_material = new Material());
-            set => _material = value;
+            get
+            {
+                if (!_materialInstanced)
+                {
+                    _material = _material == null ? new Material() : new Material(_material);
+                    _materialInstanced = true;
+                }
+
+                return _material;
+            }
+            set
+            {
+                _material = value;
+                _materialInstanced = false;
+            }
         }
     }
 

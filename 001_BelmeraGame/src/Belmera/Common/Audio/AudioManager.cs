@@ -1,12 +1,14 @@
 using System.Collections;
 using System.Collections.Generic;
+using Belmera.Common.Profiles;
 using Belmera.Utils.Singleton;
 using UnityEngine;
 
 namespace Belmera.Common.Audio
 {
     /// <summary>
-    /// Plays sounds and the music track, at the sound and music volumes (0 to 1) of the settings.
+    /// Plays sounds and the music track, at the sound and music volumes (0 to 1) of the settings;
+    /// it starts with the volumes saved in the active profile.
     /// </summary>
     public class AudioManager : ApplicationSingleton<AudioManager>
     {
@@ -36,6 +38,10 @@ namespace Belmera.Common.Audio
         {
             _musicSource = gameObject.AddComponent<AudioSource>();
             _previousMusicSource = gameObject.AddComponent<AudioSource>();
+
+            PlayerProfile profile = ProfileManager.Instance.GetActiveProfile<PlayerProfile>();
+            _soundVolume = profile.SoundVolume;
+            _musicVolume = profile.MusicVolume;
         }
 
         /// <summary>
