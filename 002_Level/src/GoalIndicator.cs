@@ -162,8 +162,8 @@ public class GoalIndicator : SceneSingleton<GoalIndicator>
                         SceneSingleton<TaskPanel>.Instance.GoalLevel = star_2;
                         break;
                     case 2:
+                        tempValue = star_3 - star_2;
                         subtract = star_2;
-                        tempValue = star_3 - subtract;
                         SceneSingleton<TaskPanel>.Instance.GoalLevel = star_3;
                         break;
                     case 3:

@@ -93,10 +93,8 @@ namespace Game.Tests
                 SeatedGuest().StatePayment();
             }
 
-            Click(Plate);
-            Run(7);
-            Click(Object.FindObjectOfType<PlateProducerObject>());
-            Run(1.5f);
+            CookSteak();
+            Run(0.5f);
             Assert.Equal("Empty", Plate.CurrentStateName);
             Assert.Equal("0", Get<TextMeshProUGUI>(stock, "textCountResource").text);
 

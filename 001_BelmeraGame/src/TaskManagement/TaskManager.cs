@@ -148,16 +148,7 @@ namespace Belmera.Game.TaskManagement
 
             Dispatch(TaskManagerEventType.StartTask, taskInQueue);
 
-            var time = 0.0f;
-            while (time < taskInQueue.Task.Duration)
-            {
-                yield return null;
-
-                if (!IsPaused)
-                {
-                    time += Time.deltaTime;
-                }
-            }
+            yield return new WaitForSeconds(taskInQueue.Task.Duration);
 
             if (!_tasks.Contains(taskInQueue))
             {

@@ -52,12 +52,6 @@ namespace Belmera.Game.LevelObject.Components.Runner
                 return;
             }
 
-            var level = SceneSingleton<Level.Level>.Instance;
-            if (level != null && level.Paused)
-            {
-                return;
-            }
-
             var pointPosition = _path[0].transform.position;
             var target = new Vector3(pointPosition.x, pointPosition.y, transform.position.z);
             var distance = Vector3.Distance(transform.position, target);
