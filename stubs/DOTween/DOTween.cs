@@ -17,12 +17,11 @@ namespace DG.Tweening
         private static DOTweenComponent _component;
 
         /// <summary>
-        /// Creates the ticking object; the options change nothing here.
+        /// Does nothing: the options change nothing here, and the first tween creates the ticking
+        /// object.
         /// </summary>
-        public static IDOTweenInit Init(bool? recycleAllByDefault = null, bool? useSafeMode = null, LogBehaviour? logBehaviour = null)
+        public static void Init(bool? recycleAllByDefault = null, bool? useSafeMode = null, LogBehaviour? logBehaviour = null)
         {
-            EnsureComponent();
-            return _component;
         }
 
         public static Sequence Sequence()
@@ -42,11 +41,10 @@ namespace DG.Tweening
 
         /// <summary>
         /// Sends every running tween to its end (with the callbacks it passes, if asked) and kills it;
-        /// tweens that loop forever are left alone, as in DOTween. Returns how many were completed.
+        /// tweens that loop forever are left alone, as in DOTween.
         /// </summary>
-        public static int CompleteAll(bool withCallbacks = false)
+        public static void CompleteAll(bool withCallbacks)
         {
-            var completed = 0;
             foreach (var tween in ActiveTweens.ToList())
             {
                 if (tween.Killed || tween.Loops < 0)
@@ -57,13 +55,10 @@ namespace DG.Tweening
                 if (!tween.TargetDestroyed)
                 {
                     tween.Goto(tween.FullDuration, withCallbacks);
-                    completed++;
                 }
 
                 Kill(tween);
             }
-
-            return completed;
         }
 
         internal static T Add<T>(T tween) where T : Tween

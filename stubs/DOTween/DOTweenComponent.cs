@@ -8,7 +8,7 @@ namespace DG.Tweening.Core
     /// game's tween settings have them: its pause menu and level-end panel animate while the level
     /// is paused (Level.Paused stops scaled time).
     /// </summary>
-    public class DOTweenComponent : MonoBehaviour, IDOTweenInit
+    public class DOTweenComponent : MonoBehaviour
     {
         private void Update()
         {

@@ -26,13 +26,12 @@ namespace DG.Tweening
 
         private static TweenerCore<Color, Color, ColorOptions> ColorTween(Image target, Color endValue, float duration, bool alphaOnly)
         {
-            var tween = new TweenerCore<Color, Color, ColorOptions>(duration, isRelative =>
+            var tween = new TweenerCore<Color, Color, ColorOptions>(duration, _ =>
             {
                 var start = target.color;
-                var end = isRelative ? new Color(start.r + endValue.r, start.g + endValue.g, start.b + endValue.b, start.a + endValue.a) : endValue;
                 return fraction =>
                 {
-                    var value = Color.Lerp(start, end, fraction);
+                    var value = Color.Lerp(start, endValue, fraction);
                     target.color = alphaOnly ? new Color(target.color.r, target.color.g, target.color.b, value.a) : value;
                 };
             });

@@ -11,31 +11,31 @@ namespace DG.Tweening
     /// </summary>
     public static class ShortcutExtensions
     {
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static TweenerCore<Vector3, Vector3, VectorOptions> DOMove(this Transform target, Vector3 endValue, float duration)
         {
-            return Move(target, endValue, duration, snapping, (position, value) => value);
+            return Move(target, endValue, duration, (position, value) => value);
         }
 
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+        public static TweenerCore<Vector3, Vector3, VectorOptions> DOMoveX(this Transform target, float endValue, float duration)
         {
-            return Move(target, new Vector3(endValue, 0, 0), duration, snapping, (position, value) => new Vector3(value.x, position.y, position.z));
+            return Move(target, new Vector3(endValue, 0, 0), duration, (position, value) => new Vector3(value.x, position.y, position.z));
         }
 
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        public static TweenerCore<Vector3, Vector3, VectorOptions> DOMoveY(this Transform target, float endValue, float duration)
         {
-            return Move(target, new Vector3(0, endValue, 0), duration, snapping, (position, value) => new Vector3(position.x, value.y, position.z));
+            return Move(target, new Vector3(0, endValue, 0), duration, (position, value) => new Vector3(position.x, value.y, position.z));
         }
 
         /// <summary>
-        /// Turns through the Euler angles, each the short way (at most 180 degrees), as RotateMode.Fast
-        /// does; a relative rotation turns by its full amount.
+        /// Turns through the Euler angles, each the short way (at most 180 degrees), as DOTween's
+        /// default RotateMode.Fast does.
         /// </summary>
-        public static TweenerCore<Quaternion, Vector3, QuaternionOptions> DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        public static TweenerCore<Quaternion, Vector3, QuaternionOptions> DORotate(this Transform target, Vector3 endValue, float duration)
         {
-            var tween = new TweenerCore<Quaternion, Vector3, QuaternionOptions>(duration, isRelative =>
+            var tween = new TweenerCore<Quaternion, Vector3, QuaternionOptions>(duration, _ =>
             {
                 var start = target.rotation.eulerAngles;
-                var change = isRelative ? endValue : new Vector3(Shortest(endValue.x - start.x), Shortest(endValue.y - start.y), Shortest(endValue.z - start.z));
+                var change = new Vector3(Shortest(endValue.x - start.x), Shortest(endValue.y - start.y), Shortest(endValue.z - start.z));
                 return fraction => target.rotation = Quaternion.Euler(start + change * fraction);
             });
             tween.Target = target;
@@ -53,20 +53,11 @@ namespace DG.Tweening
         }
 
         /// <summary>
-        /// Tweens the position; the tweened value, rounded to whole units when snapping, goes into
-        /// the current position through merge.
+        /// Tweens the position; the tweened value goes into the current position through merge.
         /// </summary>
-        private static TweenerCore<Vector3, Vector3, VectorOptions> Move(Transform target, Vector3 endValue, float duration, bool snapping, Func<Vector3, Vector3, Vector3> merge)
+        private static TweenerCore<Vector3, Vector3, VectorOptions> Move(Transform target, Vector3 endValue, float duration, Func<Vector3, Vector3, Vector3> merge)
         {
-            return TransformTween(target, () => target.position, value =>
-            {
-                if (snapping)
-                {
-                    value = new Vector3((float)Math.Round(value.x), (float)Math.Round(value.y), (float)Math.Round(value.z));
-                }
-
-                target.position = merge(target.position, value);
-            }, endValue, duration);
+            return TransformTween(target, () => target.position, value => target.position = merge(target.position, value), endValue, duration);
         }
 
         private static TweenerCore<Vector3, Vector3, VectorOptions> TransformTween(Transform target, DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)

@@ -16,11 +16,11 @@ namespace DG.Tweening
         }
 
         /// <summary>
-        /// The length of one loop, or of all loops (infinite when it loops forever).
+        /// The length of all loops (infinite when it loops forever).
         /// </summary>
-        public static float Duration(this Tween t, bool includeLoops = true)
+        public static float Duration(this Tween t)
         {
-            return includeLoops ? t.FullDuration : t.LoopDuration;
+            return t.FullDuration;
         }
     }
 }

@@ -49,7 +49,8 @@ namespace DG.Tweening
         }
 
         /// <summary>
-        /// Makes the end value an offset from the value the tween starts from.
+        /// Makes the end value an offset from the value the tween starts from (colour and rotation
+        /// tweens ignore it here; the game sets it on position tweens only).
         /// </summary>
         public static T SetRelative<T>(this T t) where T : Tween
         {

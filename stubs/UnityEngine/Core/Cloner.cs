@@ -26,7 +26,6 @@ namespace UnityEngine
 
             var localPosition = original.transform.localPosition;
             var worldPosition = original.transform.position;
-            clone.SceneName = SceneManagement.SceneManager.GetActiveScene().name;
             foreach (var node in map.Values.OfType<GameObject>())
             {
                 EngineLoop.Register(node);
@@ -62,7 +61,7 @@ namespace UnityEngine
             foreach (var component in original.Components.Skip(1).Where(source => !source.Destroyed))
             {
                 var copy = (Component)Activator.CreateInstance(component.GetType(), true);
-                clone.AttachClonedComponent(copy);
+                clone.AttachComponent(copy);
                 if (component is Behaviour behaviour)
                 {
                     ((Behaviour)copy).SetEnabledSilently(behaviour.enabled);
@@ -91,7 +90,7 @@ namespace UnityEngine
                         continue;
                     }
 
-                    field.SetValue(target, CopyValue(field.GetValue(source), field.FieldType, map));
+                    field.SetValue(target, CopyValue(field.GetValue(source), map));
                 }
             }
         }
@@ -136,7 +135,7 @@ namespace UnityEngine
             return type.IsValueType || type.IsDefined(typeof(SerializableAttribute), false);
         }
 
-        private static object CopyValue(object value, Type fieldType, Dictionary<Object, Object> map)
+        private static object CopyValue(object value, Dictionary<Object, Object> map)
         {
             switch (value)
             {
@@ -150,23 +149,22 @@ namespace UnityEngine
                     var arrayCopy = Array.CreateInstance(array.GetType().GetElementType(), array.Length);
                     for (var i = 0; i < array.Length; i++)
                     {
-                        arrayCopy.SetValue(CopyValue(array.GetValue(i), array.GetType().GetElementType(), map), i);
+                        arrayCopy.SetValue(CopyValue(array.GetValue(i), map), i);
                     }
 
                     return arrayCopy;
                 case IList list when value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>):
                     var listCopy = (IList)Activator.CreateInstance(value.GetType());
-                    var elementType = value.GetType().GetGenericArguments()[0];
                     foreach (var item in list)
                     {
-                        listCopy.Add(CopyValue(item, elementType, map));
+                        listCopy.Add(CopyValue(item, map));
                     }
 
                     return listCopy;
             }
 
             var type = value.GetType();
-            if (type.IsPrimitive || type.IsEnum || type.IsValueType)
+            if (type.IsValueType)
             {
                 return value;
             }

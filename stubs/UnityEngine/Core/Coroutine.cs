@@ -20,7 +20,6 @@ namespace UnityEngine
         internal object Waiting { get; set; }
         internal float ResumeTime { get; set; }
         internal int YieldFrame { get; set; }
-        internal bool Stopped { get; set; }
         internal bool Finished { get; set; }
     }
 

@@ -68,11 +68,11 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Calls every static method marked [RuntimeInitializeOnLoadMethod] in the assemblies.
+        /// Calls every static method marked [RuntimeInitializeOnLoadMethod] in the assembly.
         /// </summary>
-        public static void RunInitializeOnLoadMethods(params Assembly[] assemblies)
+        public static void RunInitializeOnLoadMethods(Assembly assembly)
         {
-            foreach (var type in assemblies.SelectMany(assembly => assembly.GetTypes()))
+            foreach (var type in assembly.GetTypes())
             {
                 foreach (var method in type.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
@@ -135,18 +135,14 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// A fresh engine with one empty active scene of the given name: the scene's objects are
+        /// A fresh engine with one empty active scene named "Scene": the scene's objects are
         /// destroyed as a scene unload destroys them; DontDestroyOnLoad objects and prefabs are
         /// dropped without messages, as they are at the end of a player's process. The scenes are
         /// forgotten and time starts again.
         /// </summary>
-        public static void Reset(string sceneName = "Scene")
+        public static void Reset()
         {
-            foreach (var gameObject in Objects.Where(root => root.transform.parent == null && !root.IsPrefab && root.SceneName != PersistentSceneName).ToList())
-            {
-                DestroyNow(gameObject);
-            }
-
+            DestroySceneRoots();
             foreach (var gameObject in Objects.ToList())
             {
                 foreach (var component in gameObject.Components)
@@ -169,7 +165,7 @@ namespace UnityEngine
             _pendingOperation = null;
             QuitRequested = false;
             Time.Reset();
-            SceneManager.SetActiveScene(sceneName);
+            SceneManager.SetActiveScene("Scene");
         }
 
         /// <summary>
@@ -186,8 +182,6 @@ namespace UnityEngine
         public static bool MouseClick(GameObject gameObject) => SendMouse(gameObject, "OnMouseDown", "OnMouseUp", "OnMouseUpAsButton");
 
         public static bool MouseEnter(GameObject gameObject) => SendMouse(gameObject, "OnMouseEnter", "OnMouseOver");
-
-        public static bool MouseExit(GameObject gameObject) => SendMouse(gameObject, "OnMouseExit");
 
         /// <summary>
         /// The player window gaining or losing focus.
@@ -398,7 +392,7 @@ namespace UnityEngine
             }
         }
 
-        private static void Finish(Coroutine coroutine)
+        internal static void Finish(Coroutine coroutine)
         {
             coroutine.Finished = true;
             Coroutines.Remove(coroutine);
@@ -413,7 +407,7 @@ namespace UnityEngine
                     continue;
                 }
 
-                if (coroutine.Stopped || coroutine.Owner.Destroyed || !coroutine.Owner.gameObject.activeInHierarchy)
+                if (coroutine.Owner.Destroyed || !coroutine.Owner.gameObject.activeInHierarchy)
                 {
                     Finish(coroutine);
                     continue;
@@ -443,7 +437,7 @@ namespace UnityEngine
                 case WaitForSeconds _:
                     return Time.time >= coroutine.ResumeTime - 1e-5f;
                 case Coroutine other:
-                    return other.Finished || other.Stopped;
+                    return other.Finished;
                 case AsyncOperation operation:
                     return operation.isDone;
                 case CustomYieldInstruction custom:
@@ -577,11 +571,7 @@ namespace UnityEngine
             var operation = _pendingOperation;
             _pendingScene = null;
             _pendingOperation = null;
-            foreach (var gameObject in Objects.Where(root => root.transform.parent == null && !root.IsPrefab && root.SceneName != PersistentSceneName).ToList())
-            {
-                DestroyNow(gameObject);
-            }
-
+            DestroySceneRoots();
             SceneManager.SetActiveScene(name);
             Debug.Log("Scene loaded: " + name);
             if (Scenes.TryGetValue(name, out var build))
@@ -590,6 +580,18 @@ namespace UnityEngine
             }
 
             operation.Complete();
+        }
+
+        /// <summary>
+        /// Destroys the root objects of the scene, as a scene unload does; DontDestroyOnLoad objects
+        /// and prefabs stay.
+        /// </summary>
+        private static void DestroySceneRoots()
+        {
+            foreach (var gameObject in Objects.Where(root => root.transform.parent == null && !root.IsPrefab && root.SceneName != PersistentSceneName).ToList())
+            {
+                DestroyNow(gameObject);
+            }
         }
     }
 }

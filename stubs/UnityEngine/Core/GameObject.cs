@@ -24,9 +24,7 @@ namespace UnityEngine
         internal GameObject(string name, bool register)
         {
             this.name = name;
-            var rectTransform = new RectTransform();
-            rectTransform.Attach(this);
-            Components.Add(rectTransform);
+            AttachComponent(new RectTransform());
             SceneName = SceneManager.GetActiveScene().name;
             if (register)
             {
@@ -62,13 +60,12 @@ namespace UnityEngine
         public Component AddComponent(Type componentType)
         {
             var component = (Component)Activator.CreateInstance(componentType, true);
-            component.Attach(this);
-            Components.Add(component);
+            AttachComponent(component);
             EngineLoop.RefreshActivation(this, component);
             return component;
         }
 
-        internal void AttachClonedComponent(Component component)
+        internal void AttachComponent(Component component)
         {
             component.Attach(this);
             Components.Add(component);

@@ -28,7 +28,7 @@ namespace UnityEngine
         {
             if (routine != null)
             {
-                routine.Stopped = true;
+                EngineLoop.Finish(routine);
             }
         }
 

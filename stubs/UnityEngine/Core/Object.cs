@@ -54,19 +54,15 @@ namespace UnityEngine
                 throw new ArgumentException("The Object you want to instantiate is null.");
             }
 
-            switch (original)
+            if (original is GameObject gameObject)
             {
-                case GameObject gameObject:
-                    return (T)(Object)Cloner.CloneGameObject(gameObject, parent, worldPositionStays, out _);
-                case Component component:
-                    Cloner.CloneGameObject(component.gameObject, parent, worldPositionStays, out var map);
-                    return (T)map[component];
-                default:
-                    var copy = (T)original.MemberwiseClone();
-                    copy.Destroyed = false;
-                    copy.name = original.name + "(Clone)";
-                    return copy;
+                return (T)(Object)Cloner.CloneGameObject(gameObject, parent, worldPositionStays, out _);
             }
+
+            // The game instantiates GameObjects and components only.
+            var component = (Component)(Object)original;
+            Cloner.CloneGameObject(component.gameObject, parent, worldPositionStays, out var map);
+            return (T)map[component];
         }
 
         public static void Destroy(Object obj)
@@ -98,11 +94,6 @@ namespace UnityEngine
                 if (!gameObject.activeInHierarchy)
                 {
                     continue;
-                }
-
-                if (gameObject is T found)
-                {
-                    result.Add(found);
                 }
 
                 result.AddRange(gameObject.Components.OfType<T>().Where(component => !component.Destroyed));
