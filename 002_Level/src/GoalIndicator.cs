@@ -130,17 +130,16 @@ public class GoalIndicator : SceneSingleton<GoalIndicator>
 
         yield return tempCoroutine;
 
-        // Removes the value already counted by earlier stars, so the bar shows progress inside the
-        // current segment only.
-        currentValue -= subtract;
         float time = 0;
         float value = 0;
         while (time < 1)
         {
             time += Time.deltaTime;
-            // Animates over about a second up to currentValue / tempValue; reaching 1 earns the
-            // star.
-            value = currentValue * time / tempValue;
+            // Removes the value already counted by earlier stars, so the bar shows progress inside the
+            // current segment only.
+            // Animates over about a second up to (currentValue - subtract) / tempValue; reaching 1
+            // earns the star.
+            value = (currentValue - subtract) * time / tempValue;
 
             if (fillingImage.fillAmount < value)
             {

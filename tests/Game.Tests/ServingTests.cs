@@ -86,10 +86,12 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.LoggedExceptions);
         }
 
-        [Fact]
-        public void EachMoneyStarWaitsForItsOwnThresholdOfTheLevelTotal()
+        [Theory]
+        [InlineData(31, 2)]
+        [InlineData(28, 3)] // the second payment crosses 20 and 28 at once
+        public void EachMoneyStarWaitsForItsOwnThresholdOfTheLevelTotal(int thirdStar, int stars)
         {
-            Set(Config, "moneyStar", new[] { 5, 20, 31 });
+            Set(Config, "moneyStar", new[] { 5, 20, thirdStar });
             Guest("Casual", 0, false, Juice);
             Guest("Casual", 0, false, Juice);
             BuildLevel();
@@ -101,7 +103,7 @@ namespace Game.Tests
             }
 
             Assert.Equal("30", Get<TextMeshProUGUI>(MoneyUI.Instance, "textMoney").text);
-            Assert.Equal(2, GoalIndicator.Instance.CountStar);
+            Assert.Equal(stars, GoalIndicator.Instance.CountStar);
             Assert.Empty(EngineLoop.LoggedExceptions);
         }
 
