@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Belmera.Common.Events;
 using Belmera.Common.Triggers;
 using Belmera.Game.LevelObject.Components.Producer.ResourceValueProducer;
 using Belmera.Utils.Tags;
@@ -9,6 +10,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using GameLevel = Belmera.Game.Level.Level;
 
 namespace Game.Tests
 {
@@ -83,6 +85,71 @@ namespace Game.Tests
             Assert.Equal(new[] { null, null, second.Image }, Pictures(window));
             Assert.True(Plate.GetComponent<PolygonCollider2D>().enabled);
             Assert.Equal(3, ClientManager.Instance.ListPointClient.Count);
+            Assert.Empty(EngineLoop.LoggedExceptions);
+        }
+
+        [Fact]
+        public void ClickingEachObjectTheHintPointsAtClearsItsArrowAndTheLastClickClosesTheHint()
+        {
+            Profile.SavePersistentResourceCount("tutorial", 1);
+            var window = BuildHintWindow(typeof(TutorialUI), Hint("Pour", Position.Left, null, null));
+            foreach (var station in new[] { Plate, JuiceStation })
+            {
+                Get<List<string>>(station.TagCollection, "_tags").Add("Hint");
+            }
+
+            var arrows = window.transform.parent.GetComponentsInChildren<ArrowManager>(true);
+            Run(1.5f);
+            Assert.True(window.activeSelf);
+            Assert.All(arrows, arrow => Assert.True(arrow.gameObject.activeSelf));
+
+            Click(JuiceStation);
+            Run(0.5f);
+            Assert.True(window.activeSelf);
+            Assert.Single(arrows, arrow => arrow.gameObject.activeSelf);
+            Click(Plate);
+            Run(0.5f);
+            Assert.False(window.activeSelf);
+            Assert.Empty(EngineLoop.LoggedExceptions);
+        }
+
+        [Fact]
+        public void AStepConditionMetAfterTheLevelIsGoneSkipsThePanelAndUnlocksTheSelectButton()
+        {
+            Profile.SavePersistentResourceCount("tutorial", 1);
+            var window = BuildHintWindow(typeof(TutorialUI41), Hint("Pour", Position.Left, null, AfterHint(2000)));
+            var select = GameObject.Find("SelectButton").GetComponent<Button>();
+            select.interactable = false;
+            Run(0.5f);
+            UnityEngine.Object.Destroy(GameLevel.Instance.gameObject);
+            Run(0.1f);
+
+            EventManager.Instance.DispatchEvent(new TutorialEvent(TutorialEventType.Hide, 2000));
+            Run(0.5f);
+            Assert.False(window.activeSelf);
+            Assert.True(select.interactable);
+            Assert.Empty(EngineLoop.LoggedExceptions);
+        }
+
+        [Fact]
+        public void AStepWithoutACloseTriggerShownOverAnOpenStepIsNotClosedByTheEarlierStepsTrigger()
+        {
+            Profile.SavePersistentResourceCount("tutorial", 1);
+            var pourTwice = ScriptableObject.CreateInstance<ResourceValueProducerComponentTrigger>();
+            Set(pourTwice, "_neededCount", 2);
+            var first = Hint("Pour", Position.Left, pourTwice, null);
+            var second = Hint("Serve", Position.Right, null, ScriptableObject.CreateInstance<ResourceValueProducerComponentTrigger>());
+            var window = BuildHintWindow(typeof(TutorialUI41), first, second);
+            Run(1.5f);
+            Assert.Equal(new[] { first.Image, null, null }, Pictures(window));
+
+            Click(JuiceStation);
+            Run(2);
+            Assert.Equal(new[] { null, null, second.Image }, Pictures(window));
+            Click(JuiceStation);
+            Run(2);
+            Assert.True(window.activeSelf);
+            Assert.Equal(new[] { null, null, second.Image }, Pictures(window));
             Assert.Empty(EngineLoop.LoggedExceptions);
         }
 

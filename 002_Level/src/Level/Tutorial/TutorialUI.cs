@@ -229,6 +229,11 @@ namespace Level.Tutorial
             // found.
             _restrictedTasks = _currentTutorial.RestrictedTasks;
 
+            if (_triggerHandler != null)
+            {
+                _triggerHandler.Stop();
+                _triggerHandler = null;
+            }
             if (tutorial.CloseTrigger != null)
             {
                 _triggerHandler = tutorial.CloseTrigger.GetHandler();
@@ -318,6 +323,7 @@ namespace Level.Tutorial
                         arrow.gameObject.SetActive(true);
                         arrow.SetPositionArrow(Camera.main.WorldToScreenPoint(_levelObjects[i].transform.position),
                                                tutorial.DirectionArrow);
+                        _arrowsByObjects.Add(_levelObjects[i], i);
                         _levelObjects[i].GetComponent<PolygonCollider2D>().enabled = true;
                     }
                 }

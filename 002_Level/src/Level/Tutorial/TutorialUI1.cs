@@ -193,7 +193,10 @@ namespace Level.Tutorial
                 tutor !=0)
             {
                 _levelObjects.Clear();
-                SceneSingleton<Belmera.Game.Level.Level>.Instance.GetLevelObjectsByTags(new string[] { "Open" }, ref _levelObjects);
+                if (SceneSingleton<Belmera.Game.Level.Level>.Instance != null)
+                {
+                    SceneSingleton<Belmera.Game.Level.Level>.Instance.GetLevelObjectsByTags(new string[] { "Open" }, ref _levelObjects);
+                }
                 for (int i = 0; i < _levelObjects.Count; i++)
                 {
                     _levelObjects[i].GetComponent<PolygonCollider2D>().enabled = true;
@@ -221,6 +224,11 @@ namespace Level.Tutorial
             _currentTutorial = tutorial;
             _window.gameObject.SetActive(true);
 
+            if (_triggerHandler != null)
+            {
+                _triggerHandler.Stop();
+                _triggerHandler = null;
+            }
             if (tutorial.CloseTrigger != null)
             {
                 _triggerHandler = tutorial.CloseTrigger.GetHandler();

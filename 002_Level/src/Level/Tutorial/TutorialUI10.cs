@@ -150,13 +150,15 @@ namespace Level.Tutorial
             if (GameLevel.Instance==null|| ProfileManager.Instance.GetActiveProfile<Profile.TastySecretsPlayerProfile>().GetPersistentResourceCount("tutorial") <float.Epsilon || tutor!=0)
             {
                 _levelObjects.Clear();
-                // This branch is also entered when GameLevel.Instance is null, so this call
-                // assumes the level still exists; only the profile or tutor check can safely lead
-                // here.
-                GameLevel.Instance.GetLevelObjectsByTags(new string[]
+                // This branch is also entered when GameLevel.Instance is null; then no "Open"
+                // object is looked up.
+                if (GameLevel.Instance != null)
                 {
+                    GameLevel.Instance.GetLevelObjectsByTags(new string[]
+                    {
 "Open"
-                }, ref _levelObjects);
+                    }, ref _levelObjects);
+                }
                 for (int i = 0; i < _levelObjects.Count; i++)
                 {
                     _levelObjects[i].GetComponent<PolygonCollider2D>().enabled = true;
@@ -182,6 +184,11 @@ namespace Level.Tutorial
             }
             _currentTutorial = tutorial;
             _window.gameObject.SetActive(true);
+            if (_triggerHandler != null)
+            {
+                _triggerHandler.Stop();
+                _triggerHandler = null;
+            }
             if (tutorial.CloseTrigger)
             {
                 _triggerHandler = tutorial.CloseTrigger.GetHandler();

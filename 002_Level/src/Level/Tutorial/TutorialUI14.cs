@@ -38,6 +38,7 @@ namespace Level.Tutorial
             _levelObjects = new List<LevelObject>();
             HideContent();
             EventManager.Instance.AddEventListener<LevelConditionEvent>(OnLevelConditionEvent);
+            EventManager.Instance.AddEventListener<LevelObjectEvent>(OnCurrentLevelObject);
             EventManager.Instance.AddEventListener<TriggerHandlerEvent>(OnTriggerEvent);
             _tutorials = SceneSingleton<Belmera.Game.Level.Level>.Instance.LevelConfig.Tutorials.ToList();
             foreach (LevelCondition levelCondition in _tutorials)
@@ -129,7 +130,10 @@ namespace Level.Tutorial
             if (SceneSingleton<Belmera.Game.Level.Level>.Instance == null || SceneSingleton<ProfileManager>.Instance.GetActiveProfile<TastySecretsPlayerProfile>().GetPersistentResourceCount("tutorial") < float.Epsilon || tutor != 0)
             {
                 _levelObjects.Clear();
-                SceneSingleton<Belmera.Game.Level.Level>.Instance.GetLevelObjectsByTags(new[] {"Open"}, ref _levelObjects);
+                if (SceneSingleton<Belmera.Game.Level.Level>.Instance != null)
+                {
+                    SceneSingleton<Belmera.Game.Level.Level>.Instance.GetLevelObjectsByTags(new[] {"Open"}, ref _levelObjects);
+                }
                 for (int i = 0; i < _levelObjects.Count; i++)
                 {
                     _levelObjects[i].GetComponent<PolygonCollider2D>().enabled = true;
@@ -156,6 +160,11 @@ namespace Level.Tutorial
 
             _currentTutorial = tutorial;
             _window.gameObject.SetActive(true);
+            if (_triggerHandler != null)
+            {
+                _triggerHandler.Stop();
+                _triggerHandler = null;
+            }
             if(tutorial.CloseTrigger != null)
             {
                 _triggerHandler = tutorial.CloseTrigger.GetHandler();

@@ -217,15 +217,18 @@ namespace Level.Tutorial
         /// <summary>
         /// When there is no level, when the profile's "tutorial" resource is about zero, or after
         /// the last step has run, the normal play state is restored instead of showing a tip. That
-        /// means "Open" colliders on, 5 client points and the select button enabled. That branch
-        /// still calls Level.Instance, so it assumes the level exists.
+        /// means "Open" colliders on, 5 client points and the select button enabled. Without a
+        /// level, no "Open" collider is looked up.
         /// </summary>
         private IEnumerator ShowTutorial(Tutorial tutorial)
         {
             if (Belmera.Game.Level.Level.Instance == null || ProfileManager.Instance.GetActiveProfile<TastySecretsPlayerProfile>().GetPersistentResourceCount("tutorial") < float.Epsilon || tutor != 0)
             {
                 _levelObjects.Clear();
-                Belmera.Game.Level.Level.Instance.GetLevelObjectsByTags(new[] { "Open" }, ref _levelObjects);
+                if (Belmera.Game.Level.Level.Instance != null)
+                {
+                    Belmera.Game.Level.Level.Instance.GetLevelObjectsByTags(new[] { "Open" }, ref _levelObjects);
+                }
                 for (int i = 0; i < _levelObjects.Count; i++)
                 {
                     _levelObjects[i].GetComponent<PolygonCollider2D>().enabled = true;
@@ -255,6 +258,11 @@ namespace Level.Tutorial
 
             _window.gameObject.SetActive(true);
 
+            if (_triggerHandler != null)
+            {
+                _triggerHandler.Stop();
+                _triggerHandler = null;
+            }
             if (tutorial.CloseTrigger != null)
             {
                 _triggerHandler = tutorial.CloseTrigger.GetHandler();

@@ -201,14 +201,18 @@ namespace Level.Tutorial
 
         /// <summary>
         /// Skip branch: with no level, with the profile "tutorial" resource near zero, or once
-        /// tutor is 1, normal play is restored instead. It still dereferences Level.Instance.
+        /// tutor is 1, normal play is restored instead. Without a level, no "Open" collider is
+        /// looked up.
         /// </summary>
         private IEnumerator ShowTutorial(Tutorial tutorial)
         {
             if (Belmera.Game.Level.Level.Instance == null || ProfileManager.Instance.GetActiveProfile<TastySecretsPlayerProfile>().GetPersistentResourceCount("tutorial") < float.Epsilon || tutor != 0)
             {
                 _levelObjects.Clear();
-                Belmera.Game.Level.Level.Instance.GetLevelObjectsByTags(new[] { "Open" }, ref _levelObjects);
+                if (Belmera.Game.Level.Level.Instance != null)
+                {
+                    Belmera.Game.Level.Level.Instance.GetLevelObjectsByTags(new[] { "Open" }, ref _levelObjects);
+                }
                 for (int i = 0; i < _levelObjects.Count; i++)
                 {
                     _levelObjects[i].GetComponent<PolygonCollider2D>().enabled = true;
@@ -237,6 +241,11 @@ namespace Level.Tutorial
             _window.gameObject.SetActive(true);
 
 
+            if (_triggerHandler != null)
+            {
+                _triggerHandler.Stop();
+                _triggerHandler = null;
+            }
             if (tutorial.CloseTrigger != null)
             {
                 _triggerHandler = tutorial.CloseTrigger.GetHandler();

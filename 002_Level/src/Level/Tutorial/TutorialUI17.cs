@@ -168,7 +168,10 @@ namespace Level.Tutorial
                 tutor != 0)
             {
                 _levelObjects.Clear();
-                Belmera.Game.Level.Level.Instance.GetLevelObjectsByTags(new[] {"Open"}, ref _levelObjects);
+                if (Belmera.Game.Level.Level.Instance != null)
+                {
+                    Belmera.Game.Level.Level.Instance.GetLevelObjectsByTags(new[] {"Open"}, ref _levelObjects);
+                }
 
                 for (int i = 0; i < _levelObjects.Count; i++)
                 {
@@ -196,6 +199,11 @@ namespace Level.Tutorial
             _currentTutorial = tutorial;
             _window.gameObject.SetActive(true);
 
+            if (_triggerHandler != null)
+            {
+                _triggerHandler.Stop();
+                _triggerHandler = null;
+            }
             if (tutorial.CloseTrigger != null)
             {
                 _triggerHandler = tutorial.CloseTrigger.GetHandler();

@@ -160,7 +160,10 @@ namespace Level.Tutorial
 			if (SceneSingleton<Belmera.Game.Level.Level>.Instance == null || SceneSingleton<ProfileManager>.Instance.GetActiveProfile<TastySecretsPlayerProfile>().GetPersistentResourceCount("tutorial") < float.Epsilon || tutor != 0)
 			{
 				_levelObjects.Clear();
-				SceneSingleton<Belmera.Game.Level.Level>.Instance.GetLevelObjectsByTags(new string[] { "Open" }, ref _levelObjects);
+				if (SceneSingleton<Belmera.Game.Level.Level>.Instance != null)
+				{
+					SceneSingleton<Belmera.Game.Level.Level>.Instance.GetLevelObjectsByTags(new string[] { "Open" }, ref _levelObjects);
+				}
 				for (int m = 0; m < _levelObjects.Count; m++)
 				{
 					_levelObjects[m].GetComponent<PolygonCollider2D>().enabled = true;
@@ -200,6 +203,11 @@ namespace Level.Tutorial
 			// hint for HideTutorial to close.
 			_currentTutorial = tutorial;
 			_window.gameObject.SetActive(true);
+			if (_triggerHandler != null)
+			{
+				_triggerHandler.Stop();
+				_triggerHandler = null;
+			}
 			if (tutorial.CloseTrigger != null)
 			{
 				_triggerHandler = tutorial.CloseTrigger.GetHandler();

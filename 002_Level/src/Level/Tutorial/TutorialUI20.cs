@@ -208,6 +208,11 @@ namespace Level.Tutorial
             
             _window.gameObject.SetActive(true);
             
+            if (_triggerHandler != null)
+            {
+                _triggerHandler.Stop();
+                _triggerHandler = null;
+            }
             if (tutorial.CloseTrigger != null)
             {
                 _triggerHandler = tutorial.CloseTrigger.GetHandler();

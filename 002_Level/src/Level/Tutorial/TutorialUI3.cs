@@ -169,6 +169,11 @@ namespace Level.Tutorial
             
             _window.gameObject.SetActive(true);
             
+            if (_triggerHandler != null)
+            {
+                _triggerHandler.Stop();
+                _triggerHandler = null;
+            }
             if (tutorial.CloseTrigger != null)
             {
                 _triggerHandler = tutorial.CloseTrigger.GetHandler();
@@ -233,9 +238,8 @@ namespace Level.Tutorial
                 closeButton.interactable = false;
 
                 _arrows[0].gameObject.SetActive(true);
-                // The arrow's base point comes from a viewport conversion, which differs from the
-                // world conversion used in the "Upgrade" step.
-                _arrows[0].SetPositionArrow(Camera.main.ScreenToViewportPoint(ashleyUpgradeButton) +
+                // The button's screen position is converted to world space, as in the "Upgrade" step.
+                _arrows[0].SetPositionArrow(Camera.main.ScreenToWorldPoint(ashleyUpgradeButton) +
                                             Vector3.right * 2F + Vector3.up, tutorial.DirectionArrow);
             }
 
@@ -265,7 +269,7 @@ namespace Level.Tutorial
                 }
                 
                 _arrows[0].gameObject.SetActive(true);
-                _arrows[0].SetPositionArrow(Camera.main.ScreenToViewportPoint(pointButtonUpgradeAshley) + 
+                _arrows[0].SetPositionArrow(Camera.main.ScreenToWorldPoint(pointButtonUpgradeAshley) + 
                                             Vector3.right / 2 + Vector3.down, tutorial.DirectionArrow);
 
                 GameObject.Find("Close").GetComponent<Button>().interactable = false;

@@ -194,12 +194,15 @@ namespace Level.Tutorial
         private IEnumerator ShowTutorial(Tutorial tutorial)
         {
             // && binds tighter than ||, so this reads "no level, or (tutorial resource is below
-            // float.Epsilon and tutor is 0)". When the level is null, Belmera.Game.Level.Level.Instance is
-            // still dereferenced on the next lines.
+            // float.Epsilon and tutor is 0)". When the level is null, no "Open" object is looked
+            // up.
             if (Belmera.Game.Level.Level.Instance == null || SceneSingleton<ProfileManager>.Instance.GetActiveProfile<TastySecretsPlayerProfile>().GetPersistentResourceCount("tutorial") < float.Epsilon && tutor == 0)
             {
                 _levelObjects.Clear();
-                Belmera.Game.Level.Level.Instance.GetLevelObjectsByTags(new[] { "Open" }, ref _levelObjects);
+                if (Belmera.Game.Level.Level.Instance != null)
+                {
+                    Belmera.Game.Level.Level.Instance.GetLevelObjectsByTags(new[] { "Open" }, ref _levelObjects);
+                }
                 for (int i = 0; i < _levelObjects.Count; i++)
                 {
                     _levelObjects[i].GetComponent<PolygonCollider2D>().enabled = true;
@@ -229,6 +232,11 @@ namespace Level.Tutorial
             _currentTutorial = tutorial;
             _window.gameObject.SetActive(true);
 
+            if (_triggerHandler != null)
+            {
+                _triggerHandler.Stop();
+                _triggerHandler = null;
+            }
             // Without a CloseTrigger, no handler is stored, so this tutorial hides only through an
             // explicit HideTutorial call.
             if (tutorial.CloseTrigger != null)

@@ -159,7 +159,10 @@ namespace Level.Tutorial
                 SceneSingleton<ProfileManager>.Instance.GetActiveProfile<TastySecretsPlayerProfile>().GetPersistentResourceCount("tutorial") < float.Epsilon || tutor == 1)
             {
                 _levelObjects.Clear();
-                SceneSingleton<Belmera.Game.Level.Level>.Instance.GetLevelObjectsByTags(new[] { "Open" }, ref _levelObjects);
+                if (SceneSingleton<Belmera.Game.Level.Level>.Instance != null)
+                {
+                    SceneSingleton<Belmera.Game.Level.Level>.Instance.GetLevelObjectsByTags(new[] { "Open" }, ref _levelObjects);
+                }
                 for (int i = 0; i < _levelObjects.Count; i++)
                 {
                     _levelObjects[i].GetComponent<PolygonCollider2D>().enabled = true;
@@ -186,6 +189,11 @@ namespace Level.Tutorial
             _currentTutorial = tutorial;
             _window.gameObject.SetActive(true);
 
+            if (_triggerHandler != null)
+            {
+                _triggerHandler.Stop();
+                _triggerHandler = null;
+            }
             // Steps without a close trigger stay open until HideTutorial is called from outside.
             if (tutorial.CloseTrigger != null)
             {

@@ -71,6 +71,7 @@ namespace Level.Tutorial
             HideContent();
 
            EventManager.Instance.AddEventListener<LevelConditionEvent>(OnLevelConditionEvent);
+           EventManager.Instance.AddEventListener<LevelObjectEvent>(OnCurrentLevelObject);
            EventManager.Instance.AddEventListener<TriggerHandlerEvent>(OnTriggerEvent);
 
             // Every tutorial condition of the level is cast to Tutorial, so the list must hold
@@ -205,7 +206,10 @@ namespace Level.Tutorial
                 // The skip path turns on every collider tagged "Open", leaves five client points
                 // and re-enables "SelectButton". This undoes any locks an earlier step set.
                 _levelObjects.Clear();
-                SceneSingleton<Belmera.Game.Level.Level>.Instance.GetLevelObjectsByTags(new[] { "Open" }, ref _levelObjects);
+                if (SceneSingleton<Belmera.Game.Level.Level>.Instance != null)
+                {
+                    SceneSingleton<Belmera.Game.Level.Level>.Instance.GetLevelObjectsByTags(new[] { "Open" }, ref _levelObjects);
+                }
             
                 for (int i = 0; i < _levelObjects.Count; i++)
                 {
@@ -246,6 +250,11 @@ namespace Level.Tutorial
             _window.gameObject.SetActive(true);
 
 
+            if (_triggerHandler != null)
+            {
+                _triggerHandler.Stop();
+                _triggerHandler = null;
+            }
             if (tutorial.CloseTrigger != null)
             {
                 _triggerHandler = tutorial.CloseTrigger.GetHandler();

@@ -160,13 +160,16 @@ namespace Level.Tutorial
         {
 
             // This branch skips the hint and unlocks play when there is no Level, the profile's
-            // tutorial resource is zero, or the start hint was already shown. If Level is null the
-            // next line still dereferences it.
+            // tutorial resource is zero, or the start hint was already shown. If Level is null no
+            // "Open" object is looked up.
             if (SceneSingleton<Belmera.Game.Level.Level>.Instance == null || SceneSingleton<ProfileManager>.Instance.GetActiveProfile<Profile.TastySecretsPlayerProfile>().GetPersistentResourceCount("tutorial") < float.Epsilon || tutor != 0)
             {
 
                 _levelObjects.Clear();
-                SceneSingleton<Belmera.Game.Level.Level>.Instance.GetLevelObjectsByTags(new string[] { "Open" }, ref _levelObjects);
+                if (SceneSingleton<Belmera.Game.Level.Level>.Instance != null)
+                {
+                    SceneSingleton<Belmera.Game.Level.Level>.Instance.GetLevelObjectsByTags(new string[] { "Open" }, ref _levelObjects);
+                }
 
                 for (int i = 0; i < _levelObjects.Count; i++)
                 {
@@ -197,6 +200,11 @@ namespace Level.Tutorial
 
                 _currentTutorial = tutorial;
                 _window.gameObject.SetActive(true);
+                if (_triggerHandler != null)
+                {
+                    _triggerHandler.Stop();
+                    _triggerHandler = null;
+                }
                 if (tutorial.CloseTrigger != null)
                 {
                     _triggerHandler = tutorial.CloseTrigger.GetHandler();
