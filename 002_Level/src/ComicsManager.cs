@@ -70,6 +70,7 @@ public class ComicsManager : MonoBehaviour, IPointerClickHandler
             if (!butPreviousDialog.isActiveAndEnabled)
             {
                 butPreviousDialog.gameObject.SetActive(true);
+                butPreviousDialog.onClick.RemoveListener(PreviousDialogToFrame);
                 butPreviousDialog.onClick.AddListener(PreviousDialogToFrame);
             }         
         }

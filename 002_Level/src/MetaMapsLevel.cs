@@ -77,8 +77,8 @@ public class MetaMapsLevel : MonoBehaviour
         }
         textNumberLevel.text = number.ToString("F0");
 
-        // Each click adds StartLevel to the shared start button again. The isStartLevel flag makes
-        // repeated invocations load the scene only once.
+        // Each click makes this tile's StartLevel the shared start button's only listener. The
+        // isStartLevel flag makes repeated presses load the scene only once.
         startBrief.onClick.AddListener(() =>
         {
             briefManager.Show();
@@ -87,6 +87,7 @@ public class MetaMapsLevel : MonoBehaviour
             // easy.
             briefManager.SelectBrief(profile.GameModeDifficulty == 1, number);
             briefManager.SelectStar(CalculateConfig(), CalculateGoalLevel());
+            briefManager.StartGame.onClick.RemoveAllListeners();
             briefManager.StartGame.onClick.AddListener(StartLevel);
         });
 

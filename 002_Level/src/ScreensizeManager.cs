@@ -45,12 +45,14 @@ public class ScreensizeManager : ApplicationSingleton<ScreensizeManager>
             if (!_stream.CanWrite)
             {
                 Application.Quit();
+                return;
             }
         }
 
         catch (System.Exception)
         {
             Application.Quit();
+            return;
         }
 
         // Profiles must be ready before DoCheckScreenSize reads the active one.

@@ -61,18 +61,18 @@ public class SplashManager : MonoBehaviour
     private void Start()
     {
         _splashes = new Queue<SplashImage>();
-        // Each line is "image;duration;stretch". A line starting with # is a comment; an empty
-        // line throws on line[0], and float.Parse uses the current culture.
+        // Each line is "image;duration;stretch". A line starting with # is a comment, an empty
+        // line is skipped, and the duration is read with a dot as the decimal separator.
         var lines = File.ReadAllLines(Path.Combine(Path.Combine(Application.streamingAssetsPath, "Splash"), "config.csv"));
         foreach (var line in lines)
         {
-            if (line[0] != '#')
+            if (line.Length > 0 && line[0] != '#')
             {
                 var split = line.Split(';');
                 var splashImage = new SplashImage
                 {
                     ImageName = split[0],
-                    Duration = float.Parse(split[1]),
+                    Duration = float.Parse(split[1], System.Globalization.CultureInfo.InvariantCulture),
                     Stretch = bool.Parse(split[2]),
                 };
                 _splashes.Enqueue(splashImage);
@@ -157,8 +157,8 @@ public class SplashManager : MonoBehaviour
             {
                 _logo.SetNativeSize();
             }
-            // Alpha is reset to full before the fade so the tween starts from a known colour.
-            _logo.color = Color.white;
+            // Alpha is reset to zero before the fade so the tween starts from a known colour.
+            _logo.color = new Color(1f, 1f, 1f, 0f);
 
             _logo.DOFade(1, 0.5f);
 

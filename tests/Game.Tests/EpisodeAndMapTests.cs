@@ -100,6 +100,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ComicPreviousStepsBackOneLineAfterItsButtonWasHiddenAndShownAgain()
+        {
+            EngineLoop.RegisterScene("Comics_1_Dublicate", BuildComic);
+            SceneManager.LoadScene("Comics_1_Dublicate");
+            Run(0.5f);
+            var comic = Object.FindObjectOfType<ComicsManager>();
+            var previous = Get<Button>(comic, "butPreviousDialog");
+            comic.OnPointerClick(new PointerEventData());
+            Click(previous);
+            Click(previous);
+            Assert.False(previous.gameObject.activeSelf);
+
+            comic.OnPointerClick(new PointerEventData());
+            comic.OnPointerClick(new PointerEventData());
+            Click(previous);
+
+            Assert.Equal("Line 2", Get<TextMeshProUGUI>(comic, "textDialog").text);
+        }
+
+        [Fact]
         public void MapShowsStarsOfPassedLevelsOpensTheFirstUnpassedLocksTheRestAndListsItsLevels()
         {
             var manager = SpawnMetaMapManager();
@@ -119,8 +139,10 @@ namespace Game.Tests
             Assert.Equal(new[] { 5, 4, 3, 2, 1 }, Get<List<MetaMapsLevel>>(manager, "listLevels").Select(tile => tile.number));
         }
 
-        [Fact]
-        public void TileClickBriefsTheLevelAndStartHandsItsConfigOverAndSwitchesToItsSceneOnce()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void TileClickBriefsTheLevelAndStartHandsItsConfigOverAndSwitchesToItsSceneOnce(bool anotherTileBriefedFirst)
         {
             var manager = SpawnMetaMapManager();
             GiveStars(2);
@@ -129,6 +151,11 @@ namespace Game.Tests
             EventManager.Instance.AddEventListener<SceneSwitcherEvent>(switcherEvent => switches += switcherEvent.EventSubtype == SceneSwitcherEventType.StartSwitch ? 1 : 0);
             var brief = Object.FindObjectOfType<BriefManager>();
             var tile = Tiles()[1];
+            if (anotherTileBriefedFirst)
+            {
+                Click(Tiles()[0].GetComponent<Button>());
+                Click(Get<Button>(brief, "cancel"));
+            }
 
             Click(tile.GetComponent<Button>());
 
