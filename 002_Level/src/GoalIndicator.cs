@@ -132,7 +132,7 @@ public class GoalIndicator : SceneSingleton<GoalIndicator>
 
         float time = 0;
         float value = 0;
-        while (time < 1)
+        while (time < 1 && countStar < 3)
         {
             time += Time.deltaTime;
             // Removes the value already counted by earlier stars, so the bar shows progress inside the

@@ -73,11 +73,13 @@ public class MoneyUI : SceneSingleton<MoneyUI>
     {
         var sequance = DOTween.Sequence();
         sequance.Append(textMoney.transform.DOScale(1.75f, 0.2f));
+        sequance.Append(textMoney.transform.DOScale(1, 0.2f));
 
         float time = 0;
         var startMoney = allMoneyLevel;
         // Example: a total of 50 and countMoney of -20 give an end of 30, shown in red.
         var endMoney = allMoneyLevel + countMoney;
+        allMoneyLevel = endMoney;
         float currentMoney = 0;
 
         var color = startMoney <= endMoney ? Color.green : Color.red;
@@ -93,10 +95,7 @@ public class MoneyUI : SceneSingleton<MoneyUI>
             yield return null;
         }
 
-        sequance.Append(textMoney.transform.DOScale(1, 0.2f));
         textMoney.color = Color.white;
-
-        allMoneyLevel = endMoney;
 
         // Without a money resource, the level's money goal receives the new total.
         if (resourceMoney == null)
@@ -124,7 +123,7 @@ public class MoneyUI : SceneSingleton<MoneyUI>
         {
             profile = ProfileManager.Instance.GetActiveProfile<TastySecretsPlayerProfile>();
             profile.SavePersistentResourceCount(resourceMoney.name, 100);
-            SetMoneyText((int)profile.GetPersistentResourceCount(resourceMoney.name));
+            SetMoneyText((int)profile.GetPersistentResourceCount(resourceMoney.name) - allMoneyLevel);
             ProfileManager.Instance.SaveActiveProfile();
         }
     }

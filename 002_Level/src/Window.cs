@@ -12,6 +12,7 @@ public class Window : MonoBehaviour
     public static Window CurrentWindow;
     [SerializeField] protected GameObject _window;
     private bool _animationComplete;
+    private bool _closing;
 
 
     /// <summary>
@@ -20,7 +21,7 @@ public class Window : MonoBehaviour
     private static Stack<Window> _windowsStack;
     public virtual void Show()
     {
-        if (CurrentWindow != null)
+        if (CurrentWindow != null && CurrentWindow != this)
         {
             if (_windowsStack == null) _windowsStack = new Stack<Window>();
 
@@ -37,12 +38,15 @@ public class Window : MonoBehaviour
 
     public virtual void Close()
     {
+        if (_closing) return;
+        _closing = true;
         AnimatedHide(true);
     }
 
     private void AnimatedShow()
     {
         _animationComplete = false;
+        _closing = false;
         _window.SetActive(true);
 
         var sequence = DOTween.Sequence();

@@ -63,6 +63,32 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ARepeatedShowKeepsTheTopWindowOpenAndARepeatedCloseRestoresOnlyTheWindowBelow()
+        {
+            var first = MakeWindow<Window>();
+            var second = MakeWindow<Window>();
+            var third = MakeWindow<Window>();
+            first.Show();
+            second.Show();
+            third.Show();
+            Run(0.2f);
+
+            third.Show();
+            Run(0.2f);
+            Assert.True(Panel(third).activeSelf);
+
+            third.Close();
+            third.Close();
+            Run(0.2f);
+            Assert.False(Panel(third).activeSelf);
+            Assert.False(Panel(first).activeSelf);
+            Assert.True(Panel(second).activeSelf);
+            second.Close();
+            Run(0.2f);
+            Assert.Same(first, Window.CurrentWindow);
+        }
+
+        [Fact]
         public void NewPlayerWindowRefusesBlankOrTakenNamesNamesTheFirstProfileThenCreatesAnotherAndOpensDifficulty()
         {
             var greeting = PlayerNameLabel();

@@ -87,11 +87,13 @@ namespace Game.Tests
         }
 
         [Theory]
-        [InlineData(31, 2)]
-        [InlineData(28, 3)] // the second payment crosses 20 and 28 at once
-        public void EachMoneyStarWaitsForItsOwnThresholdOfTheLevelTotal(int thirdStar, int stars)
+        [InlineData(20, 31, 2f, 2)]
+        [InlineData(20, 28, 2f, 3)] // the second payment crosses 20 and 28 at once
+        [InlineData(20, 31, 0f, 2)] // both guests pay in the same frame
+        [InlineData(10, 15, 0.2f, 3)] // the first payment earns all three stars while the second waits
+        public void EachMoneyStarWaitsForItsOwnThresholdOfTheLevelTotal(int secondStar, int thirdStar, float betweenPayments, int stars)
         {
-            Set(Config, "moneyStar", new[] { 5, 20, thirdStar });
+            Set(Config, "moneyStar", new[] { 5, secondStar, thirdStar });
             Guest("Casual", 0, false, Juice);
             Guest("Casual", 0, false, Juice);
             BuildLevel();
@@ -99,8 +101,10 @@ namespace Game.Tests
             foreach (var guest in Object.FindObjectsOfType<Client>())
             {
                 guest.StatePayment();
-                Run(2);
+                Run(betweenPayments);
             }
+
+            Run(2);
 
             Assert.Equal("30", Get<TextMeshProUGUI>(MoneyUI.Instance, "textMoney").text);
             Assert.Equal(stars, GoalIndicator.Instance.CountStar);

@@ -50,6 +50,46 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TwoStepsBoughtOneFrameApartAreBothPaidAndTheCounterPopsUpAndBack()
+        {
+            BuildUpgradeWindows(500);
+            _panel.Show();
+            Run(0.5f);
+            var text = Get<TextMeshProUGUI>(MoneyUI.Instance, "textMoney");
+
+            Click(_ashley.NormalButton);
+            Click(_bars[0].Select);
+            EngineLoop.Step();
+            Click(_bars[1].Select);
+            Run(0.2f);
+            Assert.InRange(text.transform.localScale.x, 1.7f, 1.75f);
+            Run(0.5f);
+
+            Assert.Equal(80, Profile.GetPersistentResourceCount("Money"));
+            Assert.Equal("80", text.text);
+            Assert.Equal(Vector3.one, text.transform.localScale);
+        }
+
+        [Fact]
+        public void TheNoteButtonIsClickableAgainWhenTheUpgradeWindowReopens()
+        {
+            BuildUpgradeWindows(0);
+            _panel.Show();
+            Run(0.5f);
+            var note = Get<Button>(Object.FindObjectOfType<TargetUpgrade>(), "butNote");
+
+            Click(_ashley.NormalButton);
+            Click(note);
+            Click(note);
+            Assert.False(note.interactable);
+            Click(_detailClose);
+            Run(0.5f);
+            Click(_ashley.NormalButton);
+
+            Assert.True(note.interactable);
+        }
+
+        [Fact]
         public void UpgradeTutorialGivesOneHundredTwentyMoneyForAshleysFirstStepAndMarksItselfDone()
         {
             Profile.SavePersistentResourceCount("tutorial", 1);

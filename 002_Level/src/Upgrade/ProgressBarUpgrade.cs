@@ -27,7 +27,13 @@ namespace Upgrade
 
         private int costUpgrade;
         private BlockField saveBlockField;
+        private Color colorMoney;
         public Button Select { get => select; }
+
+        private void Awake()
+        {
+            colorMoney = textMoney.color;
+        }
 
         public void SetNameUpgrade(string name)
         {
@@ -128,6 +134,7 @@ namespace Upgrade
             if (MoneyUI.Instance.AllMoneyLevel >= costUpgrade)
             {
                 curImageSelect.sprite = butMoney;
+                textMoney.color = colorMoney;
                 select.onClick.AddListener(OnSelectButton);
             }
         }
@@ -141,7 +148,7 @@ namespace Upgrade
             MoneyUI.Instance.BuyUpgrade(money * -1);
             saveBlockField.SaveUpgrade();
             select.onClick.RemoveAllListeners();
-            // The short delay lets the money total update before every visible row re-checks its
+            // The short delay lets the money counter finish before every visible row re-checks its
             // affordability.
             StartCoroutine(DelayCheck());
             SceneSingleton<EventManager>.Instance.DispatchEvent(new TutorialEvent(TutorialEventType.Show, 541));

@@ -28,6 +28,7 @@ namespace Upgrade
         public override void Show()
         {
             base.Show();
+            butNote.interactable = true;
             // Picks a random cloud sprite; the list must not be empty.
             butNote.GetComponent<Image>().sprite = listSpriteCloudHistory[Random.Range(0, listSpriteCloudHistory.Count)];
             // The note button needs two clicks: the first one only installs the second listener,
