@@ -89,6 +89,7 @@ public class Abilities : MonoBehaviour
     {
         // Replace sprite
         mainImage.sprite = select;
+        butAbilities.interactable = false;
 
         float time = 0;
         float a = 0;
@@ -102,7 +103,6 @@ public class Abilities : MonoBehaviour
             yield return null;
         }
         SceneSingleton<AudioManager>.Instance.PlaySound(null, abilityDeactivated);
-        butAbilities.interactable = false;
         // Started from here so the cooldown begins only once the active phase has ended.
         StartCoroutine(RestartAbilities());
     }

@@ -581,6 +581,7 @@ public class Client : MonoBehaviour
 
         SceneSingleton<EventManager>.Instance?.RemoveEventListener<TaskInQueueEvent>(OnTaskCheck);
         SceneSingleton<EventManager>.Instance?.RemoveEventListener<LevelObjectEvent>(OnLevelObjectState);
+        SceneSingleton<EventManager>.Instance?.RemoveEventListener<LevelObjectEvent>(CurrentState);
 
         if (mySelfResource != null)  
         {
@@ -615,6 +616,7 @@ public class Client : MonoBehaviour
     {
         SceneSingleton<EventManager>.Instance?.RemoveEventListener<TaskInQueueEvent>(OnTaskCheck);
         SceneSingleton<EventManager>.Instance?.RemoveEventListener<LevelObjectEvent>(OnLevelObjectState);
+        SceneSingleton<EventManager>.Instance?.RemoveEventListener<LevelObjectEvent>(CurrentState);
     }
     
     [SerializeField]

@@ -91,7 +91,7 @@ public class ClientCloud : MonoBehaviour
 	{
 		for(int i = 0; i < listImageDish.Count; i++)
 		{
-			if (listImageDish[i].sprite == sprite)
+			if (listImageDish[i].sprite == sprite && listImageDish[i].gameObject.activeSelf)
 			{
 				listImageDish[i].gameObject.SetActive(false);
 				break;

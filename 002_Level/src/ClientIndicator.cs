@@ -36,12 +36,14 @@ public class ClientIndicator : MonoBehaviour {
     public float LeftTime { get => timeWaiting - (timeWaiting * normalize); }    
 
     private void OnEnable() {
-        StartCoroutine(Indicator());
+        coroutineIndicator = StartCoroutine(Indicator());
     }
 
     public void StartIndicator() {
         gameObject.SetActive(true);
-        StartCoroutine(Indicator());
+        if (coroutineIndicator != null)
+            StopCoroutine(coroutineIndicator);
+        coroutineIndicator = StartCoroutine(Indicator());
     }
 
     /// <summary>

@@ -280,13 +280,13 @@ public class ClientManager : SceneSingleton<ClientManager>
     }
    
     /// <summary>
-    /// Returns the first point that is not full, or null when every point is taken.
+    /// Returns the first shown point that is not full, or null when every shown point is taken.
     /// </summary>
     private ClientPoint PointClient()
     {
         for (int i = 0; i < listPointClient.Count; i++)
         {
-            if (!listPointClient[i].isFull)
+            if (!listPointClient[i].isFull && listPointClient[i].gameObject.activeSelf)
             {
                 return listPointClient[i];
             }

@@ -185,10 +185,13 @@ public class ContextMenu:SceneSingleton<ContextMenu>
 
         var sel = _levelObjectsQueue[0];
 
-        // A destroyed front entry is not removed here; the click handler's cleanup removes it on
-        // the next click.
+        // A destroyed front entry is dropped so the next one can run.
         if (sel == null)
+        {
+            _levelObjectsQueue.RemoveAt(0);
+            isNextTask = false;
             return;
+        }
 
       if (sel.CurrentState?.Tasks != null)
       {
@@ -234,15 +237,13 @@ public class ContextMenu:SceneSingleton<ContextMenu>
                   return;
               }
           }
-
-
-          // Reached when no task was available or the scan broke; the object leaves the queue so
-          // the next one can run.
-          CancelToolTip(sel);
-          isNextTask = false;
-          _levelObjectsQueue.Remove(sel);
       }
 
+      // Reached when the object has no tasks, no task was available or the scan broke; the object
+      // leaves the queue so the next one can run.
+      CancelToolTip(sel);
+      isNextTask = false;
+      _levelObjectsQueue.Remove(sel);
     }
 
 

@@ -23,6 +23,7 @@ public class PlayerController : SceneSingleton<PlayerController>
     [SerializeField] private RunnerComponent runnerComponent;
 
     private float speedRun;
+    private float speedBonus = 1;
 
     private LevelObject levelObject;
     public NavGraphPoint TempPoint => tempPoint;
@@ -60,16 +61,16 @@ public class PlayerController : SceneSingleton<PlayerController>
     {
         // Boosts multiply: two overlapping boosts give four times the speed. Each boost is undone
         // by its own halving, so the base speed returns after both end.
-        speedRun *= 2;
-        runnerComponent.SetSpeed(speedRun);
+        speedBonus *= 2;
+        runnerComponent.SetSpeed(speedRun * speedBonus);
         StartCoroutine(ActionAbilities(timeAction));
     }
 
     private IEnumerator ActionAbilities(float timeAction)
     {
         yield return new WaitForSeconds(timeAction);
-        speedRun /= 2;
-        runnerComponent.SetSpeed(speedRun);
+        speedBonus /= 2;
+        runnerComponent.SetSpeed(speedRun * speedBonus);
     }
 
     private IEnumerator DelayRunComponent()
@@ -87,7 +88,7 @@ public class PlayerController : SceneSingleton<PlayerController>
         speedRun = config != null ? config.ConfigSpeed.blockAshley.PriceCostUpgrade[(int)profile.GetPersistentResourceCount(config.ConfigSpeed.blockAshley.Resource.name)].upgradeDo :
             configManual.ConfigSpeed.blockAshley.PriceCostUpgrade[(int)profile.GetPersistentResourceCount(configManual.ConfigSpeed.blockAshley.Resource.name)].upgradeDo;
 
-        runnerComponent.SetSpeed(speedRun);
+        runnerComponent.SetSpeed(speedRun * speedBonus);
     }
 
     private void OnLevelObjectEvent(LevelObjectEvent levelObjectEvent)

@@ -63,11 +63,10 @@ public class PriorityTaskAdditive : MonoBehaviour
             }
         }
 
-        // The priority tasks come first, followed by all the Idle tasks, so a priority task
-        // appears twice in the result.
+        // The priority tasks come first, once each, followed by the Idle tasks not among them.
         List<Task> resultArray = new List<Task>();
-        resultArray.AddRange(listTaskpriority);
-        resultArray.AddRange(taskAdditive);
+        resultArray.AddRange(listTaskpriority.Distinct());
+        resultArray.AddRange(taskAdditive.Where(task => !listTaskpriority.Contains(task)));
         levelObject.SetArrayTaskState(resultArray);
     }
 }

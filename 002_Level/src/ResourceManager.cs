@@ -235,6 +235,10 @@ public class ResourceManager : SceneSingleton<ResourceManager>
     {
         if (taskInQueueEvent.EventSubtype == TaskManagerEventType.Added)
         {
+            // A new task clears the cancel flag so resource events count again after a
+            // cancellation.
+            isCancelledTask = false;
+
             if (dictTask.Count > 0)
             {
                 // Only targets whose object name contains one of these substrings consume the
@@ -268,10 +272,6 @@ public class ResourceManager : SceneSingleton<ResourceManager>
                     cloud.enabled = false;
                 }
             }
-
-            // A new task clears the cancel flag so resource events count again after a
-            // cancellation.
-            isCancelledTask = false;
         }
         
         else if (taskInQueueEvent.EventSubtype == TaskManagerEventType.Removing)

@@ -75,6 +75,8 @@ namespace Game.Tests
             Run(1);
             Assert.Equal(10f, Get<float>(runner, "_speed"));
             Assert.Equal(0.5f, Get<Image>(quick.GetComponent<Abilities>(), "filling").fillAmount, 1);
+            quick.OnPointerClick(null); // a second click while the ability runs does nothing
+            Assert.Equal(10f, Get<float>(runner, "_speed"));
 
             Run(1.5f);
             Assert.Equal(5f, Get<float>(runner, "_speed"));

@@ -1,10 +1,13 @@
 using System.Collections.Generic;
 using System.Linq;
+using Belmera.Common.Events;
+using Belmera.Common.SceneManagement;
 using Belmera.Game.LevelObject;
 using Belmera.Game.Resources;
 using Belmera.Game.TaskManagement;
 using TMPro;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -59,11 +62,98 @@ namespace Game.Tests
 
             guest.StatePayment();
             Run(2);
-            Assert.Equal("14", Get<TextMeshProUGUI>(MoneyUI.Instance, "textMoney").text);
+            Assert.Equal("15", Get<TextMeshProUGUI>(MoneyUI.Instance, "textMoney").text);
             Assert.Equal(1, Object.FindObjectsOfType<Star>().Count(star => Get<Image>(star, "startImage").sprite != null));
             guest.StateNextClient();
             Run(1);
             Assert.True(guest == null);
+            var listeners = Get<Dictionary<System.Type, System.Delegate>>(EventManager.Instance, "_listeners");
+            Assert.DoesNotContain(listeners[typeof(LevelObjectEvent)].GetInvocationList(), listener => listener.Target is Client);
+            Assert.Empty(EngineLoop.LoggedExceptions);
+        }
+
+        [Fact]
+        public void AGuestsPatienceRunsWithTheClock()
+        {
+            Guest("Casual", 0, false, Steak);
+            BuildLevel();
+            Run(2);
+            var patience = PatienceOf(SeatedGuest());
+            var spent = Get<float>(patience, "time");
+
+            Run(4);
+            Assert.InRange(Get<float>(patience, "time") - spent, 3.9f, 4.1f);
+            Assert.Empty(EngineLoop.LoggedExceptions);
+        }
+
+        [Fact]
+        public void AnOrderOfTheSameDishTwiceIsServedByBringingTwoOfIt()
+        {
+            Guest("Casual", 0, false, Juice, Juice);
+            BuildLevel();
+            Run(2);
+            Click(JuiceStation);
+            Run(1.5f);
+            Click(JuiceStation);
+            Run(1.5f);
+
+            var guest = SeatedGuest();
+            Click(guest);
+            Run(3);
+            Assert.Empty(Carried());
+            Assert.Equal("Eat", guest.GetComponent<LevelObject>().CurrentStateName);
+            Assert.Empty(EngineLoop.LoggedExceptions);
+        }
+
+        [Fact]
+        public void AGuestsAdditiveMovesItsStationTaskToTheFrontOnceUntilTheGuestLeaves()
+        {
+            var sauce = NewResource<Resource>("Sauce2", 4);
+            Guest("Casual", 0, false, sauce);
+            var tasks = Enumerable.Range(1, 3).Select(i =>
+            {
+                var task = NewTask(0.3f, null);
+                task.name = "Sauce_" + i;
+                return task;
+            }).ToList();
+            var station = Begin("SauceStation", 16);
+            var sauceStation = NewLevelObject(station, "Idle", State("Idle", tasks.ToArray()));
+            With<PriorityTaskAdditive>(station, ("resource", new[] { sauce }));
+            station.SetActive(true);
+            BuildLevel();
+            Run(2);
+            Assert.Equal(new[] { tasks[1], tasks[0], tasks[2] }, sauceStation.GetArrayTaskState("Idle"));
+
+            SeatedGuest().StateNextClient();
+            Run(1);
+            Assert.Equal(tasks, sauceStation.GetArrayTaskState("Idle"));
+            Assert.Empty(EngineLoop.LoggedExceptions);
+        }
+
+        [Fact]
+        public void AGuestArrivingWhileEveryTableInUseIsTakenWaitsForOneToFree()
+        {
+            BuildLevel();
+            var generated = ScriptableObject.CreateInstance<Level.TastySecretsLevelConfig>();
+            foreach (var field in new[] { "moneyStar", "levelwaitTimeStar", "lisResourceLevel", "moneyResource", "configSlots", "configSpeed", "listAudioData", "tutorials" })
+            {
+                Set(generated, field, Get<object>(Config, field));
+            }
+
+            generated.goal = Level.Goal.dishes;
+            Set(generated, "dishesStar", new[] { 2, 2, 2 });
+            Set(generated, "hunger", 1f);
+            Set(generated, "wait", Patience);
+            Set(generated, "timeSpawn", 2f);
+            Set(generated, "countActivTables", 1);
+            MetaMapManager.Instance.SetConfig(generated, null);
+            SceneSwitcher.Instance.SwitchScene(SceneManager.GetActiveScene().name);
+            Run(8);
+            Assert.Equal(8, SeatedGuest().transform.position.x);
+
+            SeatedGuest().StateNextClient();
+            Run(3);
+            Assert.Equal(8, SeatedGuest().transform.position.x);
             Assert.Empty(EngineLoop.LoggedExceptions);
         }
 

@@ -53,7 +53,7 @@ namespace Game.Tests
         public void ACriticHidesTheOrderAfterEightSecondsTipsFiveTimesAndLeavesAngryItsOwnWay()
         {
             Guest("Critic", 0, false, Steak);
-            Guest("Critic", 0, false, Juice).wait = 10;
+            Guest("Critic", 0, false, Juice).wait = 8;
             BuildLevel();
             Run(9);
             var critics = Object.FindObjectsOfType<Client>().OrderBy(critic => critic.transform.position.x).ToArray();
