@@ -205,13 +205,13 @@ public class DeliveryManager : SceneSingleton<DeliveryManager>
         }
 
 
-        // The total is the sum of each crate's shortfall cost. The listener is added on every
-        // recalculation that can be afforded, so the handler can be attached more than once; each
-        // removal takes off one copy.
+        // The total is the sum of each crate's shortfall cost. Every recalculation that can be
+        // afforded removes the listener before adding it, so it is attached at most once.
         if (MoneyUI.Instance.AllMoneyLevel >= priceDelivery)
         {
             butUnload.interactable = true;
             textPriceButtonUnload.color = startColorTextButtonUnload;
+            butUnload.onClick.RemoveListener(OnSelectAllDelivery);
             butUnload.onClick.AddListener(OnSelectAllDelivery);
             
             EventManager.Instance.DispatchEvent(new TutorialEvent(TutorialEventType.Hide, 2000));

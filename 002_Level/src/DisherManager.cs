@@ -196,12 +196,13 @@ public class DisherManager : SceneSingleton<DisherManager>
 
         }
         damger -= listOrders.Count;
-        // Each removed order is replaced by a reference to a random kept order, so the count stays
-        // the same but entries may share one Order object; if all were removed this throws.
+        // Each removed order is replaced by a copy of a random kept order, so the count stays the
+        // same and no two entries share one Order object; if all were removed this throws.
         while (damger > 0)
         {
             damger -= 1;
-            listOrders.Add(listOrders[Random.Range(0, listOrders.Count)]);
+            Order keptOrder = listOrders[Random.Range(0, listOrders.Count)];
+            listOrders.Add(new Order(keptOrder.listResourceDishes, keptOrder.isMySelf));
         }
     }
     private void CalculateDishes()//проверяем, чтобы количество блюд на уровне соответствовало настройкам и запускаме расчет блюд

@@ -28,9 +28,10 @@ public class DishesBurnt : MonoBehaviour
 
         if (obj.EventSubtype == ObjectProducerEventType.StartProduction)
         {
-            // The fill resets on each start, but isAnimation does not, so the flicker is triggered
-            // only once per component lifetime.
+            // The fill and the flicker reset on each start, so every production can flicker again.
             filling.fillAmount = 0;
+            animatorFilling.SetBool("Flicker", false);
+            isAnimation = false;
         }
 
         if (obj.EventSubtype == ObjectProducerEventType.UpdateProgressProduction)

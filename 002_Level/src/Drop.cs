@@ -40,9 +40,9 @@ public class Drop : MonoBehaviour
             foreach (var VARIABLE in clientIndicators)
             {
                 VARIABLE.IncreaseMood02(true);
-                // Sits inside the loop, so the point stays hidden when no ClientIndicator exists.
-                point.gameObject.SetActive(true);
             }
+
+            point.gameObject.SetActive(true);
         }
     }
     

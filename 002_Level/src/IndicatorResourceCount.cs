@@ -82,7 +82,8 @@ public class IndicatorResourceCount : MonoBehaviour
     {
         // One unit is spent each time the parent enters any of the configured state names, so
         // listing a state twice here does not double count but re-entering it does.
-        if (objectEvent.Target == levelObject && nameState.Contains(objectEvent.Target.CurrentStateName))
+        if (objectEvent.EventSubtype == LevelObjectEventType.StateChanged && objectEvent.Target == levelObject
+            && nameState.Contains(objectEvent.Target.CurrentStateName))
         {
             tempCountResource--;
 
@@ -99,8 +100,8 @@ public class IndicatorResourceCount : MonoBehaviour
                     notResource.SetActive(true);
                 }
 
-                // The previous coroutine reference is overwritten without stopping it, so several
-                // checks can run at once.
+                // The previous check is stopped first, so only one check runs at a time.
+                if (tempCoroutine != null) StopCoroutine(tempCoroutine);
                 tempCoroutine = StartCoroutine(CheckState(objectEvent.Target));
             }
         }

@@ -49,10 +49,8 @@ public class PlateProducerObject : MonoBehaviour
         if (obj.Target != objectProducerComponent)
             return;
         
-        if (obj.EventSubtype == ObjectProducerEventType.CompleteProduction)
+        if (obj.EventSubtype == ObjectProducerEventType.CompleteProduction && plate != null)
         {
-            // Uses plate without a null check, so a producer completion with no plate held throws
-            // here.
             plate.IsComplete = true;
         }
     }
@@ -62,7 +60,7 @@ public class PlateProducerObject : MonoBehaviour
         if (objectEvent.Target != levelObject)
             return;
         
-        if (objectEvent.Target.CurrentStateName == "AddResource")
+        if (objectEvent.Target.CurrentStateName == "AddResource" && plate != null)
         {
             plate.LevelObjectForIdleState();
             plate.PolygonColliderEnable(true);

@@ -11,8 +11,8 @@ public class TrashBox : MonoBehaviour
     LevelObject levelObject;
 
     [SerializeField] private string nameState;
-    // Start is called before the first frame update
-    void Start()
+    // OnEnable is called each time the object is enabled
+    void OnEnable()
     {
         levelObject = GetComponent<LevelObject>();
         levelObject.onRefreshState += CurrentState;

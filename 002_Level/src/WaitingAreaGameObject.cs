@@ -33,13 +33,14 @@ public class WaitingAreaGameObject : MonoBehaviour
         this.levelObject = GetComponent<LevelObject>();
         resourceValueProducerComponent = GetComponent<ResourceValueProducerComponent>();
 
-        // Copies resources from the first WaitingArea with a non-empty list; the break stops later
+        // Moves resources from the first WaitingArea with a non-empty list; the break stops later
         // areas adding duplicates.
         foreach (WaitingArea waitingAreaList in FindObjectsOfType<WaitingArea>())
         {
             if (waitingAreaList.GetListResourceValue().Count > 0)
             {
                 listResourceValue.AddRange(waitingAreaList.GetListResourceValue());
+                waitingAreaList.RemoveResourceValue();
                 break;
             }
         }
@@ -60,7 +61,6 @@ public class WaitingAreaGameObject : MonoBehaviour
 
         // Hidden until this object enters "AddResource"; waitingArea stays null, and this throws,
         // if no area still holds a nav point.
-        waitingArea.RemoveResourceValue();
         waitingArea.SetCollider(false);
         point.gameObject.SetActive(false);
     }

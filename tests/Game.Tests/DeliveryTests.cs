@@ -56,6 +56,39 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.LoggedExceptions);
         }
 
+        [Fact]
+        public void AStationRefilledWhileStillInUseStaysStockedWhenItIsDone()
+        {
+            BuildLevel();
+            var board = Begin("Board", 1);
+            var boardObject = Clickable(board, "Idle", State("Idle", NewTask(0.3f, "Cut")), State("Cut", NewTask(0.3f, "Slice")), State("Slice", NewTask(0.3f, "Idle")));
+            var stock = Stock(board, Group.stock, null, "Cut", "Slice");
+            board.SetActive(true);
+            var delivery = DeliveryTruck();
+            Run(2);
+            Click(boardObject);
+            Run(1.5f);
+            Click(boardObject);
+            Run(1.5f);
+            Assert.Equal("-1", Get<TextMeshProUGUI>(stock, "textCountResource").text);
+
+            FindButton("SelectButton").OnPointerClick(null);
+            Assert.True(EngineLoop.MouseClick(stock.gameObject));
+            FindButton("DeliveryButton").OnPointerClick(null);
+            Run(3.1f);
+            delivery.CloseTablet();
+            delivery.OpenBigCar();
+            FindButton("Unload").OnPointerClick(null);
+            delivery.CloseBigCar();
+            delivery.OpenTablet();
+            Click(boardObject);
+            Run(1.5f);
+
+            Assert.Equal("Idle", boardObject.CurrentStateName);
+            Assert.Equal("1", Get<TextMeshProUGUI>(stock, "textCountResource").text);
+            Assert.Empty(EngineLoop.LoggedExceptions);
+        }
+
         private static bool Triggered(DeliveryManager delivery, string trigger) =>
             Get<HashSet<int>>(Get<Animator>(delivery, "animatorDelivery"), "_triggers").Contains(Animator.StringToHash(trigger));
 
@@ -75,16 +108,7 @@ namespace Game.Tests
             Guest("Casual", 0, false, Steak);
             BuildLevel();
 
-            var stockObject = Begin("Stock", 2, Plate.transform);
-            var stock = With<IndicatorResourceCount>(stockObject, ("imageIndicator", Add<Image>("StockImage", stockObject.transform)),
-                ("textCountResource", Add<TextMeshProUGUI>("StockCount", stockObject.transform)), ("notResource", new GameObject("NotResource")),
-                ("grop", Group.meal), ("capacityConfig", capacity), ("nameState", new[] { "CookingProduction_0" }));
-            With<DeliveryAllow>(stockObject, ("spriteRenderer", With<SpriteRenderer>(stockObject, ("_sprite", NewSprite("Plate")))), ("deliverySprite", NewSprite("SteakCrate")), ("indicatorResourceCount", stock),
-                ("grop", Group.meal));
-            With<Highlight>(stockObject);
-            With<PolygonCollider2D>(stockObject);
-            stockObject.SetActive(true);
-
+            var stock = Stock(Plate.gameObject, Group.meal, capacity, "CookingProduction_0");
             var delivery = DeliveryTruck();
 
             Run(2);
@@ -111,6 +135,24 @@ namespace Game.Tests
             delivery.CloseTablet();
             delivery.OpenBigCar();
             return (delivery, stock);
+        }
+
+        /// <summary>
+        /// A stock counter on the station, one use when full unless the group's capacity says
+        /// otherwise, that the tablet can order a crate for.
+        /// </summary>
+        private static IndicatorResourceCount Stock(GameObject station, Group grop, TastySecretsCapacityConfig capacity, params string[] states)
+        {
+            var stockObject = Begin("Stock", station.transform.position.x, station.transform);
+            var stock = With<IndicatorResourceCount>(stockObject, ("imageIndicator", Add<Image>("StockImage", stockObject.transform)),
+                ("textCountResource", Add<TextMeshProUGUI>("StockCount", stockObject.transform)), ("notResource", new GameObject("NotResource")),
+                ("grop", grop), ("capacityConfig", capacity), ("countResource", 1), ("nameState", states));
+            With<DeliveryAllow>(stockObject, ("spriteRenderer", With<SpriteRenderer>(stockObject, ("_sprite", NewSprite("Plate")))), ("deliverySprite", NewSprite("SteakCrate")), ("indicatorResourceCount", stock),
+                ("grop", grop));
+            With<Highlight>(stockObject);
+            With<PolygonCollider2D>(stockObject);
+            stockObject.SetActive(true);
+            return stock;
         }
     }
 }

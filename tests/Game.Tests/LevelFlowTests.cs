@@ -177,6 +177,50 @@ namespace Game.Tests
             Assert.Empty(EngineLoop.LoggedExceptions);
         }
 
+        [Fact]
+        public void AProducerStateWithoutANearestPointSpawnsAtItsOwnPositionsAfterAStateWithOne()
+        {
+            BuildLevel();
+            var grill = Begin("Grill", 7.5f);
+            var grillObject = NewLevelObject(grill, "Sear", State("Sear"), State("Serve"));
+            With<ObjectProducerComponent>(grill, ("_componentStates", new List<ObjectProducerComponentState>
+            {
+                ProducerState<ObjectProducerComponentState>("Sear", 0.5f, ("_nearestPointTag", "NavPoint"),
+                    ("_objects", new List<ProducedObjectDescription> { Description(EngineLoop.MakePrefab(new GameObject("Seared")), null) })),
+                ProducerState<ObjectProducerComponentState>("Serve", 0.5f, ("_positions", new[] { Spot("Pass", 20) }),
+                    ("_objects", new List<ProducedObjectDescription> { Description(EngineLoop.MakePrefab(new GameObject("Served")), null) }))
+            }));
+            grill.SetActive(true);
+            Run(2);
+            Assert.Equal(8, GameObject.Find("Seared(Clone)").transform.position.x);
+
+            grillObject.CurrentStateName = "Serve";
+            Run(1);
+            Assert.Equal(20, GameObject.Find("Served(Clone)").transform.position.x);
+            Assert.Empty(EngineLoop.LoggedExceptions);
+        }
+
+        [Fact]
+        public void AGeneratedOrderStandingInForOneWithARepeatedDishIsACopySoTakingOneAwayLeavesTheOther()
+        {
+            var config = ScriptableObject.CreateInstance<TastySecretsLevelConfig>();
+            Set(config, "myself", 100f);
+            Spawn<Belmera.Common.Events.EventManager>();
+            Spawn<MetaMapManager>(("nameScene", new string[0]), ("listConfigRestaurant", new List<ConfigRestaurant>()),
+                ("currentRestaurant", Add<MetaMapsLevel>("Restaurant"))).SetConfig(config, null);
+            Spawn<TestySecretsLevel>();
+            Spawn<ClientManager>(("countClientLevel", 2), ("listClient", new List<Client>()), ("listPointClient", new List<ClientPoint>()));
+            var dishes = Spawn<DisherManager>(("countDisher", 3), ("playerResource", PlayerResource), ("listMySelf", new List<Resource> { TakeAway }),
+                ("listResourceLevel", new List<Resource> { Steak, Steak, Steak }));
+            Run(1.5f);
+
+            Assert.True(dishes.GetOrder().isMySelf);
+            var other = Assert.Single(dishes.ListOrders);
+            Assert.False(other.isMySelf);
+            Assert.Equal(new Resource[] { PlayerResource, Steak }, other.listResourceDishes);
+            Assert.Empty(EngineLoop.LoggedExceptions);
+        }
+
         /// <summary>
         /// The level's only guest pays 15 and leaves.
         /// </summary>

@@ -3,6 +3,7 @@ using System.Linq;
 using Belmera.Common.Events;
 using Belmera.Common.SceneManagement;
 using Belmera.Game.LevelObject;
+using Belmera.Game.LevelObject.Components.Producer.ObjectProducer;
 using Belmera.Game.Resources;
 using Belmera.Game.TaskManagement;
 using TMPro;
@@ -252,6 +253,54 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnItemParkedOnAShelfHoldsWhatWasParkedThereThoughAnotherShelfStillHoldsItsWaitingPoint()
+        {
+            BuildLevel();
+            var item = Get<List<ProducedObjectDescription>>(Shelf.GetComponent<WaitingArea>(), "producedObjectDescriptions");
+            Set(Shelf.GetComponent<WaitingArea>(), "pointWaiting", PointAt(-2));
+            var second = ShelfAt(16, item);
+            var third = ShelfAt(18, item);
+            Run(2);
+            CookSteak();
+            Click(second);
+            Run(4);
+            Click(JuiceStation);
+            Run(4);
+            Click(third);
+            Run(4);
+            Assert.Empty(Carried());
+
+            Click(Object.FindObjectsOfType<WaitingAreaGameObject>().Single(parked => parked.transform.position.x == 18));
+            Run(2);
+            Assert.Equal(new[] { Juice }, Carried());
+            Assert.Empty(EngineLoop.LoggedExceptions);
+        }
+
+        [Fact]
+        public void BothSteaksOfAPlateThatCooksTwoAreHandedOverAfterTheirBurnTimerRunsOut()
+        {
+            BuildLevel();
+            var cooking = Get<List<ObjectProducerComponentState>>(Plate.GetComponent<ObjectProducerComponent>(), "_componentStates")[0];
+            var steak = cooking.Objects.First();
+            Set(cooking, "_objects", new List<ProducedObjectDescription> { steak, steak });
+            With<ObjectProducerComponent>(steak.ProducedObject, ("_componentStates", new List<ObjectProducerComponentState>
+            {
+                ProducerState<ObjectProducerComponentState>("Ready", 2, ("_positions", new[] { PointAt(3).transform }),
+                    ("_objects", new List<ProducedObjectDescription> { Description(EngineLoop.MakePrefab(new GameObject("Burnt")), null) }))
+            }));
+            Run(2);
+            Click(Plate);
+            Run(10);
+            Assert.NotNull(GameObject.Find("Burnt(Clone)"));
+
+            Click(Object.FindObjectsOfType<PlateProducerObject>());
+            Run(2);
+            Assert.Equal(new[] { Steak, Steak }, Carried());
+            Assert.Equal("Idle", Plate.CurrentStateName);
+            Assert.Empty(EngineLoop.LoggedExceptions);
+        }
+
+        [Fact]
         public void ACloudLeftFullDropsAnItemCancelsTheTasksAndCleaningTheSpillCheersEveryGuest()
         {
             Guest("Casual", 0, false, Steak);
@@ -308,6 +357,24 @@ namespace Game.Tests
             Assert.Empty(Carried());
             Assert.False(Get<Image>(ResourceManager.Instance, "cloud").enabled);
             Assert.Empty(EngineLoop.LoggedExceptions);
+        }
+
+        /// <summary>
+        /// A further stock shelf, next to its own waiting point, that parks the same item.
+        /// </summary>
+        private LevelObject ShelfAt(float x, List<ProducedObjectDescription> item)
+        {
+            Point(x).tag = "StockPoint";
+            var shelf = Begin("WaitingArea", x);
+            var park = NewTask(0.3f, "AddResourceToPlayer");
+            var levelObject = Clickable(shelf, "Idle", State("Idle", park), State("AddResourceToPlayer", park));
+            With<ObjectProducerComponent>(shelf, ("_componentStates", new List<ObjectProducerComponentState>
+            {
+                ProducerState<ObjectProducerComponentState>("AddResourceToPlayer", 0.1f, ("_nearestPointTag", "StockPoint"), ("_objects", item))
+            }));
+            With<WaitingArea>(shelf, ("producedObjectDescriptions", item));
+            shelf.SetActive(true);
+            return levelObject;
         }
     }
 }

@@ -25,6 +25,7 @@ namespace Belmera.Game.LevelObject.Components.Runner
             NeededCount = neededCount;
             EventType = eventType;
             Trigger = trigger;
+            _navGraphPoints = new NavGraphPoint[0];
         }
 
         /// <summary>

@@ -27,8 +27,8 @@ namespace Belmera.Game.LevelObject.Components.Producer.ObjectProducer
         private NavGraphPoint _basePosition;
         private NavGraphPoint _outPosition;
         /// <summary>
-        /// Null until a tagged point is found; when null, spawn spots come from the state's
-        /// Positions.
+        /// Null until the current state's tagged point is found; when null, spawn spots come from
+        /// the state's Positions.
         /// </summary>
         public NavGraphPoint OutPosition => _outPosition;
         public IEnumerable<ProducedObjectDescription> ObjectsToBeProduced()
@@ -123,6 +123,7 @@ namespace Belmera.Game.LevelObject.Components.Producer.ObjectProducer
 
             // Chooses the tagged point nearest to this object; a tagged object without a
             // NavGraphPoint can still leave it null.
+            _outPosition = null;
             if (!string.IsNullOrEmpty(CurrentState.NearestPointTag))
             {
                 var tempPoints = GameObject.FindGameObjectsWithTag(CurrentState.NearestPointTag);
