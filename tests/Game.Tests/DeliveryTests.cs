@@ -19,6 +19,9 @@ namespace Game.Tests
             var unload = FindButton("Unload");
             Assert.True(unload.interactable);
             Assert.Equal("10", Get<TextMeshProUGUI>(delivery, "textPriceButtonUnload").text);
+            // A second guest paying while the truck is open recalculates the price.
+            Object.FindObjectsOfType<Client>().OrderBy(guest => guest.transform.position.x).Last().StatePayment();
+            Run(0.5f);
 
             unload.OnPointerClick(null);
             delivery.CloseBigCar();
@@ -27,7 +30,7 @@ namespace Game.Tests
 
             Assert.Equal("Idle", Plate.CurrentStateName);
             Assert.Equal("1", Get<TextMeshProUGUI>(stock, "textCountResource").text);
-            Assert.Equal("5", Get<TextMeshProUGUI>(MoneyUI.Instance, "textMoney").text);
+            Assert.Equal("20", Get<TextMeshProUGUI>(MoneyUI.Instance, "textMoney").text);
             Assert.Empty(EngineLoop.LoggedExceptions);
         }
 
@@ -96,8 +99,8 @@ namespace Game.Tests
 
         /// <summary>
         /// Builds the level with a stock counter of one steak on the plate and the delivery truck
-        /// (two slots on its tablet), a steak costing 10 to unload; when guestPays, a guest pays
-        /// 15 first. The player cooks and takes the plate's last steak, opens the tablet, picks the
+        /// (two slots on its tablet), a steak costing 10 to unload, and two guests; when guestPays,
+        /// the first guest pays 15 first. The player cooks and takes the plate's last steak, opens the tablet, picks the
         /// empty plate and orders; the truck arrives and opens.
         /// </summary>
         private (DeliveryManager, IndicatorResourceCount) TruckArrivesWithACrateForTheEmptyPlate(bool guestPays)
@@ -105,6 +108,7 @@ namespace Game.Tests
             var capacity = ScriptableObject.CreateInstance<TastySecretsCapacityConfig>();
             capacity.blockMeal = new BlockField(0, new List<CostToPrice> { new CostToPrice { upgradeDo = 1 } }, NewResource<Resource>("MealCapacity", 0));
             Set(Config.MoneyResource.blockMeal, "cost", 10);
+            Guest("Casual", 0, false, Steak);
             Guest("Casual", 0, false, Steak);
             BuildLevel();
 

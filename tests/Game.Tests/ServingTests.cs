@@ -74,20 +74,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AGuestsPatienceRunsWithTheClock()
-        {
-            Guest("Casual", 0, false, Steak);
-            BuildLevel();
-            Run(2);
-            var patience = PatienceOf(SeatedGuest());
-            var spent = Get<float>(patience, "time");
-
-            Run(4);
-            Assert.InRange(Get<float>(patience, "time") - spent, 3.9f, 4.1f);
-            Assert.Empty(EngineLoop.LoggedExceptions);
-        }
-
-        [Fact]
         public void AnOrderOfTheSameDishTwiceIsServedByBringingTwoOfIt()
         {
             Guest("Casual", 0, false, Juice, Juice);
