@@ -126,15 +126,14 @@ namespace Belmera.Game.LevelObject.Components.Producer.ObjectProducer
             _outPosition = null;
             if (!string.IsNullOrEmpty(CurrentState.NearestPointTag))
             {
-                var tempPoints = GameObject.FindGameObjectsWithTag(CurrentState.NearestPointTag);
-                var tempDistance= float.MaxValue;
+                var nearestDistance = float.MaxValue;
 
-                foreach (var point in tempPoints)
+                foreach (var point in GameObject.FindGameObjectsWithTag(CurrentState.NearestPointTag))
                 {
                     var dist = Vector3.Distance(point.transform.position, transform.position);
-                    if (dist < tempDistance)
+                    if (dist < nearestDistance)
                     {
-                        tempDistance = dist;
+                        nearestDistance = dist;
                         _outPosition = point.GetComponent<NavGraphPoint>();
                     }
 
