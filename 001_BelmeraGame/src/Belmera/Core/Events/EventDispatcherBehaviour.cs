@@ -15,23 +15,23 @@ namespace Belmera.Core.Events
         /// One listener list per TDispatcher, shared by all its instances; the empty initial
         /// handler keeps invocation from hitting null.
         /// </summary>
-        private static event Action<TType, TDispatcher> Action = (a, b) => { };
+        private static event Action<TType, TDispatcher> Listeners = (a, b) => { };
 
         public static void AddListener(EventHandlerBehaviour handler, Action<TType, TDispatcher> listener)
         {
-            Action += listener;
+            Listeners += listener;
             // Unsubscribes automatically when the handler is destroyed.
             handler.ClearListeners += () => RemoveListener(listener);
         }
 
         public static void RemoveListener(Action<TType, TDispatcher> listener)
         {
-            Action -= listener;
+            Listeners -= listener;
         }
 
         protected void Dispatch(TType type)
         {
-            Action(type, (TDispatcher) (object) this);
+            Listeners(type, (TDispatcher) (object) this);
         }
     }
 }
