@@ -164,12 +164,12 @@ namespace Level.Tutorial
         /// </summary>
         private void ClientTutor(int count)
         {
-            List<ClientPoint> listC = SceneSingleton<ClientManager>.Instance.ListPointClient;
+            List<ClientPoint> clientPoints = SceneSingleton<ClientManager>.Instance.ListPointClient;
             // Walks backwards so each removal leaves the indices still to visit in place. Example:
             // 7 points with count 3 removes 6, 5, 4 and 3, keeping 0 to 2.
-            for (int i = listC.Count - 1; i >= count; i--)
+            for (int i = clientPoints.Count - 1; i >= count; i--)
             {
-                listC.Remove(listC[i]);
+                clientPoints.Remove(clientPoints[i]);
             }
             
             // With count 0 the list is emptied and no points are returned to the manager.

@@ -130,12 +130,12 @@ namespace Level.Tutorial
 
         void ClientTutor(int count)
         {
-            var point = ClientManager.Instance.ListPointClient;
+            var clientPoints = ClientManager.Instance.ListPointClient;
             // Walks from the end so removals do not shift the indices still to visit. With 8
             // points and count 3, points 7..3 are removed and 3 remain.
-            for (var i = point.Count - 1; i >= count; i--)
+            for (var i = clientPoints.Count - 1; i >= count; i--)
             {
-                point.Remove(point[i]);
+                clientPoints.Remove(clientPoints[i]);
             }
             // A count of zero or less removes every point and returns none.
             if(count > 0)

@@ -141,14 +141,14 @@ namespace Level.Tutorial
         private void ClientTutor(int count)
         {
             {
-                var tempClient = SceneSingleton<ClientManager>.Instance.ListPointClient;
+                var clientPoints = SceneSingleton<ClientManager>.Instance.ListPointClient;
 
                 // Trims client points from the end down to count. For example, 8 points with count
                 // 5 removes indices 7, 6 and 5. A count at or above the list size removes nothing,
                 // and 0 empties the list.
-                for (int i = tempClient.Count - 1; i >= count; i--)
+                for (int i = clientPoints.Count - 1; i >= count; i--)
                 {
-                    tempClient.Remove(tempClient[i]);
+                    clientPoints.Remove(clientPoints[i]);
                 }
 
                 // ReturnClientPoint is only called for a positive count.

@@ -161,11 +161,11 @@ namespace Level.Tutorial
 
         private void ClientTutor(int count)
         {
-            List<ClientPoint> tipListPuntClient = SceneSingleton<ClientManager>.Instance.ListPointClient;
+            List<ClientPoint> clientPoints = SceneSingleton<ClientManager>.Instance.ListPointClient;
 
-            for (int i = tipListPuntClient.Count - 1; i >= count; i--)
+            for (int i = clientPoints.Count - 1; i >= count; i--)
             {
-                tipListPuntClient.Remove(tipListPuntClient[i]);
+                clientPoints.Remove(clientPoints[i]);
             }
 
             if (count > 0)

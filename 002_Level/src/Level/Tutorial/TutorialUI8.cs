@@ -176,13 +176,13 @@ namespace Level.Tutorial
         
         void ClientTutor(int count)
         {
-            var _clientPointIndicator = SceneSingleton<ClientManager>.Instance.ListPointClient;
+            var clientPoints = SceneSingleton<ClientManager>.Instance.ListPointClient;
             // Trims ListPointClient down to its first count entries by removing from the end. With
             // count 5 and 8 points, indices 7, 6 and 5 are removed. The points are only handed
             // back to ClientManager when count is above zero.
-            for (int i = _clientPointIndicator.Count - 1; i >= count; i--)
+            for (int i = clientPoints.Count - 1; i >= count; i--)
             {
-                _clientPointIndicator.Remove(_clientPointIndicator[i]);
+                clientPoints.Remove(clientPoints[i]);
             }
 
             if (count > 0)
