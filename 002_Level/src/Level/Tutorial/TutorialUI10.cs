@@ -279,14 +279,14 @@ namespace Level.Tutorial
             }
             // The index counts position in _tutorials; if the step is not in the list it ends at
             // the last index, not -1.
-            int index1 = -1;
-            foreach (Tutorial tutorial1 in _tutorials)
+            int tutorialIndex = -1;
+            foreach (Tutorial listedTutorial in _tutorials)
             {
-                ++index1;
-                if (tutorial1 == tutorial)
+                ++tutorialIndex;
+                if (listedTutorial == tutorial)
                     break;
             }
-            EventManager.Instance.DispatchEvent(new TutorialEvent(TutorialEventType.Show, index1));
+            EventManager.Instance.DispatchEvent(new TutorialEvent(TutorialEventType.Show, tutorialIndex));
         }
 
         private void OnDestroy()

@@ -69,7 +69,7 @@ namespace Level.Tutorial
                 _triggerHandler.Stop();
                 _triggerHandler = null;
             }
-            Tutorial hideTutorial = _currentTutorial;
+            Tutorial hiddenTutorial = _currentTutorial;
             _currentTutorial = null;
             // The index is the position of the hidden tutorial in the level's list; if it is not
             // found it ends as the last index.
@@ -77,7 +77,7 @@ namespace Level.Tutorial
             foreach (Tutorial t in _tutorials)
             {
                 index++;
-                if(t == hideTutorial) break;
+                if(t == hiddenTutorial) break;
             }
             EventManager.Instance.DispatchEvent(new TutorialEvent(TutorialEventType.Hide, index));
             if(SceneSingleton<Belmera.Game.Level.Level>.Instance != null)

@@ -67,7 +67,7 @@ namespace Level.Tutorial
                 _triggerHandler.Stop();
                 _triggerHandler = null;
             }
-            Tutorial hideTutorial = _currentTutorial;
+            Tutorial hiddenTutorial = _currentTutorial;
             _currentTutorial = null;
             // The index is the hidden tutorial's position in the level's list, used by Hide event
             // listeners.
@@ -75,7 +75,7 @@ namespace Level.Tutorial
             foreach (Tutorial t in _tutorials)
             {
                 index++;
-                if(t == hideTutorial) break;
+                if(t == hiddenTutorial) break;
             }
             EventManager.Instance.DispatchEvent(new TutorialEvent(TutorialEventType.Hide, index));
             if(SceneSingleton<Belmera.Game.Level.Level>.Instance != null)

@@ -277,15 +277,15 @@ namespace Level.Tutorial
 
             // Same lookup as in HideTutorial, so Show and Hide events for one tutorial carry the
             // same index.
-            int i1 = -1;
+            int index = -1;
             foreach (Tutorial tut in _tutorials)
             {
-                i1++;
+                index++;
                 if (tut == tutorial)
                     break;
             }
 
-            EventManager.Instance.DispatchEvent(new TutorialEvent(TutorialEventType.Show, i1));
+            EventManager.Instance.DispatchEvent(new TutorialEvent(TutorialEventType.Show, index));
         }
 
         private void OnDestroy()

@@ -83,20 +83,20 @@ namespace Level.Tutorial
 				_triggerHandler.Stop();
 				_triggerHandler = null;
 			}
-			Level.Tutorial.Tutorial tutorial = _currentTutorial;
+			Level.Tutorial.Tutorial hiddenTutorial = _currentTutorial;
 			_currentTutorial = null;
 			// Computes the hint's position in _tutorials, which is sent as the event index. With a
-			// list of three and the hint second, count ends at 1.
-			int count = -1;
-			foreach (Level.Tutorial.Tutorial tutorial2 in _tutorials)
+			// list of three and the hint second, index ends at 1.
+			int index = -1;
+			foreach (Level.Tutorial.Tutorial tutorial in _tutorials)
 			{
-				count++;
-				if (tutorial2 == tutorial)
+				index++;
+				if (tutorial == hiddenTutorial)
 				{
 					break;
 				}
 			}
-			SceneSingleton<EventManager>.Instance.DispatchEvent(new TutorialEvent(TutorialEventType.Hide, count));
+			SceneSingleton<EventManager>.Instance.DispatchEvent(new TutorialEvent(TutorialEventType.Hide, index));
 			if (SceneSingleton<Belmera.Game.Level.Level>.Instance != null)
 			{
 				// Gives mouse input back to the level once the hint closes.
@@ -344,16 +344,16 @@ namespace Level.Tutorial
 				// restores mouse input.
 				SceneSingleton<Belmera.Game.Level.Level>.Instance.Paused = true;
 			}
-			int num = -1;
-			foreach (Level.Tutorial.Tutorial tutorial2 in _tutorials)
+			int index = -1;
+			foreach (Level.Tutorial.Tutorial listedTutorial in _tutorials)
 			{
-				num++;
-				if (tutorial2 == tutorial)
+				index++;
+				if (listedTutorial == tutorial)
 				{
 					break;
 				}
 			}
-			SceneSingleton<EventManager>.Instance.DispatchEvent(new TutorialEvent(TutorialEventType.Show, num));
+			SceneSingleton<EventManager>.Instance.DispatchEvent(new TutorialEvent(TutorialEventType.Show, index));
 		}
 
 		private void OnDestroy()

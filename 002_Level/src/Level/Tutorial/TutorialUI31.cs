@@ -95,7 +95,7 @@ namespace Level.Tutorial
 
             // The tutorial is cleared before the Hide event goes out, so a listener that calls
             // HideTutorial again returns early.
-            Tutorial temp = _currentTutorial;
+            Tutorial hiddenTutorial = _currentTutorial;
             _currentTutorial = null;
             
             
@@ -105,7 +105,7 @@ namespace Level.Tutorial
             foreach (Tutorial tutorial in _tutorials) 
             {
                 index++;
-                if (tutorial == temp)
+                if (tutorial == hiddenTutorial)
                 {
                     break;
                 }
@@ -300,10 +300,10 @@ namespace Level.Tutorial
             // Same index lookup as in HideTutorial, so Show and Hide events for one tutorial carry
             // the same number.
             int index = -1;
-            foreach (Tutorial tutorial1 in _tutorials) 
+            foreach (Tutorial listedTutorial in _tutorials) 
             {
                 index++;
-                if (tutorial1 == tutorial)
+                if (listedTutorial == tutorial)
                 {
                     break;
                 }

@@ -94,7 +94,7 @@ namespace Level.Tutorial
                 _triggerHandler = null;
             }
 
-            Tutorial temp = _currentTutorial;
+            Tutorial hiddenTutorial = _currentTutorial;
             _currentTutorial = null;
             
             
@@ -102,7 +102,7 @@ namespace Level.Tutorial
             foreach (Tutorial tutorial in _tutorials) 
             {
                 index++;
-                if (tutorial == temp)
+                if (tutorial == hiddenTutorial)
                 {
                     break;
                 }
@@ -326,10 +326,10 @@ namespace Level.Tutorial
             // Event index is the tutorial's position in the level config list, matching the index
             // sent on Hide.
             int index = -1;
-            foreach (Tutorial tutorial1 in _tutorials) 
+            foreach (Tutorial listedTutorial in _tutorials) 
             {
                 index++;
-                if (tutorial1 == tutorial)
+                if (listedTutorial == tutorial)
                 {
                     break;
                 }

@@ -260,14 +260,14 @@ namespace Level.Tutorial
                 
             }
 
-            var k = -1;
+            var index = -1;
             foreach (var t in _tutorials)
             {
-                k++;
+                index++;
                 if (t == tutorial)
                     break;
             }
-            EventManager.Instance.DispatchEvent(new TutorialEvent(TutorialEventType.Show, k));
+            EventManager.Instance.DispatchEvent(new TutorialEvent(TutorialEventType.Show, index));
         }
 
         

@@ -267,14 +267,14 @@ namespace Level.Tutorial
 
             // The index is the position of the step in the level config, matching the index sent
             // with the Hide event.
-            var k = -1;
+            var index = -1;
             foreach (var t in _tutorials)
             {
-                k++;
+                index++;
                 if (t == tutorial)
                     break;
             }
-            EventManager.Instance.DispatchEvent(new TutorialEvent(TutorialEventType.Show, k));
+            EventManager.Instance.DispatchEvent(new TutorialEvent(TutorialEventType.Show, index));
         }
 
         

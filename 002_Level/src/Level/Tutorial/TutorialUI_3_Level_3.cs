@@ -267,11 +267,11 @@ namespace Level.Tutorial
                 }
 
                 int index = -1;
-                foreach (Tutorial _tutorial in _tutorials)
+                foreach (Tutorial listedTutorial in _tutorials)
                 {
                     index++;
 
-                    if (_tutorial == tutorial)
+                    if (listedTutorial == tutorial)
                     {
                         break;
                     }
