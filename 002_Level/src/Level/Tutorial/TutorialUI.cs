@@ -280,9 +280,9 @@ namespace Level.Tutorial
             }
             else if (tutorial.TagCollection.Contains("Burner".Yield()))
             {
-                _levelObjects.ForEach(_levelObjects =>
+                _levelObjects.ForEach(levelObject =>
                 {
-                    _levelObjects.GetComponent<PolygonCollider2D>().enabled = false;
+                    levelObject.GetComponent<PolygonCollider2D>().enabled = false;
                 });
                 _levelObjects.Clear();
 
@@ -295,9 +295,9 @@ namespace Level.Tutorial
             }
             else if (tutorial.TagCollection.Contains("Client_Tutor_1_1".Yield()))
             {
-                _levelObjects.ForEach(_levelObjects =>
+                _levelObjects.ForEach(levelObject =>
                 {
-                    _levelObjects.GetComponent<PolygonCollider2D>().enabled = false;
+                    levelObject.GetComponent<PolygonCollider2D>().enabled = false;
                 });
                 _levelObjects.Clear();
 

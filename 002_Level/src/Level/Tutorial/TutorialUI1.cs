@@ -201,9 +201,9 @@ namespace Level.Tutorial
                 {
                     _levelObjects[i].GetComponent<PolygonCollider2D>().enabled = true;
                 }
-                ClientIndicator clie = FindObjectOfType<ClientIndicator>();
-                if (clie != null)
-                { clie.StartIndicator(); }
+                ClientIndicator clientIndicator = FindObjectOfType<ClientIndicator>();
+                if (clientIndicator != null)
+                { clientIndicator.StartIndicator(); }
 
                 ClientTutor(5);
                 tutor = 1;

@@ -41,9 +41,9 @@ namespace Level.Tutorial
             EventManager.Instance.AddEventListener<LevelObjectEvent>(OnCurrentLevelObject);
             EventManager.Instance.AddEventListener<TriggerHandlerEvent>(OnTriggerEvent);
             _tutorials = SceneSingleton<Belmera.Game.Level.Level>.Instance.LevelConfig.Tutorials.ToList();
-            foreach (LevelCondition leveli in _tutorials)
+            foreach (LevelCondition levelCondition in _tutorials)
             {
-                Tutorial tutorial = (Tutorial)leveli;
+                Tutorial tutorial = (Tutorial)levelCondition;
                 tutorial.StartListen();
             }
             tutor = 0;

@@ -43,8 +43,8 @@ namespace Level.Tutorial
             _tutorials = SceneSingleton<Belmera.Game.Level.Level>.Instance.LevelConfig.Tutorials.ToList();
             foreach (LevelCondition levelCondition in _tutorials)
             {
-                Tutorial leveli = (Tutorial) levelCondition;
-                leveli.StartListen();
+                Tutorial tutorial = (Tutorial) levelCondition;
+                tutorial.StartListen();
             }
             tutor = 0;
         }

@@ -134,8 +134,8 @@ namespace Level.Tutorial
         private void HideContent()
         {
             _window.gameObject.SetActive(false);
-            foreach (var VARIABLE in _arrows)
-                VARIABLE.gameObject.SetActive(false);
+            foreach (var arrow in _arrows)
+                arrow.gameObject.SetActive(false);
         }
 
         private void ClientTutor(int count)

@@ -238,33 +238,33 @@ namespace Level.Tutorial
 			{
 				// Waits one frame before stopping the client indicators.
 				yield return null;
-				foreach (ClientIndicator clientIndicator4 in FindObjectsOfType<ClientIndicator>())
+				foreach (ClientIndicator clientIndicator in FindObjectsOfType<ClientIndicator>())
 				{
-					clientIndicator4.StopTime();
+					clientIndicator.StopTime();
 				}
 				SceneSingleton<Belmera.Game.Level.Level>.Instance.GetLevelObjectsByTags(new string[] { "Empty" }, ref _levelObjects);
 				for (int n = 0; n < _levelObjects.Count; n++)
 				{
 					_levelObjects[n].GetComponent<PolygonCollider2D>().enabled = false;
 				}
-				GameObject target4 = GameObject.Find("NotResource");
+				GameObject target = GameObject.Find("NotResource");
 				_arrows[0].gameObject.SetActive(value: true);
-				_arrows[0].SetPositionArrow(target4.transform.position, tutorial.DirectionArrow);
+				_arrows[0].SetPositionArrow(target.transform.position, tutorial.DirectionArrow);
 				// After eight seconds the indicators' StopTime is called a second time.
 				yield return new WaitForSeconds(8f);
-				foreach (ClientIndicator clientIndicator5 in FindObjectsOfType<ClientIndicator>())
+				foreach (ClientIndicator clientIndicator in FindObjectsOfType<ClientIndicator>())
 				{
-					clientIndicator5.StopTime();
+					clientIndicator.StopTime();
 				}
 			}
 			else if (tutorial.TagCollection.Contains("SelectButton".Yield<string>()))
 			{
-				GameObject gameObject2 = GameObject.Find("SelectButton");
-				gameObject2.GetComponent<Button>().interactable = true;
+				GameObject selectButton = GameObject.Find("SelectButton");
+				selectButton.GetComponent<Button>().interactable = true;
 				_arrows[0].gameObject.SetActive(value: true);
 				// The button's transform position is passed as screen coordinates. The arrow then
 				// sits one unit below and a third of a unit right of it.
-				Vector3 vector = Camera.main.ScreenToWorldPoint(gameObject2.transform.position);
+				Vector3 vector = Camera.main.ScreenToWorldPoint(selectButton.transform.position);
 				_arrows[0].SetPositionArrow(vector - Vector3.up + Vector3.right / 3f, tutorial.DirectionArrow);
 			}
 			else if (tutorial.TagCollection.Contains("CofePancake".Yield<string>()))
@@ -309,18 +309,18 @@ namespace Level.Tutorial
 			}
 			else if (tutorial.TagCollection.Contains("BuyDelivery".Yield<string>()))
 			{
-				foreach (ClientIndicator clientIndicator2 in FindObjectsOfType<ClientIndicator>())
+				foreach (ClientIndicator clientIndicator in FindObjectsOfType<ClientIndicator>())
 				{
-					clientIndicator2.StopTime();
+					clientIndicator.StopTime();
 				}
 				// Uses whatever objects the previous hint left in _levelObjects.
 				for (int k = 0; k < _levelObjects.Count; k++)
 				{
 					_levelObjects[k].GetComponent<PolygonCollider2D>().enabled = false;
 				}
-				GameObject target2 = GameObject.Find("Unload");
+				GameObject target = GameObject.Find("Unload");
 				_arrows[0].gameObject.SetActive(value: true);
-				Vector3 vector2 = Camera.main.ScreenToWorldPoint(target2.transform.position);
+				Vector3 vector2 = Camera.main.ScreenToWorldPoint(target.transform.position);
 				_arrows[0].SetPositionArrow(vector2 + Vector3.up * 0.75f, tutorial.DirectionArrow);
 				// Setting tutor here makes every later tutorial trigger take the skip path at the
 				// top of this method.
@@ -328,17 +328,17 @@ namespace Level.Tutorial
 			}
 			else if (tutorial.TagCollection.Contains("NotBuyDelivery".Yield<string>()))
 			{
-				foreach (ClientIndicator clientIndicator3 in FindObjectsOfType<ClientIndicator>())
+				foreach (ClientIndicator clientIndicator in FindObjectsOfType<ClientIndicator>())
 				{
-					clientIndicator3.StopTime();
+					clientIndicator.StopTime();
 				}
 				for (int k = 0; k < _levelObjects.Count; k++)
 				{
 					_levelObjects[k].GetComponent<PolygonCollider2D>().enabled = false;
 				}
-				GameObject target3 = GameObject.Find("OpenMenu");
+				GameObject target = GameObject.Find("OpenMenu");
 				_arrows[0].gameObject.SetActive(value: true);
-				Vector3 vector3 = Camera.main.ScreenToWorldPoint(target3.transform.position);
+				Vector3 vector3 = Camera.main.ScreenToWorldPoint(target.transform.position);
 				_arrows[0].SetPositionArrow(vector3 - Vector3.up / 3f - Vector3.left * 1.5f, tutorial.DirectionArrow);
 				// Play stays paused until other code clears Paused, because HideTutorial only
 				// restores mouse input.

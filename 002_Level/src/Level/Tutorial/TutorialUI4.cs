@@ -233,23 +233,23 @@ namespace Level.Tutorial
             // index is shown.
             for (int i = 0; i < _images.Count; i++)
             {
-                var image1 = _images[i];
+                var image = _images[i];
                 
                 if (tutorial.Image == null)
                 {
-                    image1.gameObject.SetActive(false);
+                    image.gameObject.SetActive(false);
                     continue;
                 }
 
                 if (i == (int) tutorial.Position)
                 {
-                    image1.gameObject.SetActive(true);
-                    image1.sprite = tutorial.Image;
+                    image.gameObject.SetActive(true);
+                    image.sprite = tutorial.Image;
                     _texts[i].text = SceneSingleton<LocalizationManager>.Instance.GetString(tutorial.Text);
                    
                 }
                 else
-                    image1.gameObject.SetActive(false);
+                    image.gameObject.SetActive(false);
             }
             
             if (tutorial.TagCollection.Contains("MySelf".Yield()))

@@ -258,9 +258,9 @@ namespace Level.Tutorial
                 // The button's transform position is treated as a screen point and converted with
                 // the main camera. The arrow is then shifted about 0.45 units right and 0.33 units
                 // up from that world point.
-                Vector3 posSelectedsp = Camera.main.ScreenToWorldPoint(GameObject.Find("QuickLikeABunny").transform.position);
+                Vector3 abilityButtonPoint = Camera.main.ScreenToWorldPoint(GameObject.Find("QuickLikeABunny").transform.position);
                 _arrows[0].gameObject.SetActive(true);
-                _arrows[0].SetPositionArrow(posSelectedsp + Vector3.right / 2.2f + Vector3.up / 3, tutorial.DirectionArrow);
+                _arrows[0].SetPositionArrow(abilityButtonPoint + Vector3.right / 2.2f + Vector3.up / 3, tutorial.DirectionArrow);
                 // Setting this flag makes every later step take the unlock branch above.
                 tutor = 1;
             }

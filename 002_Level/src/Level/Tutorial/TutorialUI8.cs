@@ -166,9 +166,9 @@ namespace Level.Tutorial
         {
             _window.gameObject.SetActive(false);
 
-            foreach (var ysy in _arrows)
+            foreach (var arrow in _arrows)
             {
-                ysy.gameObject.SetActive(false);
+                arrow.gameObject.SetActive(false);
             }
 
           
@@ -305,11 +305,11 @@ namespace Level.Tutorial
                 GameObject.Find("SelectButton").GetComponent<Button>().interactable = false;
                
                 
-                var _clientIndicator = Object.FindObjectOfType<ClientIndicator>();
-                _clientIndicator.StopTime();
+                var clientIndicator = Object.FindObjectOfType<ClientIndicator>();
+                clientIndicator.StopTime();
 
                 _arrows[0].gameObject.SetActive(true);
-                _arrows[0].SetPositionArrow(_clientIndicator.transform.position+Vector3.right*2,tutorial.DirectionArrow);
+                _arrows[0].SetPositionArrow(clientIndicator.transform.position+Vector3.right*2,tutorial.DirectionArrow);
 
 
             }
@@ -335,10 +335,10 @@ namespace Level.Tutorial
                 SceneSingleton<Belmera.Game.Level.Level>.Instance.GetLevelObjectsByTags(tutorial.TagCollection, ref _levelObjects);
           
                 
-                var  _clientIndicator = Object.FindObjectOfType<ClientIndicator>();
+                var  clientIndicator = Object.FindObjectOfType<ClientIndicator>();
 
                _arrows[0].gameObject.SetActive(true);
-               _arrows[0].SetPositionArrow(_clientIndicator.transform.position+Vector3.right*2,tutorial.DirectionArrow);
+               _arrows[0].SetPositionArrow(clientIndicator.transform.position+Vector3.right*2,tutorial.DirectionArrow);
 
                _arrows[1].gameObject.SetActive(true);
                _arrows[1].SetPositionArrow(_levelObjects[0].transform.position+Vector3.right,tutorial.DirectionArrow);
