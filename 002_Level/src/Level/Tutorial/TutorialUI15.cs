@@ -307,8 +307,7 @@ namespace Level.Tutorial
                 {
                     _levelObjects[i].GetComponent<PolygonCollider2D>().enabled = false;
                 }
-                Button button = GameObject.Find("SelectButton").GetComponent<Button>();
-                button.interactable = false;
+                GameObject.Find("SelectButton").GetComponent<Button>().interactable = false;
                 _arrows[0].gameObject.SetActive(true);
                 _arrows[0].SetPositionArrow(FindObjectOfType<ClientCloud>().transform.position + Vector3.right * 0.5f, tutorial.DirectionArrow);
                 // The indicator is paused 10 seconds after the tip opens. The Show event below

@@ -290,8 +290,7 @@ namespace Level.Tutorial
                     _levelObjects[i].GetComponent<PolygonCollider2D>().enabled = false;
                 }
 
-                Button button = GameObject.Find("SelectButton").GetComponent<Button>();
-                button.interactable = false;
+                GameObject.Find("SelectButton").GetComponent<Button>().interactable = false;
 
                 ClientCloud clientCloud = FindObjectOfType<ClientCloud>();
 

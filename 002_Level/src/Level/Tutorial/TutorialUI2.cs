@@ -264,8 +264,7 @@ namespace Level.Tutorial
 				_arrows[0].gameObject.SetActive(value: true);
 				// The button's transform position is passed as screen coordinates. The arrow then
 				// sits one unit below and a third of a unit right of it.
-				Vector3 vector = Camera.main.ScreenToWorldPoint(selectButton.transform.position);
-				_arrows[0].SetPositionArrow(vector - Vector3.up + Vector3.right / 3f, tutorial.DirectionArrow);
+				_arrows[0].SetPositionArrow(Camera.main.ScreenToWorldPoint(selectButton.transform.position) - Vector3.up + Vector3.right / 3f, tutorial.DirectionArrow);
 			}
 			else if (tutorial.TagCollection.Contains("CofePancake".Yield<string>()))
 			{
@@ -320,8 +319,7 @@ namespace Level.Tutorial
 				}
 				GameObject target = GameObject.Find("Unload");
 				_arrows[0].gameObject.SetActive(value: true);
-				Vector3 vector2 = Camera.main.ScreenToWorldPoint(target.transform.position);
-				_arrows[0].SetPositionArrow(vector2 + Vector3.up * 0.75f, tutorial.DirectionArrow);
+				_arrows[0].SetPositionArrow(Camera.main.ScreenToWorldPoint(target.transform.position) + Vector3.up * 0.75f, tutorial.DirectionArrow);
 				// Setting tutor here makes every later tutorial trigger take the skip path at the
 				// top of this method.
 				tutor = 1;
@@ -338,8 +336,7 @@ namespace Level.Tutorial
 				}
 				GameObject target = GameObject.Find("OpenMenu");
 				_arrows[0].gameObject.SetActive(value: true);
-				Vector3 vector3 = Camera.main.ScreenToWorldPoint(target.transform.position);
-				_arrows[0].SetPositionArrow(vector3 - Vector3.up / 3f - Vector3.left * 1.5f, tutorial.DirectionArrow);
+				_arrows[0].SetPositionArrow(Camera.main.ScreenToWorldPoint(target.transform.position) - Vector3.up / 3f - Vector3.left * 1.5f, tutorial.DirectionArrow);
 				// Play stays paused until other code clears Paused, because HideTutorial only
 				// restores mouse input.
 				SceneSingleton<Belmera.Game.Level.Level>.Instance.Paused = true;

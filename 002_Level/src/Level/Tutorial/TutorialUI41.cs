@@ -138,8 +138,7 @@ namespace Level.Tutorial
 
             for (var i = 0; i < _arrows.Length; i++)
             {
-                var arrow = _arrows[i];
-                arrow.gameObject.SetActive(false);
+                _arrows[i].gameObject.SetActive(false);
             }
         }
         private void ClientTutor(int count)
