@@ -106,9 +106,9 @@ namespace Level.Tutorial
 
 		private void OnTriggerEvent(TriggerHandlerEvent obj)
 		{
-			// Only subtype 0 from the handler started for the open hint closes it. Events from
+			// Only Triggered from the handler started for the open hint closes it. Events from
 			// other handlers are ignored.
-			if (_triggerHandler == null || _triggerHandler != obj.Target || obj.EventSubtype != 0)
+			if (_triggerHandler == null || _triggerHandler != obj.Target || obj.EventSubtype != TriggerHandlerEventType.Triggered)
 			{
 				return;
 			}
