@@ -102,7 +102,7 @@ namespace Level.Tutorial
 
             if (_triggerHandler != obj.Target) { return; }
 
-            if (obj.EventSubtype != TriggerHandlerEventType.Pushed) { return; }
+            if (obj.EventSubtype != TriggerHandlerEventType.Triggered) { return; }
 
             HideTutorial();
         }

@@ -102,7 +102,7 @@ namespace Level.Tutorial
                 return;
             if (_triggerHandler != obj.Target)
                 return;
-            if (obj.EventSubtype != TriggerHandlerEventType.Activate)
+            if (obj.EventSubtype != TriggerHandlerEventType.Triggered)
                 return;
             HideTutorial();
         }

@@ -92,7 +92,7 @@ namespace Level.Tutorial
             if(_triggerHandler == null) return;
             // Other handlers' events and any subtype but InTrigger are ignored.
             if(_triggerHandler != obj.Target) return;
-            if(obj.EventSubtype != TriggerHandlerEventType.InTrigger) return;
+            if(obj.EventSubtype != TriggerHandlerEventType.Triggered) return;
             HideTutorial();
         }
 

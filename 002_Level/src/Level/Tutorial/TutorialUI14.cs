@@ -88,7 +88,7 @@ namespace Level.Tutorial
         {
             if(_triggerHandler == null) return;
             if(_triggerHandler != obj.Target) return;
-            if(obj.EventSubtype != TriggerHandlerEventType.InTrigger) return;
+            if(obj.EventSubtype != TriggerHandlerEventType.Triggered) return;
             HideTutorial();
         }
 

@@ -162,7 +162,7 @@ namespace Level.Tutorial
                 return;
             }
             
-            if (obj.EventSubtype != TriggerHandlerEventType.Activated)
+            if (obj.EventSubtype != TriggerHandlerEventType.Triggered)
             {
                 return;
             }

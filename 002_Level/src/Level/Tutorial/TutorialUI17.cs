@@ -113,7 +113,7 @@ namespace Level.Tutorial
             if (_triggerHandler == null)
                 return;
             if (_triggerHandler != obj.Target) return;
-            if (obj.EventSubtype != TriggerHandlerEventType.Activated) return;
+            if (obj.EventSubtype != TriggerHandlerEventType.Triggered) return;
             
             HideTutorial();
         }

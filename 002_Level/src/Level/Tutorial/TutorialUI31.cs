@@ -136,7 +136,7 @@ namespace Level.Tutorial
                 return;
             }
 
-            if (obj.EventSubtype != TriggerHandlerEventType.AfkMarkReached)
+            if (obj.EventSubtype != TriggerHandlerEventType.Triggered)
             {
                 return;
             }

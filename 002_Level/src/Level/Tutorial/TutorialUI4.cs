@@ -127,7 +127,7 @@ namespace Level.Tutorial
                 return;
             }
 
-            if (obj.EventSubtype != TriggerHandlerEventType.AfkMarkReached)
+            if (obj.EventSubtype != TriggerHandlerEventType.Triggered)
             {
                 return;
             }

@@ -114,7 +114,7 @@ namespace Level.Tutorial
             // ignored.
             if (_triggerHandler != obj.Target) return;
 
-            if (obj.EventSubtype != TriggerHandlerEventType.OnTrigger)
+            if (obj.EventSubtype != TriggerHandlerEventType.Triggered)
                 return;
 
             HideTutorial();

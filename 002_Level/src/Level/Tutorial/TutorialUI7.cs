@@ -108,7 +108,7 @@ namespace Level.Tutorial
             if (_triggerHandler == null) return;
             if (_triggerHandler != obj.Target) return;
 
-            if (obj.EventSubtype != TriggerHandlerEventType.OnTrigger)
+            if (obj.EventSubtype != TriggerHandlerEventType.Triggered)
                 return;
 
             HideTutorial();

@@ -148,7 +148,7 @@ namespace Level.Tutorial
             // handlers of earlier steps are dropped.
             if (ReferenceEquals(_triggerHandler, null)) return;
             if (!ReferenceEquals(_triggerHandler, obj.Target)) return;
-            if (obj.EventSubtype != TriggerHandlerEventType.TRIGGER_ENTER) return;
+            if (obj.EventSubtype != TriggerHandlerEventType.Triggered) return;
             HideTutorial();
         }
 

@@ -110,7 +110,7 @@ namespace Level.Tutorial
             // Only the Done event from the handler of the current hint closes it; events from
             // other handlers are ignored.
             if (_triggerHandler != obj.Target) return;
-            if (obj.EventSubtype != TriggerHandlerEventType.Done) return;
+            if (obj.EventSubtype != TriggerHandlerEventType.Triggered) return;
 
             HideTutorial();
         }
