@@ -109,9 +109,9 @@ public class CookManager : Belmera.Utils.Singleton.SceneSingleton<CookManager>
    {
       Task task = TaskCheck.Instance.GetTaskCook();
       
-      TaskCost newTask = new TaskCost(tempListResources[0], 1);
+      TaskCost firstCost = new TaskCost(tempListResources[0], 1);
       
-      task.TaskCostsNew.Add(newTask);
+      task.TaskCostsNew.Add(firstCost);
       
       // Runs from index 1 up to Count-2, so the first and last items are handled outside the loop.
       for (int i = 1; i < tempListResources.Count - 1; i++)
@@ -121,9 +121,9 @@ public class CookManager : Belmera.Utils.Singleton.SceneSingleton<CookManager>
          task.TaskCostsNew.Add(newTaskCost);
       }
 
-      TaskCost newTask03 = new TaskCost(tempListResources[tempListResources.Count - 1], 0);
+      TaskCost lastCost = new TaskCost(tempListResources[tempListResources.Count - 1], 0);
       
-      task.TaskCostsNew.Add(newTask03);
+      task.TaskCostsNew.Add(lastCost);
       
       levelObject.SetTaskState("Idle", task);
    }
