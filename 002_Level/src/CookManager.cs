@@ -205,9 +205,7 @@ public class CookManager : Belmera.Utils.Singleton.SceneSingleton<CookManager>
       if (queueEvent.EventSubtype == TaskManagerEventType.TaskEnded &&
           queueEvent.Target.Target == levelObject)
       {
-         TaskCost taskCost = queueEvent.Target.Task.TaskCostsNew.Last();
-
-         resourceTaskCompleteMySelf = taskCost.Resource;
+         resourceTaskCompleteMySelf = queueEvent.Target.Task.TaskCostsNew.Last().Resource;
       }
    }
 
