@@ -41,9 +41,9 @@ public class ContextMenu:SceneSingleton<ContextMenu>
 
     public void RemoveLevelObjectQueue(LevelObject levelObject)
     {
-        var carControl = levelObject.GetComponent<WorkComponent>();
+        var workComponent = levelObject.GetComponent<WorkComponent>();
         
-        if (carControl == null)
+        if (workComponent == null)
         {
             return;
         }
@@ -52,9 +52,9 @@ public class ContextMenu:SceneSingleton<ContextMenu>
         // when a task was actually cancelled.
         _levelObjectsQueue.Remove(levelObject);
 
-        if (carControl.CurrentTask != null)
+        if (workComponent.CurrentTask != null)
         {
-            TaskManager.Instance.CancelTask(carControl.CurrentTask);
+            TaskManager.Instance.CancelTask(workComponent.CurrentTask);
             isNextTask = false;
         }
     }
@@ -121,22 +121,22 @@ public class ContextMenu:SceneSingleton<ContextMenu>
             return;
 
 
-        var carControl = levelObject.GetComponent<WorkComponent>();
+        var workComponent = levelObject.GetComponent<WorkComponent>();
 
 
         // A second click on an object that is already queued removes it and cancels its task, but
         // only while IsPlayerIsNotWorkToClean allows it; otherwise the click falls through and
         // only refreshes the tooltip and sound.
-        if (carControl != null && PlayerController.Instance.IsPlayerIsNotWorkToClean() && _levelObjectsQueue.Contains(levelObject))
+        if (workComponent != null && PlayerController.Instance.IsPlayerIsNotWorkToClean() && _levelObjectsQueue.Contains(levelObject))
         {
             _levelObjectsQueue.Remove(levelObject);
             
             CancelToolTip(levelObject);
             
             
-            if (carControl.CurrentTask != null)
+            if (workComponent.CurrentTask != null)
             {
-                TaskManager.Instance.CancelTask(carControl.CurrentTask);
+                TaskManager.Instance.CancelTask(workComponent.CurrentTask);
                 isNextTask = false;
             }
 
