@@ -101,11 +101,11 @@ public class DeliveryManager : SceneSingleton<DeliveryManager>
 
         // The first free slot receives the item; once every slot is used, further selections are
         // dropped silently.
-        var distanceAgent = listDeliveryCase.FirstOrDefault(deliveryCase => deliveryCase.ReceivedSprite == null);
+        var freeCase = listDeliveryCase.FirstOrDefault(deliveryCase => deliveryCase.ReceivedSprite == null);
         
-        if (distanceAgent != null)
+        if (freeCase != null)
         {
-            distanceAgent.InitCase(sprite, deliveryAllow);
+            freeCase.InitCase(sprite, deliveryAllow);
         }
     }
 
