@@ -76,9 +76,9 @@ public class DisherManager : SceneSingleton<DisherManager>
     {
         listOrders = new List<Order>();
         tempListMySelf = new List<Resource>();
-        Belmera.Game.Level.LevelConfig b = SceneSingleton<Belmera.Game.Level.Level>.Instance.LevelConfig;
-        config = b as TastySecretsLevelConfig;
-        configManual = b as LevelConfig_Manual;
+        Belmera.Game.Level.LevelConfig levelConfig = SceneSingleton<Belmera.Game.Level.Level>.Instance.LevelConfig;
+        config = levelConfig as TastySecretsLevelConfig;
+        configManual = levelConfig as LevelConfig_Manual;
         if (config != null)
             StartCoroutine(ExpectationsInit());
         else
@@ -152,7 +152,7 @@ public class DisherManager : SceneSingleton<DisherManager>
         List<Resource> temp = new List<Resource>();
         temp.AddRange(listResourceLevel);
         List<Resource> tempOrderResource = new List<Resource>();
-        int exception = 0;
+        int startedOrders = 0;
         // Every level resource is used once: the first CountClientLevel resources each start a new
         // order with the player resource, the rest are added to random orders holding fewer than
         // four items.
@@ -160,14 +160,14 @@ public class DisherManager : SceneSingleton<DisherManager>
         {
             Resource resource = null;
             tempOrderResource.Clear();
-            if (SceneSingleton<ClientManager>.Instance.CountClientLevel > exception)
+            if (SceneSingleton<ClientManager>.Instance.CountClientLevel > startedOrders)
             {
                 resource = temp[Random.Range(0, temp.Count)];
                 temp.Remove(resource);
                 tempOrderResource.Add(playerResource);
                 tempOrderResource.Add(resource);
                 listOrders.Add(new Order(tempOrderResource, false));
-                exception++;
+                startedOrders++;
             }
             else
             {
@@ -175,17 +175,17 @@ public class DisherManager : SceneSingleton<DisherManager>
                 temp.Remove(resource);
 
                 Order[] orders = listOrders.Where(dishes => dishes.listResourceDishes.Count < 4).ToArray();
-                Order _orders = orders.Length > 0 ? orders[Random.Range(0, orders.Length)] : null;
-                if (_orders == null)
+                Order randomOrder = orders.Length > 0 ? orders[Random.Range(0, orders.Length)] : null;
+                if (randomOrder == null)
                 {
                     // Stops early when every order is full; remaining resources are dropped.
                     break;
                 }
-                _orders.listResourceDishes.Add(resource);
+                randomOrder.listResourceDishes.Add(resource);
             }
 
         }
-        int damger = listOrders.Count;
+        int removedOrders = listOrders.Count;
         for (int i = listOrders.Count - 1; i >= 0; i--)
         {
             // Orders with the same dish twice are removed.
@@ -195,12 +195,12 @@ public class DisherManager : SceneSingleton<DisherManager>
             }
 
         }
-        damger -= listOrders.Count;
+        removedOrders -= listOrders.Count;
         // Each removed order is replaced by a copy of a random kept order, so the count stays the
         // same and no two entries share one Order object; if all were removed this throws.
-        while (damger > 0)
+        while (removedOrders > 0)
         {
-            damger -= 1;
+            removedOrders -= 1;
             Order keptOrder = listOrders[Random.Range(0, listOrders.Count)];
             listOrders.Add(new Order(keptOrder.listResourceDishes, keptOrder.isMySelf));
         }
