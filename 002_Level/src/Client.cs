@@ -129,13 +129,13 @@ public class Client : MonoBehaviour
         // Registers a second handler on the same event type as OnLevelObjectState; both are
         // filtered by target.
         SceneSingleton<EventManager>.Instance.AddEventListener<TaskInQueueEvent>(OnTaskCheck);
-        SceneSingleton<EventManager>.Instance.AddEventListener<LevelObjectEvent>(CurrentState);
+        SceneSingleton<EventManager>.Instance.AddEventListener<LevelObjectEvent>(OnPaymentState);
     }
 
     /// <summary>
     /// Payment can be entered repeatedly; SetMoney guards itself with countTip.
     /// </summary>
-    private void CurrentState(LevelObjectEvent objectEvent)
+    private void OnPaymentState(LevelObjectEvent objectEvent)
     {
         if(objectEvent.Target == levelObject && objectEvent.Target.CurrentStateName == "Payment")
             SetMoney();
@@ -189,18 +189,18 @@ public class Client : MonoBehaviour
         // Falls back to the manual config when the level is not a TastySecrets one.
         int numberRestarunt = config!=null?config.NumberRestaurant:configManual.NumberRestaurant;
         
-        List<Sprite> resourceDell = new List<Sprite>();
+        List<Sprite> deliveredSprites = new List<Sprite>();
         // Starts at 1 to skip the idle cost in slot 0.
         for (int i = 1; i < taskInQueueEvent.Target.Task.TaskCostsNew.Count; i++)
         {
-            resourceDell.Add(taskInQueueEvent.Target.Task.TaskCostsNew[i].Resource.Worlds[numberRestarunt].Sprites);
+            deliveredSprites.Add(taskInQueueEvent.Target.Task.TaskCostsNew[i].Resource.Worlds[numberRestarunt].Sprites);
         }
 
-        if(resourceDell.Count > 0)
+        if(deliveredSprites.Count > 0)
             cloudClient.ClientIndicator.IncreaseMood();
 
-        for (int i = 0; i < resourceDell.Count; i++)
-            cloudClient.CloseElementCloud(resourceDell[i]);
+        for (int i = 0; i < deliveredSprites.Count; i++)
+            cloudClient.CloseElementCloud(deliveredSprites[i]);
 
         // Runs backward because entries are removed inside the loop.
         for (int i = listTaskClient.Count - 1; i >=0; i--)
@@ -209,7 +209,7 @@ public class Client : MonoBehaviour
             {
                 // Resources with fewer than four worlds are never matched here.
                 if (listTaskClient[i].TaskCostsNew[j].Resource.Worlds.Count >= 4 && 
-                    resourceDell.Contains(listTaskClient[i].TaskCostsNew[j].Resource.Worlds[numberRestarunt].Sprites))
+                    deliveredSprites.Contains(listTaskClient[i].TaskCostsNew[j].Resource.Worlds[numberRestarunt].Sprites))
                 {
                     levelObject.GetLevelObjectState("ExpectationDishes").Tasks.Remove(listTaskClient[i]);
                     listTaskClient[i].TaskCostsNew.Clear();
@@ -581,7 +581,7 @@ public class Client : MonoBehaviour
 
         SceneSingleton<EventManager>.Instance?.RemoveEventListener<TaskInQueueEvent>(OnTaskCheck);
         SceneSingleton<EventManager>.Instance?.RemoveEventListener<LevelObjectEvent>(OnLevelObjectState);
-        SceneSingleton<EventManager>.Instance?.RemoveEventListener<LevelObjectEvent>(CurrentState);
+        SceneSingleton<EventManager>.Instance?.RemoveEventListener<LevelObjectEvent>(OnPaymentState);
 
         if (mySelfResource != null)  
         {
@@ -616,7 +616,7 @@ public class Client : MonoBehaviour
     {
         SceneSingleton<EventManager>.Instance?.RemoveEventListener<TaskInQueueEvent>(OnTaskCheck);
         SceneSingleton<EventManager>.Instance?.RemoveEventListener<LevelObjectEvent>(OnLevelObjectState);
-        SceneSingleton<EventManager>.Instance?.RemoveEventListener<LevelObjectEvent>(CurrentState);
+        SceneSingleton<EventManager>.Instance?.RemoveEventListener<LevelObjectEvent>(OnPaymentState);
     }
     
     [SerializeField]
