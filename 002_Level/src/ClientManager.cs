@@ -32,7 +32,7 @@ public class ClientManager : SceneSingleton<ClientManager>
     private List<OrderConfig> listOrderConfig;
     private float timeSpawn;
 
-    private bool isOneInt;
+    private bool isSpawnStarted;
     private List<ClientPoint> tempListPointClient;
 
     /// <summary>
@@ -45,9 +45,9 @@ public class ClientManager : SceneSingleton<ClientManager>
         set
         {
             countClientLevel = value;
-            if (!isOneInt)
+            if (!isSpawnStarted)
             {
-                isOneInt = true;
+                isSpawnStarted = true;
                 InitClientSetValue();
             }
         }
