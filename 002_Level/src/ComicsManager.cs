@@ -50,7 +50,7 @@ public class ComicsManager : MonoBehaviour, IPointerClickHandler
 
     private int indexDialog;
     private int indexFrame;
-    private bool isAddEventNextBut;
+    private bool isNextListenerRemoved;
 
     void Start()
     {
@@ -78,7 +78,7 @@ public class ComicsManager : MonoBehaviour, IPointerClickHandler
         // On the last line, paging stops, play is unlocked and 100 is stored under the scene name.
         if (indexDialog >= listDialog.Count - 1)
         {
-            isAddEventNextBut = true;
+            isNextListenerRemoved = true;
             butNextDialog.onClick.RemoveListener(NextDialogToFrame);
             butPlayGame.interactable = true;
             SceneSingleton<ProfileManager>.Instance.GetActiveProfile<Profile.TastySecretsPlayerProfile>().SavePersistentResourceCount(SceneManager.GetActiveScene().name, 100);
@@ -102,11 +102,11 @@ public class ComicsManager : MonoBehaviour, IPointerClickHandler
     /// </summary>
     private void PreviousDialogToFrame()
     {
-        if (isAddEventNextBut)
+        if (isNextListenerRemoved)
         {
             butPlayGame.interactable = false;
             butNextDialog.onClick.AddListener(NextDialogToFrame);
-            isAddEventNextBut = false;
+            isNextListenerRemoved = false;
         }
 
         if(indexDialog <= 0)
