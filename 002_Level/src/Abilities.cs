@@ -92,13 +92,13 @@ public class Abilities : MonoBehaviour
         butAbilities.interactable = false;
 
         float time = 0;
-        float a = 0;
+        float progress = 0;
 
         while(time <= timeAction)
         {
             time += Time.deltaTime;
-            a = time / timeAction;
-            filling.fillAmount = 1 - a;
+            progress = time / timeAction;
+            filling.fillAmount = 1 - progress;
 
             yield return null;
         }
@@ -114,13 +114,13 @@ public class Abilities : MonoBehaviour
     IEnumerator RestartAbilities()
     {
         float time = 0;
-        float a = 0;
+        float progress = 0;
 
         while (time <= timeRestart)
         {
             time += Time.deltaTime;
-            a = time / timeRestart;
-            filling.fillAmount = a;
+            progress = time / timeRestart;
+            filling.fillAmount = progress;
 
             yield return null;
         }
