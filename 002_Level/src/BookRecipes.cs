@@ -21,9 +21,9 @@ public class BookRecipes : Window
     public void SetWalkthrough(Walkthrough walkthrough)
     {
         // All pages are hidden first so exactly one stays visible.
-        for (int contentList = 0; contentList < listContentRecipes.Count; contentList++)
+        for (int i = 0; i < listContentRecipes.Count; i++)
         {
-            listContentRecipes[contentList].gameObject.SetActive(false);
+            listContentRecipes[i].gameObject.SetActive(false);
         }
 
         // Assumes recipe pages are in the same order as the guide's restaurants.
