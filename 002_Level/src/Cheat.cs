@@ -27,10 +27,10 @@ public class Cheat : ApplicationSingleton<Cheat>
             // there is none.
             if (Input.GetKeyDown(KeyCode.Q))
             {
-                var t = FindObjectOfType<LevelCheckStar>();
-                if (t)
+                var levelCheckStar = FindObjectOfType<LevelCheckStar>();
+                if (levelCheckStar)
                 {
-                    t.CheatLevel();
+                    levelCheckStar.CheatLevel();
                 }
             }
         }
