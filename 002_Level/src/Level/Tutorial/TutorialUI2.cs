@@ -39,7 +39,7 @@ namespace Level.Tutorial
 		[SerializeField]
 		private AudioData _sound;
 
-		private Level.Tutorial.Tutorial _currentTutorial;
+		private Tutorial _currentTutorial;
 
 		private List<LevelObject> _levelObjects;
 
@@ -56,7 +56,7 @@ namespace Level.Tutorial
 			SceneSingleton<EventManager>.Instance.AddEventListener<LevelConditionEvent>(OnLevelConditionEvent);
 			SceneSingleton<EventManager>.Instance.AddEventListener<TriggerHandlerEvent>(OnTriggerEvent);
 			_tutorials = SceneSingleton<Belmera.Game.Level.Level>.Instance.LevelConfig.Tutorials.ToList();
-			foreach (Level.Tutorial.Tutorial tutorial in _tutorials)
+			foreach (Tutorial tutorial in _tutorials)
 			{
 				tutorial.StartListen();
 			}
@@ -83,12 +83,12 @@ namespace Level.Tutorial
 				_triggerHandler.Stop();
 				_triggerHandler = null;
 			}
-			Level.Tutorial.Tutorial hiddenTutorial = _currentTutorial;
+			Tutorial hiddenTutorial = _currentTutorial;
 			_currentTutorial = null;
 			// Computes the hint's position in _tutorials, which is sent as the event index. With a
 			// list of three and the hint second, index ends at 1.
 			int index = -1;
-			foreach (Level.Tutorial.Tutorial tutorial in _tutorials)
+			foreach (Tutorial tutorial in _tutorials)
 			{
 				index++;
 				if (tutorial == hiddenTutorial)
@@ -117,7 +117,7 @@ namespace Level.Tutorial
 
 		private void OnLevelConditionEvent(LevelConditionEvent levelConditionEvent)
 		{
-			foreach (Level.Tutorial.Tutorial tutorial in _tutorials)
+			foreach (Tutorial tutorial in _tutorials)
 			{
 				if (levelConditionEvent.Target == tutorial)
 				{
@@ -130,10 +130,9 @@ namespace Level.Tutorial
 		private void HideContent()
 		{
 			_window.gameObject.SetActive(false);
-			ArrowManager[] arrows = _arrows;
-			for (int i = 0; i < arrows.Length; i++)
+			for (int i = 0; i < _arrows.Length; i++)
 			{
-				arrows[i].gameObject.SetActive(false);
+				_arrows[i].gameObject.SetActive(false);
 			}
 		}
 
@@ -152,7 +151,7 @@ namespace Level.Tutorial
 				SceneSingleton<ClientManager>.Instance.ReturnClientPoint(count);
 		}
 
-		private IEnumerator ShowTutorial(Level.Tutorial.Tutorial tutorial)
+		private IEnumerator ShowTutorial(Tutorial tutorial)
 		{
 			// Skip path, taken when the profile's "tutorial" resource is zero or a hint has
 			// already set tutor. It reopens "Open" objects, starts the indicator and caps the
@@ -186,14 +185,14 @@ namespace Level.Tutorial
 			// Return buttons are hidden when isButtReturn is set and shown otherwise.
 			if (tutorial.isButtReturn)
 			{
-				listButtonReturn.ForEach((Button button) =>
+				listButtonReturn.ForEach(button =>
 				{
 					button.gameObject.SetActive(false);
 				});
 			}
 			else
 			{
-				listButtonReturn.ForEach((Button button) =>
+				listButtonReturn.ForEach(button =>
 				{
 					button.gameObject.SetActive(true);
 				});
@@ -234,7 +233,7 @@ namespace Level.Tutorial
 					image.gameObject.SetActive(false);
 				}
 			}
-			if (tutorial.TagCollection.Contains("NotResource".Yield<string>()))
+			if (tutorial.TagCollection.Contains("NotResource".Yield()))
 			{
 				// Waits one frame before stopping the client indicators.
 				yield return null;
@@ -248,7 +247,7 @@ namespace Level.Tutorial
 					_levelObjects[n].GetComponent<PolygonCollider2D>().enabled = false;
 				}
 				GameObject target = GameObject.Find("NotResource");
-				_arrows[0].gameObject.SetActive(value: true);
+				_arrows[0].gameObject.SetActive(true);
 				_arrows[0].SetPositionArrow(target.transform.position, tutorial.DirectionArrow);
 				// After eight seconds the indicators' StopTime is called a second time.
 				yield return new WaitForSeconds(8f);
@@ -257,16 +256,16 @@ namespace Level.Tutorial
 					clientIndicator.StopTime();
 				}
 			}
-			else if (tutorial.TagCollection.Contains("SelectButton".Yield<string>()))
+			else if (tutorial.TagCollection.Contains("SelectButton".Yield()))
 			{
 				GameObject selectButton = GameObject.Find("SelectButton");
 				selectButton.GetComponent<Button>().interactable = true;
-				_arrows[0].gameObject.SetActive(value: true);
+				_arrows[0].gameObject.SetActive(true);
 				// The button's transform position is passed as screen coordinates. The arrow then
 				// sits one unit below and a third of a unit right of it.
 				_arrows[0].SetPositionArrow(Camera.main.ScreenToWorldPoint(selectButton.transform.position) - Vector3.up + Vector3.right / 3f, tutorial.DirectionArrow);
 			}
-			else if (tutorial.TagCollection.Contains("CofePancake".Yield<string>()))
+			else if (tutorial.TagCollection.Contains("CofePancake".Yield()))
 			{
 				_levelObjects.Clear();
 				SceneSingleton<Belmera.Game.Level.Level>.Instance.GetLevelObjectsByTags(tutorial.TagCollection, ref _levelObjects);
@@ -274,13 +273,13 @@ namespace Level.Tutorial
 				// object list.
 				for (int j = 0; j < _levelObjects.Count; j++)
 				{
-					_arrows[j].gameObject.SetActive(value: true);
+					_arrows[j].gameObject.SetActive(true);
 					_arrows[j].SetPositionArrow(_levelObjects[j].transform.position, tutorial.DirectionArrow);
 					_levelObjects[j].GetComponent<PolygonCollider2D>().enabled = true;
 				}
 				GameObject.Find("CloseButton").GetComponent<Button>().interactable = false;
 			}
-			else if (tutorial.TagCollection.Contains("Delivery".Yield<string>()))
+			else if (tutorial.TagCollection.Contains("Delivery".Yield()))
 			{
 				// _levelObjects carries over from the previous hint, so this disables the
 				// colliders that hint enabled before the list is cleared.
@@ -290,10 +289,10 @@ namespace Level.Tutorial
 				}
 				_levelObjects.Clear();
 				GameObject target = GameObject.Find("DeliveryButton");
-				_arrows[0].gameObject.SetActive(value: true);
+				_arrows[0].gameObject.SetActive(true);
 				_arrows[0].SetPositionArrow(Camera.main.ScreenToWorldPoint(target.transform.position) + Vector3.left / 2f - Vector3.up, tutorial.DirectionArrow);
 			}
-			else if (tutorial.TagCollection.Contains("OpenDelivery".Yield<string>()))
+			else if (tutorial.TagCollection.Contains("OpenDelivery".Yield()))
 			{
 				_levelObjects.Clear();
 				SceneSingleton<Belmera.Game.Level.Level>.Instance.GetLevelObjectsByTags(tutorial.TagCollection, ref _levelObjects);
@@ -306,7 +305,7 @@ namespace Level.Tutorial
 					clientIndicator.StartIndicator();
 				}
 			}
-			else if (tutorial.TagCollection.Contains("BuyDelivery".Yield<string>()))
+			else if (tutorial.TagCollection.Contains("BuyDelivery".Yield()))
 			{
 				foreach (ClientIndicator clientIndicator in FindObjectsOfType<ClientIndicator>())
 				{
@@ -318,13 +317,13 @@ namespace Level.Tutorial
 					_levelObjects[k].GetComponent<PolygonCollider2D>().enabled = false;
 				}
 				GameObject target = GameObject.Find("Unload");
-				_arrows[0].gameObject.SetActive(value: true);
+				_arrows[0].gameObject.SetActive(true);
 				_arrows[0].SetPositionArrow(Camera.main.ScreenToWorldPoint(target.transform.position) + Vector3.up * 0.75f, tutorial.DirectionArrow);
 				// Setting tutor here makes every later tutorial trigger take the skip path at the
 				// top of this method.
 				tutor = 1;
 			}
-			else if (tutorial.TagCollection.Contains("NotBuyDelivery".Yield<string>()))
+			else if (tutorial.TagCollection.Contains("NotBuyDelivery".Yield()))
 			{
 				foreach (ClientIndicator clientIndicator in FindObjectsOfType<ClientIndicator>())
 				{
@@ -335,14 +334,14 @@ namespace Level.Tutorial
 					_levelObjects[k].GetComponent<PolygonCollider2D>().enabled = false;
 				}
 				GameObject target = GameObject.Find("OpenMenu");
-				_arrows[0].gameObject.SetActive(value: true);
+				_arrows[0].gameObject.SetActive(true);
 				_arrows[0].SetPositionArrow(Camera.main.ScreenToWorldPoint(target.transform.position) - Vector3.up / 3f - Vector3.left * 1.5f, tutorial.DirectionArrow);
 				// Play stays paused until other code clears Paused, because HideTutorial only
 				// restores mouse input.
 				SceneSingleton<Belmera.Game.Level.Level>.Instance.Paused = true;
 			}
 			int index = -1;
-			foreach (Level.Tutorial.Tutorial listedTutorial in _tutorials)
+			foreach (Tutorial listedTutorial in _tutorials)
 			{
 				index++;
 				if (listedTutorial == tutorial)
@@ -360,7 +359,7 @@ namespace Level.Tutorial
 			SceneSingleton<EventManager>.Instance?.RemoveEventListener<LevelConditionEvent>(OnLevelConditionEvent);
 			SceneSingleton<EventManager>.Instance?.RemoveEventListener<TriggerHandlerEvent>(OnTriggerEvent);
 			// Stops the listening started in Init for every configured tutorial.
-			foreach (Level.Tutorial.Tutorial tutorial in _tutorials)
+			foreach (Tutorial tutorial in _tutorials)
 			{
 				tutorial.StopListen();
 			}
