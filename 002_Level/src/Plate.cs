@@ -54,9 +54,9 @@ public class Plate : MonoBehaviour
         levelObject.CurrentStateName = "Idle";
     }
 
-    public void PolygonColliderEnable(bool isTru)
+    public void PolygonColliderEnable(bool isEnabled)
     {
-        polygonCollider2D.enabled = isTru;
+        polygonCollider2D.enabled = isEnabled;
     }
 
     private void OnObjectProducer(ObjectProducerEvent objectProducerEvent)

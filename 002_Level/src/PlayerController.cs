@@ -77,9 +77,9 @@ public class PlayerController : SceneSingleton<PlayerController>
     {
         yield return new WaitForSeconds(1.5f);
         var profile = ProfileManager.Instance.GetActiveProfile<TastySecretsPlayerProfile>();
-        var ter = SceneSingleton<Belmera.Game.Level.Level>.Instance.LevelConfig;
-        config = ter as TastySecretsLevelConfig;
-        configManual = ter as LevelConfig_Manual;
+        var levelConfig = SceneSingleton<Belmera.Game.Level.Level>.Instance.LevelConfig;
+        config = levelConfig as TastySecretsLevelConfig;
+        configManual = levelConfig as LevelConfig_Manual;
 
 
         // The saved count of the speed resource is the upgrade level and indexes PriceCostUpgrade

@@ -13,8 +13,8 @@ public class Star : MonoBehaviour
     public void GetStar()
     {
         startImage.sprite = starComplete;
-        var sequance = DOTween.Sequence();
-        sequance.Append(startImage.transform.DOScale(1.75f, 0.1f));
-        sequance.Append(startImage.transform.DOScale(1, 0.1f));
+        var sequence = DOTween.Sequence();
+        sequence.Append(startImage.transform.DOScale(1.75f, 0.1f));
+        sequence.Append(startImage.transform.DOScale(1, 0.1f));
     }
 }
