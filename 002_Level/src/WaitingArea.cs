@@ -146,19 +146,19 @@ public class WaitingArea : MonoBehaviour
         var configLevel = SceneSingleton<Belmera.Game.Level.Level>.Instance.LevelConfig;
         var levelConfig = configLevel as TastySecretsLevelConfig;
         var configLevelManual = configLevel as LevelConfig_Manual;
-        int value = 0;
+        int numberRestaurant = 0;
         if (levelConfig != null)
         {
-            value = levelConfig.NumberRestaurant;
+            numberRestaurant = levelConfig.NumberRestaurant;
         }
         else if (configLevelManual != null)
         {
-            value = configLevelManual.NumberRestaurant;
+            numberRestaurant = configLevelManual.NumberRestaurant;
         }
         
 
         // NumberRestaurant indexes Worlds directly. With neither config type it defaults to 0.
-        return resource.Worlds[value].Sprites;
+        return resource.Worlds[numberRestaurant].Sprites;
     }
 
     private void OnDestroy()

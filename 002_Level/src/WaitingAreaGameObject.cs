@@ -35,12 +35,12 @@ public class WaitingAreaGameObject : MonoBehaviour
 
         // Moves resources from the first WaitingArea with a non-empty list; the break stops later
         // areas adding duplicates.
-        foreach (WaitingArea waitingAreaList in FindObjectsOfType<WaitingArea>())
+        foreach (WaitingArea area in FindObjectsOfType<WaitingArea>())
         {
-            if (waitingAreaList.GetListResourceValue().Count > 0)
+            if (area.GetListResourceValue().Count > 0)
             {
-                listResourceValue.AddRange(waitingAreaList.GetListResourceValue());
-                waitingAreaList.RemoveResourceValue();
+                listResourceValue.AddRange(area.GetListResourceValue());
+                area.RemoveResourceValue();
                 break;
             }
         }
@@ -48,13 +48,13 @@ public class WaitingAreaGameObject : MonoBehaviour
         resourceValueProducerComponent.SetResourceForState("AddResource", listResourceValue);
 
         // Takes the point away from the area so no other instance can claim the same one.
-        foreach (WaitingArea waitingAreaList in FindObjectsOfType<WaitingArea>())
+        foreach (WaitingArea area in FindObjectsOfType<WaitingArea>())
         {
-            if (waitingAreaList.GetNavGrapPoint() != null)
+            if (area.GetNavGrapPoint() != null)
             {
-                point = waitingAreaList.GetNavGrapPoint();
-                waitingAreaList.RemoveNavGrapPoint();
-                waitingArea = waitingAreaList;
+                point = area.GetNavGrapPoint();
+                area.RemoveNavGrapPoint();
+                waitingArea = area;
                 break;
             }
         }

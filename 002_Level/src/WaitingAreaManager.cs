@@ -36,13 +36,13 @@ public class WaitingAreaManager : MonoBehaviour
 
         // Index 0 is the first object; with countGameObject 2, objects 0 and 1 stay active and the
         // rest are hidden.
-        for (int waitingAreaList = 0; waitingAreaList < listGameObjects.Count; waitingAreaList++)
+        for (int i = 0; i < listGameObjects.Count; i++)
         {
             // If neither config type matches, countGameObject stays 0 and every object is
             // disabled.
-            if (waitingAreaList + 1 > countGameObject)
+            if (i + 1 > countGameObject)
             {
-                listGameObjects[waitingAreaList].SetActive(false);
+                listGameObjects[i].SetActive(false);
             }
         }
     }
