@@ -40,7 +40,7 @@ public class WaitingArea : MonoBehaviour
         SceneSingleton<EventManager>.Instance.AddEventListener<ObjectProducerEvent>(OnObjectProducerEvent);
     }
 
-    public NavGraphPoint GetNavGrapPoint()
+    public NavGraphPoint GetNavGraphPoint()
     {
         if (pointWaiting == null)
             return null;
@@ -49,7 +49,7 @@ public class WaitingArea : MonoBehaviour
         
     }
 
-    public void RemoveNavGrapPoint()
+    public void RemoveNavGraphPoint()
     {
         pointWaiting = null;
     }
@@ -75,7 +75,7 @@ public class WaitingArea : MonoBehaviour
         
         if (objectProducerEvent.EventSubtype == ObjectProducerEventType.CompleteProduction)
         {
-            // Becomes the waiting point once production finishes. RemoveNavGrapPoint clears it
+            // Becomes the waiting point once production finishes. RemoveNavGraphPoint clears it
             // again.
             pointWaiting = objectProducerEvent.Target.OutPosition;
         }

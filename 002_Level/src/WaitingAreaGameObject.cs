@@ -50,10 +50,10 @@ public class WaitingAreaGameObject : MonoBehaviour
         // Takes the point away from the area so no other instance can claim the same one.
         foreach (WaitingArea area in FindObjectsOfType<WaitingArea>())
         {
-            if (area.GetNavGrapPoint() != null)
+            if (area.GetNavGraphPoint() != null)
             {
-                point = area.GetNavGrapPoint();
-                area.RemoveNavGrapPoint();
+                point = area.GetNavGraphPoint();
+                area.RemoveNavGraphPoint();
                 waitingArea = area;
                 break;
             }
