@@ -39,13 +39,13 @@ public class Walkthrough : Window
     }
 
     /// <summary>
-    /// currentIndex is a step; the index wraps past both ends.
+    /// step is added to the index, which wraps past both ends.
     /// </summary>
-    public void OnNextRestaurant(int currentIndex)
+    public void OnNextRestaurant(int step)
     {
         // The old panel is closed before the index changes, so only one panel is shown.
         lisRestaurantToLevel[indexRestaurant].CloseRestaurant();
-        indexRestaurant += currentIndex;
+        indexRestaurant += step;
 
         if (indexRestaurant < 0)
         {
@@ -140,11 +140,11 @@ public class SelectRestautantToLevels
 
             // Reads the level number from the resource name's digits; a name with none makes
             // Convert throw.
-            foreach (char text in resourceLevelName)
+            foreach (char c in resourceLevelName)
             {
-                if (char.IsDigit(text))
+                if (char.IsDigit(c))
                 {
-                    number_Level_ToResource += text;
+                    number_Level_ToResource += c;
                 }
             }
 
@@ -158,16 +158,16 @@ public class SelectRestautantToLevels
         int maxWalkthroughLevel = 0;
 
         // max is taken from the first entry, min from the last with progress; with none, min is 0.
-        for (int walkthroughLevelList = 0; walkthroughLevelList < listLevels.Count; walkthroughLevelList++)
+        for (int i = 0; i < listLevels.Count; i++)
         {
-            if (walkthroughLevelList == 0)
+            if (i == 0)
             {
-                maxWalkthroughLevel = listLevels[walkthroughLevelList].NumberLevel;
+                maxWalkthroughLevel = listLevels[i].NumberLevel;
             }
 
-            if (listLevels[walkthroughLevelList].GetCountResource(profile) > 0)
+            if (listLevels[i].GetCountResource(profile) > 0)
             {
-                minWalkthroughLevel = listLevels[walkthroughLevelList].NumberLevel;
+                minWalkthroughLevel = listLevels[i].NumberLevel;
             }
         }
 
