@@ -143,9 +143,9 @@ namespace Upgrade
         {
             // Recomputes the price from the field at click time, using the same index as the
             // displayed cost.
-            int money = saveBlockField.PriceCostUpgrade[saveBlockField.GetCountResource(saveBlockField.PriceCostUpgrade.Count) + 1].cost;
+            int cost = saveBlockField.PriceCostUpgrade[saveBlockField.GetCountResource(saveBlockField.PriceCostUpgrade.Count) + 1].cost;
             // BuyUpgrade takes a signed delta, so the cost is passed negated.
-            MoneyUI.Instance.BuyUpgrade(money * -1);
+            MoneyUI.Instance.BuyUpgrade(cost * -1);
             saveBlockField.SaveUpgrade();
             select.onClick.RemoveAllListeners();
             // The short delay lets the money counter finish before every visible row re-checks its
@@ -159,10 +159,10 @@ namespace Upgrade
             yield return new WaitForSeconds(0.08f);
             // Finds every row in the scene, not only this one, because one purchase can make other
             // rows unaffordable.
-            ProgressBarUpgrade[] masProgress = FindObjectsOfType<ProgressBarUpgrade>();
-            for (int i = 0; i < masProgress.Length; i++)
+            ProgressBarUpgrade[] progressBars = FindObjectsOfType<ProgressBarUpgrade>();
+            for (int i = 0; i < progressBars.Length; i++)
             {
-                masProgress[i].CalculateProgressBar();
+                progressBars[i].CalculateProgressBar();
             }
         }
     }

@@ -61,23 +61,23 @@ namespace Upgrade
             targetImage.sprite = targetSprite;
         }
 
-        public void SetProgressBarUpdrade(List<WhatUpgrade> listWathUpgrade)
+        public void SetProgressBarUpdrade(List<WhatUpgrade> listWhatUpgrade)
         {
             // Hides every bar first, so bars from a previously opened entry do not stay visible.
             listProgressBar.ForEach(upgrade => upgrade.gameObject.SetActive(false));
 
-            for(int i = 0; i < listWathUpgrade.Count; i++)
+            for(int i = 0; i < listWhatUpgrade.Count; i++)
             {
 
                 // Tracks whose first price entry has an upgradeDo of 0 get no bar. The index into
                 // listProgressBar follows the track index, so there must be at least as many bars
                 // as tracks.
-                if (listWathUpgrade[i].BlockField.PriceCostUpgrade[0].upgradeDo != 0)
+                if (listWhatUpgrade[i].BlockField.PriceCostUpgrade[0].upgradeDo != 0)
                 {
                     var item = listProgressBar[i];
                     item.gameObject.SetActive(true);
-                    item.SetNameUpgrade(listWathUpgrade[i].GetNameUpgradeToLocal());
-                    item.TuneFilling(listWathUpgrade[i].BlockField);
+                    item.SetNameUpgrade(listWhatUpgrade[i].GetNameUpgradeToLocal());
+                    item.TuneFilling(listWhatUpgrade[i].BlockField);
                 }
             }
         }
