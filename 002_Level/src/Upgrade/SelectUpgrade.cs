@@ -108,7 +108,7 @@ namespace Upgrade
             targetUpgrade.SetNameUpgrade(nameTargetUpgrade.text);
             targetUpgrade.SetTextHistory(SceneSingleton<LocalizationManager>.Instance.GetString(keyHistory));
             targetUpgrade.SetSpriteUpgrade(imageToSprite.sprite);
-            targetUpgrade.SetProgressBarUpdrade(listWhatUpgrade);
+            targetUpgrade.SetProgressBarUpgrade(listWhatUpgrade);
         }
 
         private void OnDisable()

@@ -61,7 +61,7 @@ namespace Upgrade
             targetImage.sprite = targetSprite;
         }
 
-        public void SetProgressBarUpdrade(List<WhatUpgrade> listWhatUpgrade)
+        public void SetProgressBarUpgrade(List<WhatUpgrade> listWhatUpgrade)
         {
             // Hides every bar first, so bars from a previously opened entry do not stay visible.
             listProgressBar.ForEach(upgrade => upgrade.gameObject.SetActive(false));
