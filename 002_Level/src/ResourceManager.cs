@@ -95,7 +95,7 @@ public class ResourceManager : SceneSingleton<ResourceManager>
         dictTask = new Dictionary<LevelObject, List<CaseController>>();
         // Runs once at startup and permanently destroys the slots beyond the purchased upgrade
         // level, so listCaseImage is shorter for the rest of the scene.
-        CalculateCloundUpgrade();
+        CalculateCloudUpgrade();
     }
 
     /// <summary>
@@ -192,7 +192,7 @@ public class ResourceManager : SceneSingleton<ResourceManager>
 
 		// Throws if no slot holds a resource; callers must check IsResourceInventory or
 		// IsEmptyResource first.
-		Resource resorce = list.First().GetResource();
+		Resource resource = list.First().GetResource();
 
         if (dropManager != null) dropManager.StopIndicator();
         list.First().DropResource();
@@ -203,7 +203,7 @@ public class ResourceManager : SceneSingleton<ResourceManager>
             cloud.enabled = false;
         }
 
-        return resorce;
+        return resource;
     }
 
     /// <summary>
@@ -297,9 +297,9 @@ public class ResourceManager : SceneSingleton<ResourceManager>
     /// <summary>
     /// Событие ресурса.
     /// </summary>
-    private void OnResource(ResourceValueEvent levelEvent)
+    private void OnResource(ResourceValueEvent resourceValueEvent)
     {
-        ResourceValue resourceValue = levelEvent.Target;
+        ResourceValue resourceValue = resourceValueEvent.Target;
 
         // Resources belonging to fewer than 3 worlds never enter the cloud.
         if (resourceValue.Resource.Worlds.Count < 3 || isCancelledTask) return;
@@ -324,7 +324,7 @@ public class ResourceManager : SceneSingleton<ResourceManager>
             {
                 for (int i = 0; i < listCaseImage.Count; i++)
                 {
-                    if (listCaseImage[i].isActiveAndEnabled && listCaseImage[i].CheckResource(resourceValue) && listCaseImage[i].CheckCountResource(levelEvent.Target.Count))
+                    if (listCaseImage[i].isActiveAndEnabled && listCaseImage[i].CheckResource(resourceValue) && listCaseImage[i].CheckCountResource(resourceValueEvent.Target.Count))
                     {
                         // Throws if no Executing event has set tempObject yet, since dictTask has
                         // no entry for it.
@@ -341,7 +341,7 @@ public class ResourceManager : SceneSingleton<ResourceManager>
             {
                 // A matching slot is reused before a new one is taken, so an already carried
                 // resource does not take a second slot.
-                if (listCaseImage[i].isActiveAndEnabled && listCaseImage[i].CheckResource(resourceValue) && listCaseImage[i].CheckCountResource(levelEvent.Target.Count))
+                if (listCaseImage[i].isActiveAndEnabled && listCaseImage[i].CheckResource(resourceValue) && listCaseImage[i].CheckCountResource(resourceValueEvent.Target.Count))
                 {
                     dictTask[tempObject].Add(listCaseImage[i]);
                     return;
@@ -395,7 +395,7 @@ public class ResourceManager : SceneSingleton<ResourceManager>
     /// <summary>
     /// Calculates the cloud upgrade.
     /// </summary>
-    private void CalculateCloundUpgrade()
+    private void CalculateCloudUpgrade()
     {
         Level.TastySecretsLevelConfig tastySecretsLevelConfig = Belmera.Game.Level.Level.Instance.LevelConfig as Level.TastySecretsLevelConfig;
         LevelConfig_Manual levelConfigManual = Belmera.Game.Level.Level.Instance.LevelConfig as LevelConfig_Manual;
