@@ -58,17 +58,17 @@ public class OrderWithYou : MonoBehaviour
     /// </summary>
     public void SetResource(Resource resource)
     {
-        List<ResourceValue> tempResource = new List<ResourceValue>();
+        List<ResourceValue> resourceValues = new List<ResourceValue>();
 
         // One unit of the given resource is produced in the "AddResource" state.
-        tempResource.Add(new ResourceValue(resource, 1.0f));
+        resourceValues.Add(new ResourceValue(resource, 1.0f));
 
         if (producerComponent == null)
         {
             producerComponent = GetComponent<ResourceValueProducerComponent>();
         }
         
-        producerComponent.SetResourceForState("AddResource", tempResource);
+        producerComponent.SetResourceForState("AddResource", resourceValues);
     }
 
     private void OnDestroy()

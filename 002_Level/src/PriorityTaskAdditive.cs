@@ -30,8 +30,8 @@ public class PriorityTaskAdditive : MonoBehaviour
     {
         // The resource number is its digits modulo 10. For example, "Meat12" gives 12, and 12 % 10
         // is 2. With no digits, TryParse leaves 0.
-        var temp = String.Join("", resource.name.Where(char.IsDigit));
-        int.TryParse(temp, out int value);
+        var digits = String.Join("", resource.name.Where(char.IsDigit));
+        int.TryParse(digits, out int value);
         value = value % 10;
         Debug.Log(levelObject.name + " value " + value + " isPriority " + isPriority.ToString());
         

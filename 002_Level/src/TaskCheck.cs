@@ -70,7 +70,7 @@ public class TaskCheck : SceneSingleton<TaskCheck>
     public bool IsMissLevelObject(LevelObject levelObject)
     {
         // Compared by name, so a different instance with the same name also matches.
-        return listMissLevelObject.FirstOrDefault(levelObject1 => levelObject1.name == levelObject.name) != null;
+        return listMissLevelObject.FirstOrDefault(missObject => missObject.name == levelObject.name) != null;
     }
     public Task GetTaskClient(string client)
     {

@@ -13,9 +13,9 @@ public class WaitTimeUI : SceneSingleton<WaitTimeUI>
     /// <summary>
     /// Adds each client's time to a scene-wide total and reports that total to the goal.
     /// </summary>
-    public void SetCurrentTimeClient(float currentClient)
+    public void SetCurrentTimeClient(float clientTime)
     {
-        goalWaitTime += currentClient;
+        goalWaitTime += clientTime;
         GoalManager.Instance.onCurrentValueWaitTimeGoal?.Invoke(goalWaitTime);
     }
 }

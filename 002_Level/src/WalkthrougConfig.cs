@@ -61,7 +61,7 @@ public class WalkthrougConfig : ScriptableObject
     {
         // Only this first line gets the level number, via the %tempNumber% placeholder; if the
         // localized string lacks it, the number is simply not shown.
-        var temp = SceneSingleton<LocalizationManager>.Instance.GetString(keyLevelToBonus).Replace("%tempNumber%", numberLevel);
+        var textLevelToBonus = SceneSingleton<LocalizationManager>.Instance.GetString(keyLevelToBonus).Replace("%tempNumber%", numberLevel);
         // Each guest stat line is label plus value joined by one space, so both keys must exist or
         // a line shows only half.
         var textHunger = SceneSingleton<LocalizationManager>.Instance.GetString(keyHunger) + " " +
@@ -91,7 +91,7 @@ public class WalkthrougConfig : ScriptableObject
 
         // Order of lines is fixed here; the blank line before the advice separates it from the
         // stat list.
-        text.text = temp + "\n" +
+        text.text = textLevelToBonus + "\n" +
                     textHunger + "\n" +
                     textImpatience + "\n" +
                     textDishes + "\n" +
