@@ -101,7 +101,7 @@ public class WalkthroughLevel : MonoBehaviour
         int numberLevelSave = System.Convert.ToInt32(numberLevel);
         // The chosen level number is stored under the passed resource's name, not under this
         // button's own resource.
-        ProfileManager.Instance.GetActiveProfile<TastySecretsPlayerProfile>().SavePersistentResourceCount(resource_lvl.name, (float)numberLevelSave);
+        ProfileManager.Instance.GetActiveProfile<TastySecretsPlayerProfile>().SavePersistentResourceCount(resource_lvl.name, numberLevelSave);
 
     }
 
