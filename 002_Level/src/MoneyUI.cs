@@ -71,9 +71,9 @@ public class MoneyUI : SceneSingleton<MoneyUI>
 
     private IEnumerator AnimationTextMoney(bool isUpgrade, int countMoney)
     {
-        var sequance = DOTween.Sequence();
-        sequance.Append(textMoney.transform.DOScale(1.75f, 0.2f));
-        sequance.Append(textMoney.transform.DOScale(1, 0.2f));
+        var sequence = DOTween.Sequence();
+        sequence.Append(textMoney.transform.DOScale(1.75f, 0.2f));
+        sequence.Append(textMoney.transform.DOScale(1, 0.2f));
 
         float time = 0;
         var startMoney = allMoneyLevel;
