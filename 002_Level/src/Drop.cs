@@ -37,9 +37,9 @@ public class Drop : MonoBehaviour
         {
             ClientIndicator[] clientIndicators = FindObjectsOfType<ClientIndicator>();
 
-            foreach (var VARIABLE in clientIndicators)
+            foreach (var clientIndicator in clientIndicators)
             {
-                VARIABLE.IncreaseMood02(true);
+                clientIndicator.IncreaseMood02(true);
             }
 
             point.gameObject.SetActive(true);

@@ -25,15 +25,15 @@ public class Freezer : MonoBehaviour
         
         FreezerManager[] freezerManagers = FindObjectsOfType<FreezerManager>();
 
-        foreach (var VARIABLE in freezerManagers)
+        foreach (var manager in freezerManagers)
         {
-            var tempPoint = VARIABLE.GetPointFreezer();
+            var tempPoint = manager.GetPointFreezer();
 
             if (tempPoint != null)
             {
                 point = tempPoint;
-                freezerManager = VARIABLE;
-                VARIABLE.RemovePoint();
+                freezerManager = manager;
+                manager.RemovePoint();
                 break;
             }
         }
