@@ -196,27 +196,27 @@ public class GoalManager : SceneSingleton<GoalManager>
         TastySecretsPlayerProfile activeProfile = ProfileManager.Instance.GetActiveProfile<TastySecretsPlayerProfile>();
         // The persistent resource count is used as the upgrade index, so it must stay below
         // PriceCostUpgrade.Length.
-        int def1 = priceConfig.blockMeal.PriceCostUpgrade[
+        int mealCost = priceConfig.blockMeal.PriceCostUpgrade[
             (int)activeProfile.GetPersistentResourceCount
                 (priceConfig.blockMeal.Resource.name)].upgradeDo;
-        int def2 = priceConfig.blockMealAdditive.PriceCostUpgrade[
+        int mealAdditiveCost = priceConfig.blockMealAdditive.PriceCostUpgrade[
                       (int)activeProfile.GetPersistentResourceCount
-                          (priceConfig.blockMealAdditive.Resource.name)].upgradeDo + def1;
-        int def3 = priceConfig.blockDish.PriceCostUpgrade[
+                          (priceConfig.blockMealAdditive.Resource.name)].upgradeDo + mealCost;
+        int dishCost = priceConfig.blockDish.PriceCostUpgrade[
             (int)activeProfile.GetPersistentResourceCount
                 (priceConfig.blockDish.Resource.name)].upgradeDo;
-        int def4 = priceConfig.blockDessert.PriceCostUpgrade[
+        int dessertCost = priceConfig.blockDessert.PriceCostUpgrade[
             (int)activeProfile.GetPersistentResourceCount
                 (priceConfig.blockDessert.Resource.name)].upgradeDo;
-        int def5 =priceConfig.blockDessertTopping.PriceCostUpgrade[
+        int dessertToppingCost =priceConfig.blockDessertTopping.PriceCostUpgrade[
                       (int)activeProfile.GetPersistentResourceCount
-                          (priceConfig.blockDessertTopping.Resource.name)].upgradeDo + def4;
-        int def6 = priceConfig.blockDrink.PriceCostUpgrade[
+                          (priceConfig.blockDessertTopping.Resource.name)].upgradeDo + dessertCost;
+        int drinkCost = priceConfig.blockDrink.PriceCostUpgrade[
             (int)activeProfile.GetPersistentResourceCount
                 (priceConfig.blockDrink.Resource.name)].upgradeDo;
-        int def7 = priceConfig.blockDrinkFreezer.PriceCostUpgrade[
+        int drinkFreezerCost = priceConfig.blockDrinkFreezer.PriceCostUpgrade[
                       (int)activeProfile.GetPersistentResourceCount
-                          (priceConfig.blockDrinkFreezer.Resource.name)].upgradeDo + def6;
+                          (priceConfig.blockDrinkFreezer.Resource.name)].upgradeDo + drinkCost;
         // Groups not listed in the switch keep their previous ResourceCost.
         for (int i = 0; i < listResourceGroup.Count; i++)
         {
@@ -228,43 +228,43 @@ public class GoalManager : SceneSingleton<GoalManager>
                     {
                         // ResourceCost is written into the shared resource asset for this
                         // restaurant, so the value stays in place for later reads.
-                        listResourceGroup[i].LisResourceLevelGroup[j].Worlds[numberRestaurant].ResourceCost = def1;
+                        listResourceGroup[i].LisResourceLevelGroup[j].Worlds[numberRestaurant].ResourceCost = mealCost;
                     }
                     break;
                 case Group.mealAdditive:
                     for (int j = 0; j < listResourceGroup[i].LisResourceLevelGroup.Count; j++)
                     {
-                        listResourceGroup[i].LisResourceLevelGroup[j].Worlds[numberRestaurant].ResourceCost = def2;
+                        listResourceGroup[i].LisResourceLevelGroup[j].Worlds[numberRestaurant].ResourceCost = mealAdditiveCost;
                     }
                     break;
                 case Group.dish:
                     for (int j = 0; j < listResourceGroup[i].LisResourceLevelGroup.Count; j++)
                     {
-                        listResourceGroup[i].LisResourceLevelGroup[j].Worlds[numberRestaurant].ResourceCost = def3;
+                        listResourceGroup[i].LisResourceLevelGroup[j].Worlds[numberRestaurant].ResourceCost = dishCost;
                     }
                     break;
                 case Group.dessert:
                     for (int j = 0; j < listResourceGroup[i].LisResourceLevelGroup.Count; j++)
                     {
-                        listResourceGroup[i].LisResourceLevelGroup[j].Worlds[numberRestaurant].ResourceCost = def4;
+                        listResourceGroup[i].LisResourceLevelGroup[j].Worlds[numberRestaurant].ResourceCost = dessertCost;
                     }
                     break;
                 case Group.dessertTopping:
                     for (int j = 0; j < listResourceGroup[i].LisResourceLevelGroup.Count; j++)
                     {
-                        listResourceGroup[i].LisResourceLevelGroup[j].Worlds[numberRestaurant].ResourceCost = def5;
+                        listResourceGroup[i].LisResourceLevelGroup[j].Worlds[numberRestaurant].ResourceCost = dessertToppingCost;
                     }
                     break;
                 case Group.drink:
                     for (int j = 0; j < listResourceGroup[i].LisResourceLevelGroup.Count; j++)
                     {
-                        listResourceGroup[i].LisResourceLevelGroup[j].Worlds[numberRestaurant].ResourceCost = def6;
+                        listResourceGroup[i].LisResourceLevelGroup[j].Worlds[numberRestaurant].ResourceCost = drinkCost;
                     }
                     break;
                 case Group.drinkFreezer:
                     for (int j = 0; j < listResourceGroup[i].LisResourceLevelGroup.Count; j++)
                     {
-                        listResourceGroup[i].LisResourceLevelGroup[j].Worlds[numberRestaurant].ResourceCost = def7;
+                        listResourceGroup[i].LisResourceLevelGroup[j].Worlds[numberRestaurant].ResourceCost = drinkFreezerCost;
                     }
                     break;
             }
@@ -295,17 +295,17 @@ public class GoalManager : SceneSingleton<GoalManager>
     private void CalculateMoney(List<Resource> resourceLevel)
     {
         
-        List<Resource> tempDisher = new List<Resource>();
-        int temp = 0;
+        List<Resource> drawnDishes = new List<Resource>();
+        int drawnCost = 0;
         money *= 0.8f;
-        while (temp <= money)
+        while (drawnCost <= money)
         {
-            tempDisher.Add(resourceLevel[UnityEngine.Random.Range(0, resourceLevel.Count)]);
-            temp += tempDisher[tempDisher.Count - 1].Worlds[config.NumberRestaurant].ResourceCost;
+            drawnDishes.Add(resourceLevel[UnityEngine.Random.Range(0, resourceLevel.Count)]);
+            drawnCost += drawnDishes[drawnDishes.Count - 1].Worlds[config.NumberRestaurant].ResourceCost;
         }
         // Clients equal dishes divided by Hunder, rounded up.
-        int countClient = (int)Math.Ceiling(tempDisher.Count / config.Hunder);
-        SetCalculate(countClient, tempDisher.Count, tempDisher);
+        int countClient = (int)Math.Ceiling(drawnDishes.Count / config.Hunder);
+        SetCalculate(countClient, drawnDishes.Count, drawnDishes);
     }
     /// <summary>
     /// Clients equal the wait target divided by Wait times WaitProportion, rounded up; each client
