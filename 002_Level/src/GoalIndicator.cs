@@ -22,10 +22,10 @@ public class GoalIndicator : SceneSingleton<GoalIndicator>
     private int star_1;
     private int star_2;
     private int star_3;
-    private int tempValue;
+    private int segmentSize;
     private int countStar;
     private int subtract;
-    private Coroutine tempCoroutine;
+    private Coroutine fillCoroutine;
 
     #endregion
 
@@ -82,9 +82,9 @@ public class GoalIndicator : SceneSingleton<GoalIndicator>
                     break;
             }
         }
-        tempValue = star_1;
+        segmentSize = star_1;
         countStar = 0;
-        SceneSingleton<TaskPanel>.Instance.GoalLevel = tempValue;
+        SceneSingleton<TaskPanel>.Instance.GoalLevel = segmentSize;
     }
 
     #endregion
@@ -96,10 +96,10 @@ public class GoalIndicator : SceneSingleton<GoalIndicator>
     /// </summary>
     public void CurrentIndicator(float currentValue)
     {
-        tempCoroutine = StartCoroutine(FillingIndicator(currentValue));
+        fillCoroutine = StartCoroutine(FillingIndicator(currentValue));
     }
 
-    public int GetCountStart()
+    public int GetCountStar()
     {
         return countStar;
     }
@@ -128,7 +128,7 @@ public class GoalIndicator : SceneSingleton<GoalIndicator>
             yield break;
         }
 
-        yield return tempCoroutine;
+        yield return fillCoroutine;
 
         float time = 0;
         float value = 0;
@@ -137,9 +137,9 @@ public class GoalIndicator : SceneSingleton<GoalIndicator>
             time += Time.deltaTime;
             // Removes the value already counted by earlier stars, so the bar shows progress inside the
             // current segment only.
-            // Animates over about a second up to (currentValue - subtract) / tempValue; reaching 1
+            // Animates over about a second up to (currentValue - subtract) / segmentSize; reaching 1
             // earns the star.
-            value = (currentValue - subtract) * time / tempValue;
+            value = (currentValue - subtract) * time / segmentSize;
 
             if (fillingImage.fillAmount < value)
             {
@@ -156,12 +156,12 @@ public class GoalIndicator : SceneSingleton<GoalIndicator>
                 switch (countStar)
                 {
                     case 1:
-                        subtract = tempValue;
-                        tempValue = star_2 - subtract;
+                        subtract = segmentSize;
+                        segmentSize = star_2 - subtract;
                         SceneSingleton<TaskPanel>.Instance.GoalLevel = star_2;
                         break;
                     case 2:
-                        tempValue = star_3 - star_2;
+                        segmentSize = star_3 - star_2;
                         subtract = star_2;
                         SceneSingleton<TaskPanel>.Instance.GoalLevel = star_3;
                         break;
@@ -172,7 +172,7 @@ public class GoalIndicator : SceneSingleton<GoalIndicator>
                 
                 // Runs again on the same value, so surplus can fill the next segment and earn more
                 // stars in a single update.
-                tempCoroutine = StartCoroutine(FillingIndicator(currentValue));
+                fillCoroutine = StartCoroutine(FillingIndicator(currentValue));
                 yield break;
             }
             yield return null;

@@ -66,7 +66,7 @@ public class GoalManager : SceneSingleton<GoalManager>
     public void GoalPanel()
     {
         // One star or more wins; zero stars shows the lose panel. The level is paused either way.
-        if (SceneSingleton<GoalIndicator>.Instance.GetCountStart() >= 1)
+        if (SceneSingleton<GoalIndicator>.Instance.GetCountStar() >= 1)
         {
             panelGoal.Show();
         }
