@@ -26,9 +26,9 @@ public class IndicatorResourceCount : MonoBehaviour
     [SerializeField] private TastySecretsCapacityConfig capacityConfig;
     [Header("Имя стейта для ресурса")] [SerializeField] private string[] nameState;
 
-    private int tempCountResource;
+    private int currentCountResource;
     private LevelObject levelObject;
-    private Coroutine tempCoroutine;
+    private Coroutine checkStateCoroutine;
 
     private void Awake()
     {
@@ -38,7 +38,7 @@ public class IndicatorResourceCount : MonoBehaviour
 
         // Capacity must be computed before the first text update, otherwise the label shows zero.
         CalculateUpgradeResourceCount();
-        SetCurrentTextCountResource(tempCountResource);
+        SetCurrentTextCountResource(currentCountResource);
     }
 
     /// <summary>
@@ -46,7 +46,7 @@ public class IndicatorResourceCount : MonoBehaviour
     /// </summary>
     public int DifferenceMAxToValue()
     {
-        return countResource - tempCountResource;
+        return countResource - currentCountResource;
     }
 
     /// <summary>
@@ -55,14 +55,14 @@ public class IndicatorResourceCount : MonoBehaviour
     /// </summary>
     public void UpdateCountResource()
     {
-        if (tempCoroutine != null) StopCoroutine(tempCoroutine);
+        if (checkStateCoroutine != null) StopCoroutine(checkStateCoroutine);
 
         var sequence = DOTween.Sequence();
         sequence.Append(imageIndicator.transform.DOScale(1.75f, 0.1f));
         sequence.Append(imageIndicator.transform.DOScale(1, 0.1f));
 
-        tempCountResource = countResource;
-        SetCurrentTextCountResource(tempCountResource);
+        currentCountResource = countResource;
+        SetCurrentTextCountResource(currentCountResource);
 
         // Only leaves Empty or NotResource states; a station busy in another state keeps it.
         if (levelObject.CurrentStateName == "Empty" || levelObject.CurrentStateName == "NotResource")
@@ -85,15 +85,15 @@ public class IndicatorResourceCount : MonoBehaviour
         if (objectEvent.EventSubtype == LevelObjectEventType.StateChanged && objectEvent.Target == levelObject
             && nameState.Contains(objectEvent.Target.CurrentStateName))
         {
-            tempCountResource--;
+            currentCountResource--;
 
             SceneSingleton<DeliveryManager>.Instance.onCurrentResourceIndicator?.Invoke();
 
-            SetCurrentTextCountResource(tempCountResource);
+            SetCurrentTextCountResource(currentCountResource);
 
             // Count can go below zero if more matching states follow; the label then shows
             // negatives.
-            if (tempCountResource <= 0)
+            if (currentCountResource <= 0)
             {
                 if (objectEvent.Target.name.Contains("Dishes"))
                 {
@@ -101,8 +101,8 @@ public class IndicatorResourceCount : MonoBehaviour
                 }
 
                 // The previous check is stopped first, so only one check runs at a time.
-                if (tempCoroutine != null) StopCoroutine(tempCoroutine);
-                tempCoroutine = StartCoroutine(CheckState(objectEvent.Target));
+                if (checkStateCoroutine != null) StopCoroutine(checkStateCoroutine);
+                checkStateCoroutine = StartCoroutine(CheckState(objectEvent.Target));
             }
         }
     }
@@ -196,7 +196,7 @@ public class IndicatorResourceCount : MonoBehaviour
                 throw new ArgumentOutOfRangeException();
         }
 
-        tempCountResource = countResource;
+        currentCountResource = countResource;
     }
 
     private void OnDestroy()
