@@ -26,7 +26,7 @@ public class LevelCheckStar : MonoBehaviour
     [SerializeField] private Image window;
     [SerializeField] private Sprite easy;
     [SerializeField] private Sprite normal;
-    private int indexLevel;
+    private int passedLevelCount;
 
     private void Start()
     {
@@ -75,14 +75,14 @@ public class LevelCheckStar : MonoBehaviour
     }
     private void CalculateButtonLevel()//Если пройдено 3 уровня зажигаем кнопку ПерейтиНаЭпику
     {
-        indexLevel = 0;
+        passedLevelCount = 0;
         bool isOpenLevel = false;//для того, что если уровень открыт, открываем следующий
         // Levels with a victory count are passed; the first without one becomes open and every
         // later one is locked.
         for (int i = 0; i < listLevel.Count; i++)
         {
             if (listLevel[i].GetCountResourceVictory() > 0)// если есть хотя бы одна звезда за прохождения у уровня, значит он открыт. нужно для кнопки ПерейтиНаЭпику
-                indexLevel++;
+                passedLevelCount++;
             else
             if (!isOpenLevel)
             {
@@ -94,7 +94,7 @@ public class LevelCheckStar : MonoBehaviour
         }
 
         // The upgrade button and tutorial step 120 appear once at least three levels are passed.
-        if (indexLevel >= 3 && butUpgrade !=null)
+        if (passedLevelCount >= 3 && butUpgrade !=null)
         {
             butUpgrade.gameObject.SetActive(true);
             gameObject.SetActive(true);
