@@ -89,11 +89,11 @@ public class Options : Window
     {
         SceneSingleton<ProfileManager>.Instance.SetActiveProfile<TastySecretsPlayerProfile>(SceneSingleton<ProfileManager>.Instance.GetActiveProfile<TastySecretsPlayerProfile>().PlayerName);
         // Compared before writing, so the screen is resized only when the value really changes.
-        bool checkFullscreen = SceneSingleton<ProfileManager>.Instance.GetActiveProfile<TastySecretsPlayerProfile>().Fullscreen != _fullscreenToggle.isOn;
+        bool fullscreenChanged = SceneSingleton<ProfileManager>.Instance.GetActiveProfile<TastySecretsPlayerProfile>().Fullscreen != _fullscreenToggle.isOn;
         SceneSingleton<ProfileManager>.Instance.GetActiveProfile<TastySecretsPlayerProfile>().Fullscreen = _fullscreenToggle.isOn;
         SceneSingleton<ProfileManager>.Instance.SetActiveProfile<TastySecretsPlayerProfile>(SceneSingleton<ProfileManager>.Instance.GetActiveProfile<TastySecretsPlayerProfile>().PlayerName);
         // Unchanged value: saved, but the screen is left alone.
-        if (!checkFullscreen)
+        if (!fullscreenChanged)
         {
             return;
         }
