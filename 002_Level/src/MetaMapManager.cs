@@ -109,5 +109,5 @@ public class ConfigRestaurant
         this.configManual = configManual;
         this.nameScene = nameScene;
     }
-    public string SetNameScene() => nameScene;
+    public string GetNameScene() => nameScene;
 }
