@@ -19,8 +19,6 @@ public class MainPanel : SceneSingleton<MainPanel>
         configManual = levelConfig as LevelConfig_Manual;
 
         // Throws if the level config is neither type, since configManual is then null.
-        int tempLevel = config != null ? config.NumberLevel : configManual.NumberLevel;
-        
-        numberLevel.text = tempLevel.ToString("F0");
+        numberLevel.text = (config != null ? config.NumberLevel : configManual.NumberLevel).ToString("F0");
     }
 }

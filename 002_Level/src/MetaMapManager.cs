@@ -72,8 +72,7 @@ public class MetaMapManager : ApplicationSingleton<MetaMapManager>
             if (levels[i].number == 0)
                 levels.Remove(levels[i]);
         }
-        var result = levels.OrderByDescending(level => level.number);
-        listLevels.AddRange(result);
+        listLevels.AddRange(levels.OrderByDescending(level => level.number));
     }
     private void OnSceneSwitherEvent(SceneSwitcherEvent switcherEvent)
     {
