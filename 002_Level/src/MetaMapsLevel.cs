@@ -42,7 +42,7 @@ public class MetaMapsLevel : MonoBehaviour
     [SerializeField] private List<Sprite> listOpenSprite;
     private Button startBrief;
     private BriefManager briefManager;
-    private List<Image> listAllStart;
+    private List<Image> listAllImages;
     private TastySecretsLevelConfig temp_config;
     private LevelConfig_Manual tempConfig_Manual;
 
@@ -59,8 +59,8 @@ public class MetaMapsLevel : MonoBehaviour
 
         startBrief = GetComponent<Button>();
         briefManager = FindObjectOfType<BriefManager>();
-        listAllStart = new List<Image>();
-        listAllStart.AddRange(GetComponentsInChildren<Image>());
+        listAllImages = new List<Image>();
+        listAllImages.AddRange(GetComponentsInChildren<Image>());
         // Must run before the number is read, because the number comes from whichever config the
         // current difficulty selects.
         CurrentDifficulty();
@@ -114,9 +114,9 @@ public class MetaMapsLevel : MonoBehaviour
 
         // Starts at 1 because GetComponentsInChildren lists an Image on this object first, and the
         // button's own image must stay visible with the locked sprite.
-        for (int i = 1; i < listAllStart.Count; i++)
+        for (int i = 1; i < listAllImages.Count; i++)
         {
-            listAllStart[i].gameObject.SetActive(false);
+            listAllImages[i].gameObject.SetActive(false);
         }
     }
 
