@@ -95,7 +95,7 @@ public class FreezerManager : Belmera.Utils.Singleton.SceneSingleton<FreezerMana
     {
         var levelConfig = Belmera.Utils.Singleton.SceneSingleton<Belmera.Game.Level.Level>.Instance.LevelConfig;
         LevelConfig_Manual levelConfig_manual = levelConfig as LevelConfig_Manual;
-        Level.TastySecretsLevelConfig levelConfig2 = levelConfig as Level.TastySecretsLevelConfig;
+        Level.TastySecretsLevelConfig tastySecretsLevelConfig = levelConfig as Level.TastySecretsLevelConfig;
       
         float valueSpeedFreezer = 0f;
         
@@ -105,11 +105,11 @@ public class FreezerManager : Belmera.Utils.Singleton.SceneSingleton<FreezerMana
                 PriceCostUpgrade[levelConfig_manual.ConfigSpeed.blockFreezer.GetCountResource
                     (levelConfig_manual.ConfigSpeed.blockFreezer.PriceCostUpgrade.Count - 1)].upgradeDo;
         }
-        else if (levelConfig2 != null)
+        else if (tastySecretsLevelConfig != null)
         {
-            valueSpeedFreezer = levelConfig2.ConfigSpeed.blockFreezer.
-                PriceCostUpgrade[levelConfig2.ConfigSpeed.blockFreezer.GetCountResource
-                    (levelConfig2.ConfigSpeed.blockFreezer.PriceCostUpgrade.Count - 1)].upgradeDo;
+            valueSpeedFreezer = tastySecretsLevelConfig.ConfigSpeed.blockFreezer.
+                PriceCostUpgrade[tastySecretsLevelConfig.ConfigSpeed.blockFreezer.GetCountResource
+                    (tastySecretsLevelConfig.ConfigSpeed.blockFreezer.PriceCostUpgrade.Count - 1)].upgradeDo;
         }
 
         objectProducerComponent.SetTimeObjectForState("CookingUpdateDrink_0", valueSpeedFreezer);
