@@ -37,17 +37,17 @@ public class GuestPanel : Window
     public void NextToBackClient(int nextClient)
     {
         // With 3 guests the last index is 2; stepping +1 from 2 gives 0, and -1 from 0 gives 2.
-        int listUniqueCount = listUniqueClient.Count - 1;
+        int lastIndexUniqueClient = listUniqueClient.Count - 1;
         indexUniqueClient += nextClient;
 
-        if (indexUniqueClient > listUniqueCount)
+        if (indexUniqueClient > lastIndexUniqueClient)
         {
             indexUniqueClient = 0;
         }
 
         else if (indexUniqueClient < 0)
         {
-            indexUniqueClient = listUniqueCount;
+            indexUniqueClient = lastIndexUniqueClient;
         }
         SelectUniqueClient();
     }
