@@ -144,7 +144,7 @@ public class DisherManager : SceneSingleton<DisherManager>
         // from the config.
         yield return new WaitForSeconds(1f);
         mySelf = config.Myself;
-        hunger = config.Hunder;
+        hunger = config.Hunger;
         CalculateDishes();
     }
     private void CalculateDishers()//поиск блюд для списка заказов

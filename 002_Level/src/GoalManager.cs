@@ -303,20 +303,20 @@ public class GoalManager : SceneSingleton<GoalManager>
             drawnDishes.Add(resourceLevel[UnityEngine.Random.Range(0, resourceLevel.Count)]);
             drawnCost += drawnDishes[drawnDishes.Count - 1].Worlds[config.NumberRestaurant].ResourceCost;
         }
-        // Clients equal dishes divided by Hunder, rounded up.
-        int countClient = (int)Math.Ceiling(drawnDishes.Count / config.Hunder);
+        // Clients equal dishes divided by Hunger, rounded up.
+        int countClient = (int)Math.Ceiling(drawnDishes.Count / config.Hunger);
         SetCalculate(countClient, drawnDishes.Count, drawnDishes);
     }
     /// <summary>
     /// Clients equal the wait target divided by Wait times WaitProportion, rounded up; each client
-    /// then gets up to Hunder dishes.
+    /// then gets up to Hunger dishes.
     /// </summary>
     private void CalculateWaitTime(List<Resource> resourceLevel)
     {
         int countClient = (int)Math.Ceiling(config.LevelwaitTime[config.LevelwaitTime.Length - 1]
                                     / (config.Wait * config.WaitProportion));
         
-        int countDishMax = (int)Math.Ceiling(countClient * config.Hunder);
+        int countDishMax = (int)Math.Ceiling(countClient * config.Hunger);
         SetCalculate(countClient, countDishMax, resourceLevel);
     }
 
@@ -325,7 +325,7 @@ public class GoalManager : SceneSingleton<GoalManager>
         // Adds a random extra of up to 15% of the target; e.g. target 20 gives 20 to 23 dishes.
         int countDish =  config.Dishes[config.Dishes.Length - 1] +
                           Mathf.CeilToInt(UnityEngine.Random.Range(0, config.Dishes[config.Dishes.Length - 1] * 0.15f));
-        int countClient = Mathf.CeilToInt(countDish / config.Hunder);
+        int countClient = Mathf.CeilToInt(countDish / config.Hunger);
 
         SetCalculate(countClient, countDish, resourceLevel);
     }

@@ -158,7 +158,7 @@ namespace Level
 		/// <summary>
 		/// Returns hunger as set, from 1 to 3.
 		/// </summary>
-		public float Hunder
+		public float Hunger
 		{
 			get { return hunger; }
 		}
