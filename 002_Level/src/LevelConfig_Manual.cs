@@ -82,7 +82,7 @@ public class LevelConfig_Manual : LevelConfig
     public override bool ResourcesAreLimited => false;
     public override IEnumerable<string> CheatResourcesNames { get;  }
     public override IEnumerable<LevelCondition> WinConditions => Enumerable.Empty<LevelCondition>();
-    public override IEnumerable<LevelCondition> LooseConditions => Enumerable.Empty<LevelCondition>();
+    public override IEnumerable<LevelCondition> LoseConditions => Enumerable.Empty<LevelCondition>();
     public override IEnumerable<LevelCondition> Dialogs => Enumerable.Empty<LevelCondition>();
     public override IEnumerable<LevelCondition> Tutorials => tutorials;
     public int[] Money => moneyStar;

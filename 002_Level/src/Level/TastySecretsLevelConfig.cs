@@ -124,7 +124,7 @@ namespace Level
 		/// </summary>
 		public override IEnumerable<LevelCondition> WinConditions => Enumerable.Empty<LevelCondition>();
 
-		public override IEnumerable<LevelCondition> LooseConditions => Enumerable.Empty<LevelCondition>();
+		public override IEnumerable<LevelCondition> LoseConditions => Enumerable.Empty<LevelCondition>();
 
 		public override IEnumerable<LevelCondition> Dialogs => Enumerable.Empty<LevelCondition>();
 		public override IEnumerable<LevelCondition> Tutorials => tutorials;
