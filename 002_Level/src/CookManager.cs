@@ -242,7 +242,7 @@ public class CookManager : Belmera.Utils.Singleton.SceneSingleton<CookManager>
    {
       var levelConfig = Belmera.Utils.Singleton.SceneSingleton<Belmera.Game.Level.Level>.Instance.LevelConfig;
       LevelConfig_Manual levelConfig_manual = levelConfig as LevelConfig_Manual;
-      Level.TastySecretsLevelConfig levelConfig2 = levelConfig as Level.TastySecretsLevelConfig;
+      Level.TastySecretsLevelConfig tastySecretsLevelConfig = levelConfig as Level.TastySecretsLevelConfig;
       
       float valueSpeedScottWithYou = 0f;
       float valueSpeedScottDishes = 0f;
@@ -257,15 +257,15 @@ public class CookManager : Belmera.Utils.Singleton.SceneSingleton<CookManager>
             PriceCostUpgrade[levelConfig_manual.ConfigSpeed.blockScottDishes.GetCountResource
                (levelConfig_manual.ConfigSpeed.blockScottDishes.PriceCostUpgrade.Count - 1)].upgradeDo;
       }
-      else if (levelConfig2 != null)
+      else if (tastySecretsLevelConfig != null)
       {
-         valueSpeedScottWithYou = levelConfig2.ConfigSpeed.blockScottWithYou.
-            PriceCostUpgrade[levelConfig2.ConfigSpeed.blockScottWithYou.GetCountResource
-               (levelConfig2.ConfigSpeed.blockScottWithYou.PriceCostUpgrade.Count - 1)].upgradeDo;
+         valueSpeedScottWithYou = tastySecretsLevelConfig.ConfigSpeed.blockScottWithYou.
+            PriceCostUpgrade[tastySecretsLevelConfig.ConfigSpeed.blockScottWithYou.GetCountResource
+               (tastySecretsLevelConfig.ConfigSpeed.blockScottWithYou.PriceCostUpgrade.Count - 1)].upgradeDo;
       
-         valueSpeedScottDishes = levelConfig2.ConfigSpeed.blockScottDishes.
-            PriceCostUpgrade[levelConfig2.ConfigSpeed.blockScottDishes.GetCountResource
-               (levelConfig2.ConfigSpeed.blockScottDishes.PriceCostUpgrade.Count - 1)].upgradeDo;
+         valueSpeedScottDishes = tastySecretsLevelConfig.ConfigSpeed.blockScottDishes.
+            PriceCostUpgrade[tastySecretsLevelConfig.ConfigSpeed.blockScottDishes.GetCountResource
+               (tastySecretsLevelConfig.ConfigSpeed.blockScottDishes.PriceCostUpgrade.Count - 1)].upgradeDo;
       }
      
       objectProducerComponent.SetTimeObjectForState("GetOrderWithYou", valueSpeedScottWithYou);
