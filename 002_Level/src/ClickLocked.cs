@@ -25,7 +25,6 @@ using Belmera.Game.TaskManagement;
 using Belmera.Game.LevelObject.Components.AudioComponent;
 using static Belmera.Game.TaskManagement.TaskManager;
 using Belmera.Common.Audio;
-using TMPro;
 
 using Belmera.Utils.Singleton;
 using DG.Tweening;

@@ -14,7 +14,6 @@ using UnityEngine.Assertions;
 using TMPro;
 
 using Belmera.Common;
-using Belmera.Common.Events;
 
 
 using Belmera.Game;
